@@ -1,0 +1,17 @@
+using UnityEditor;
+using UnityEngine;
+
+#if UNITY_EDITOR
+[CustomEditor(typeof(Lookrotation))]
+public class Lookrotation_Editor : Editor
+{
+    public override void OnInspectorGUI()
+    {
+        var myTarget = target as Lookrotation;
+
+        EditorGUILayoutExtensions.Inspector(serializedObject);
+
+        serializedObject.ApplyModifiedProperties();
+    }
+}
+#endif // UNITY_EDITOR

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Stat_Units_Killed : MonoBehaviour {
+  protected virtual void Start () {
+    var level_state = Level_State.Get_Level_State ();
+    var data = level_state.Get_Statistics_Tracker_Data ();
+
+    var text = GetComponent<Text> ();
+    text.text = data.m_Units_Killed.ToString ();
+  }
+}
