@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Does the engine's part that no script does: project settings, the scenes and assets, the player
+/// loop and the closing report. Tests start the game through it too.
+/// </summary>
+public static class Game_Host
+{
+    /// <summary>Frames the loop goes on after the input script's last event.</summary>
+    public const int m_Frames_After_Last_Event = 600;
+
+    /// <summary>Starts over: settings, scenes and assets. data_directory null takes the setting.</summary>
+    public static void Set_Up(string data_directory)
+    {
+        Engine.Reset();
+        SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Frame " + Time.frameCount + ": scene " + scene.name + " loaded");
+        Settings.Apply(data_directory);
+        Assets.Create();
+        Scenes.Register_All();
+    }
+
+    public static void Load(string scene_name)
+    {
+        Engine.Load_First_Scene(scene_name);
+    }
+
+    public static void Run_Frames(int frames)
+    {
+        for (int i = 0; i < frames && !Engine.Quit_Requested; i++)
+        {
+            Engine.Step();
+        }
+    }
+
+    /// <summary>Runs until Application.Quit, a quit line, or the frames after the last event.</summary>
+    public static int Run(Input_Script script)
+    {
+        int start = Time.frameCount;
+        int end = start + script.Last_Frame + m_Frames_After_Last_Event;
+        while (!Engine.Quit_Requested && Time.frameCount < end)
+        {
+            if (!script.Apply(Time.frameCount - start + 1)) break;
+            Engine.Step();
+        }
+        return Time.frameCount - start;
+    }
+
+    /// <summary>The text stand-in for the screen: the active scene and the units left in it.</summary>
+    public static string Report()
+    {
+        var report = new StringBuilder();
+        report.AppendLine("Scene: " + SceneManager.GetActiveScene().name);
+        return report.ToString();
+    }
+}

@@ -1,0 +1,126 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+/// <summary>
+/// The scenes of the build, each built with the objects its scripts look up. Every scene that can be
+/// the first one starts with Create_Variables_Save, so the persistent state exists before the other
+/// objects wake.
+/// </summary>
+public static partial class Scenes
+{
+    public const string m_SplashScreen = "SplashScreen";
+    public const string m_Intro = "Intro";
+    public const string m_MainMenu = "MainMenu";
+    public const string m_Difficulty = "Difficulty";
+    public const string m_LoadingScreen = "LoadingScreen";
+    public const string m_Victory = "Victory";
+
+    public static void Register_All()
+    {
+        Engine.Register_Scene(m_SplashScreen, Build_SplashScreen);
+        Engine.Register_Scene(m_Intro, Build_Intro);
+        Engine.Register_Scene(m_MainMenu, Build_MainMenu);
+        Engine.Register_Scene(m_Difficulty, Build_Difficulty);
+        Engine.Register_Scene(Assets.m_First_Briefing_Scene, Build_Briefing);
+        Engine.Register_Scene(m_LoadingScreen, Build_LoadingScreen);
+        Engine.Register_Scene(Assets.m_First_Level_Scene, Build_Level_1);
+        Engine.Register_Scene(m_Victory, Build_Victory);
+    }
+
+    public static GameObject Add_Create_Variables_Save()
+    {
+        var creator = new GameObject("Create_Variables_Save");
+        Inspector.Set(creator.AddComponent<Create_Variables_Save>(), "m_Prefab_Variables_Save", Assets.m_Variables_Save);
+        return creator;
+    }
+
+    /// <summary>The menu track and the system cursor, as every menu scene has them.</summary>
+    static void Add_Menu_Music_And_Cursor()
+    {
+        var menu = new GameObject("Menu");
+        Inspector.Set(menu.AddComponent<MenuMusicTrack>(), "m_Track", Assets.m_Menu_Music);
+        menu.AddComponent<MenuCursor>();
+    }
+
+    static void Build_SplashScreen()
+    {
+        Add_Create_Variables_Save();
+        var splash = new GameObject("SplashScreen");
+        Inspector.Set(splash.AddComponent<SplashScreen_Controller>(), "m_Next_Scene_Name", m_Intro);
+    }
+
+    static void Build_Intro()
+    {
+        Add_Create_Variables_Save();
+        var video = new GameObject("Video");
+        var player = video.AddComponent<VideoPlayer>();
+        player.playOnAwake = false;
+        player.clip = Assets.m_Intro_Video;
+        Inspector.Set(video.AddComponent<VideoPlayer_SceneSwitcher>(), "m_NextScene", m_MainMenu);
+    }
+
+    static void Build_MainMenu()
+    {
+        Add_Create_Variables_Save();
+        Add_Menu_Music_And_Cursor();
+        var canvas = UI_Builder.Canvas("Canvas").transform;
+        var new_game = UI_Builder.Button<NewGameButton>(canvas, "NewGameButton", new Vector2(960f, 600f), nameof(NewGameButton.OnClick));
+        Inspector.Set(new_game, "m_Next_Scene", m_Difficulty);
+        UI_Builder.Button<Exit_Button>(canvas, "Exit_Button", new Vector2(960f, 400f), nameof(Exit_Button.On_Click));
+    }
+
+    static void Build_Difficulty()
+    {
+        Add_Create_Variables_Save();
+        Add_Menu_Music_And_Cursor();
+        var canvas = UI_Builder.Canvas("Canvas");
+        var controller = canvas.AddComponent<Difficulty_Screen_Controller>();
+        UI_Builder.Button(canvas.transform, "Easy", new Vector2(960f, 700f), controller, nameof(controller.Start_Level_Easy));
+        UI_Builder.Button(canvas.transform, "Medium", new Vector2(960f, 540f), controller, nameof(controller.Start_Level_Medium));
+        UI_Builder.Button(canvas.transform, "Hard", new Vector2(960f, 380f), controller, nameof(controller.Start_Level_Hard));
+    }
+
+    static void Build_Briefing()
+    {
+        Add_Create_Variables_Save();
+        Add_Menu_Music_And_Cursor();
+        var canvas = UI_Builder.Canvas("Canvas");
+        var controller = canvas.AddComponent<Briefing_Controller>();
+        UI_Builder.Button(canvas.transform, "Start_Level", new Vector2(1400f, 150f), controller, nameof(controller.Start_Level));
+        UI_Builder.Button(canvas.transform, "Main_Menu", new Vector2(520f, 150f), controller, nameof(controller.Main_Menu));
+    }
+
+    static void Build_LoadingScreen()
+    {
+        Add_Create_Variables_Save();
+        new GameObject("LoadingScreen").AddComponent<LoadingScreen_Controller>();
+    }
+
+    static void Build_Victory()
+    {
+        Add_Create_Variables_Save();
+        Add_Menu_Music_And_Cursor();
+        var canvas = UI_Builder.Canvas("Canvas").transform;
+        UI_Builder.Text(canvas, "Stat_GameTime", new Vector2(700f, 800f)).gameObject.AddComponent<Stat_GameTime>();
+        UI_Builder.Text(canvas, "Stat_Units_Killed", new Vector2(700f, 740f)).gameObject.AddComponent<Stat_Units_Killed>();
+        UI_Builder.Text(canvas, "Stat_Units_Lost", new Vector2(700f, 680f)).gameObject.AddComponent<Stat_Units_Lost>();
+        Add_Percent_Bar<Stat_Military_Efficiency>(canvas, "Stat_Military_Efficiency", 620f);
+        Add_Percent_Bar<Stat_Economic_Efficiency>(canvas, "Stat_Economic_Efficiency", 560f);
+
+        var score = UI_Builder.Element(canvas, "Score_Manager", new Vector2(1300f, 540f), new Vector2(600f, 800f));
+        score.AddComponent<Score_Manager>();
+        Add_Percent_Bar<Stat_Total_Score>(score.transform, "Stat_Total_Score", 880f);
+        var board = UI_Builder.Element(score.transform, "Score_Board", new Vector2(1300f, 500f), new Vector2(600f, 500f)).AddComponent<Score_Board>();
+        Inspector.Set(board, "m_Color_Highlighted", Color.yellow);
+        Inspector.Set(board, "m_Text_Dates", UI_Builder.Text(board.transform, "Dates", new Vector2(1150f, 500f)));
+        Inspector.Set(board, "m_Text_Scores", UI_Builder.Text(board.transform, "Scores", new Vector2(1450f, 500f)));
+    }
+
+    static void Add_Percent_Bar<T>(Transform parent, string name, float y) where T : Stat_PercentBar
+    {
+        var text = UI_Builder.Text(parent, name, new Vector2(parent.position.x > 0f ? 1300f : 700f, y));
+        var bar = text.gameObject.AddComponent<T>();
+        Inspector.Set(bar, "m_Text", text);
+        Inspector.Set(bar, "m_Image", UI_Builder.Bar(text.transform, "Bar", new Vector2(text.transform.position.x + 300f, y)));
+    }
+}

@@ -1,0 +1,147 @@
+// Stand-in for the Cinemachine 2 package (not available here): virtual cameras hold the fields the
+// game sets, and the brain puts its Camera on the live virtual camera (the enabled one of highest
+// priority) every LateUpdate, as a cut. The framing transposer keeps the follow target at the
+// camera distance; the confiner keeps the camera view inside its bounding shape. Written from the
+// game's calls and Cinemachine's documented behaviour.
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace Cinemachine
+{
+    [Serializable]
+    public struct LensSettings
+    {
+        public float OrthographicSize;
+        public float FieldOfView;
+        public float NearClipPlane;
+        public float FarClipPlane;
+        public static LensSettings Default { get { return new LensSettings { OrthographicSize = 5f, FieldOfView = 40f, NearClipPlane = 0.1f, FarClipPlane = 5000f }; } }
+    }
+
+    [Serializable]
+    public struct CinemachineBlendDefinition
+    {
+        public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear, Custom }
+        public Style m_Style;
+        public float m_Time;
+        public CinemachineBlendDefinition(Style style, float time) { m_Style = style; m_Time = time; }
+    }
+
+    public class CinemachineBlenderSettings : ScriptableObject
+    {
+        [Serializable]
+        public struct CustomBlend
+        {
+            public string m_From;
+            public string m_To;
+            public CinemachineBlendDefinition m_Blend;
+        }
+
+        public const string kBlendFromAnyCameraLabel = "**ANY CAMERA**";
+        public CustomBlend[] m_CustomBlends = new CustomBlend[0];
+    }
+
+    public abstract class CinemachineVirtualCameraBase : MonoBehaviour
+    {
+        public int m_Priority = 10;
+        public Transform m_Follow;
+        public Transform m_LookAt;
+        [NonSerialized] internal int m_Activation_Order;
+        static int s_Activations;
+
+        public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
+        public int Priority { get { return m_Priority; } set { m_Priority = value; } }
+
+        protected virtual void OnEnable() { m_Activation_Order = ++s_Activations; }
+
+        public virtual void ForceCameraPosition(Vector3 pos, Quaternion rot)
+        {
+            transform.position = pos;
+            transform.rotation = rot;
+        }
+
+        /// <summary>Where the camera stands this frame.</summary>
+        internal virtual void Update_State() {}
+        internal virtual float Orthographic_Size { get { return 5f; } }
+    }
+
+    public abstract class CinemachineComponentBase : MonoBehaviour {}
+
+    public class CinemachineFramingTransposer : CinemachineComponentBase
+    {
+        public float m_ScreenX = 0.5f;
+        public float m_ScreenY = 0.5f;
+        public float m_DeadZoneWidth;
+        public float m_DeadZoneHeight;
+        public float m_CameraDistance = 10f;
+    }
+
+    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
+    {
+        public LensSettings m_Lens = LensSettings.Default;
+
+        public T GetCinemachineComponent<T>() where T : CinemachineComponentBase { return GetComponentInChildren<T>(true); }
+
+        internal override float Orthographic_Size { get { return m_Lens.OrthographicSize; } }
+
+        internal override void Update_State()
+        {
+            if (m_Follow == null) return;
+            var framing = GetCinemachineComponent<CinemachineFramingTransposer>();
+            var target = m_Follow.position;
+            transform.position = new Vector3(target.x, target.y, target.z - (framing != null ? framing.m_CameraDistance : 0f));
+        }
+    }
+
+    public class CinemachineConfiner : MonoBehaviour
+    {
+        public enum Mode { Confine2D, Confine3D }
+        public Mode m_ConfineMode = Mode.Confine2D;
+        public Collider2D m_BoundingShape2D;
+        public bool m_ConfineScreenEdges = true;
+
+        public void InvalidatePathCache() {}
+
+        /// <summary>How far the confiner moves the camera of vcam to keep its view inside the shape.</summary>
+        public Vector3 GetCameraDisplacement(CinemachineVirtualCameraBase vcam)
+        {
+            if (m_BoundingShape2D == null || vcam == null) return Vector3.zero;
+            var b = m_BoundingShape2D.bounds;
+            var p = vcam.transform.position;
+            float half_h = m_ConfineScreenEdges ? vcam.Orthographic_Size : 0f;
+            float half_w = half_h * (Screen.height > 0 ? (float)Screen.width / Screen.height : 1f);
+            return new Vector3(Clamp(p.x, b.min.x + half_w, b.max.x - half_w) - p.x, Clamp(p.y, b.min.y + half_h, b.max.y - half_h) - p.y, 0f);
+        }
+
+        static float Clamp(float v, float min, float max) { return min > max ? (min + max) / 2f : Mathf.Clamp(v, min, max); }
+    }
+
+    public class CinemachineBrain : MonoBehaviour
+    {
+        public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 2f);
+        public CinemachineBlenderSettings m_CustomBlends;
+
+        public CinemachineVirtualCameraBase ActiveVirtualCamera
+        {
+            get
+            {
+                return FindObjectsOfType<CinemachineVirtualCameraBase>().Where(v => v.isActiveAndEnabled)
+                       .OrderByDescending(v => v.m_Priority).ThenByDescending(v => v.m_Activation_Order).FirstOrDefault();
+            }
+        }
+
+        protected virtual void LateUpdate()
+        {
+            var vcam = ActiveVirtualCamera;
+            var camera = GetComponent<Camera>();
+            if (vcam == null || camera == null) return;
+            vcam.Update_State();
+            var confiner = vcam.GetComponent<CinemachineConfiner>();
+            if (confiner != null && confiner.enabled) vcam.transform.position += confiner.GetCameraDisplacement(vcam);
+            transform.position = vcam.transform.position;
+            transform.rotation = vcam.transform.rotation;
+            camera.orthographicSize = vcam.Orthographic_Size;
+        }
+    }
+}

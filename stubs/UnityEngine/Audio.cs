@@ -1,0 +1,88 @@
+// Stand-in for UnityEngine.AudioSource and AudioClip (Unity is not available here). Nothing is heard:
+// Play makes a source "playing" for its clip's length in game time (forever when looping).
+// Written from Unity's documented behaviour for this project.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public int samples { get; private set; }
+        public int channels { get; private set; } = 1;
+        public int frequency { get; private set; } = 44100;
+        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+        }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool mute;
+        public bool loop;
+        public bool playOnAwake = true;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public float spatialBlend;
+        public float minDistance = 1f;
+        public float maxDistance = 500f;
+        public int priority = 128;
+        [NonSerialized] bool m_Playing;
+        [NonSerialized] float m_Time;
+        [NonSerialized] float m_Delay;
+
+        public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }
+        public float time { get { return m_Time; } set { m_Time = Mathf.Max(0f, value); } }
+        public int timeSamples
+        {
+            get { return clip != null ? (int)(m_Time * clip.frequency) : 0; }
+            set { m_Time = clip != null && clip.frequency > 0 ? (float)value / clip.frequency : 0f; }
+        }
+
+        internal override void Engine_Enable()
+        {
+            if (playOnAwake && clip != null) Play();
+        }
+
+        internal override void Engine_Disable() { m_Playing = false; }
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled || clip == null) return;
+            if (m_Time >= clip.length) m_Time = 0f;
+            m_Delay = 0f;
+            m_Playing = true;
+        }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
+        public void PlayOneShot(AudioClip clip) {}
+        public void PlayOneShot(AudioClip clip, float volumeScale) {}
+        public void Pause() { m_Playing = false; }
+        public void UnPause() { if (clip != null && isActiveAndEnabled) m_Playing = true; }
+        public void Stop() { m_Playing = false; m_Time = 0f; }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) {}
+
+        internal static void Advance_All(float delta_time)
+        {
+            foreach (var source in Engine.Active_Components<AudioSource>())
+            {
+                if (!source.m_Playing || source.clip == null) continue;
+                if (source.m_Delay > 0f) { source.m_Delay -= delta_time; continue; }
+                source.m_Time += delta_time * Mathf.Abs(source.pitch);
+                if (source.m_Time < source.clip.length) continue;
+                if (source.loop && source.clip.length > 0f) source.m_Time %= source.clip.length;
+                else { source.m_Playing = false; source.m_Time = 0f; }
+            }
+        }
+    }
+}

@@ -1,0 +1,185 @@
+// Stand-in for UnityEngine.UI and the UI event system (Unity is not available here). Graphics hold
+// their fields and nothing is drawn. RectTransforms of a screen-space canvas have screen-pixel
+// rectangles. The event system: a left click (button down and up) over an active, interactable
+// Button's rectangle invokes its onClick; the topmost such button (the last one drawn) takes it,
+// after asking the ICanvasRaycastFilter components on it. No layout engine. Written from Unity's
+// documented behaviour for this project.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera;
+        public int sortingOrder;
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+            return true;
+        }
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            return true;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
+        {
+            return rect.Screen_Rect().Contains(screenPoint);
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class UIBehaviour : MonoBehaviour {}
+
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public abstract class MaskableGraphic : Graphic {}
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
+        public enum Origin90 { BottomLeft = 0, TopLeft = 1, TopRight = 2, BottomRight = 3 }
+        public enum Origin180 { Bottom = 0, Left = 1, Top = 2, Right = 3 }
+        public enum Origin360 { Bottom = 0, Right = 1, Top = 2, Left = 3 }
+
+        public Sprite sprite;
+        public Type type;
+        public FillMethod fillMethod = FillMethod.Radial360;
+        public int fillOrigin;
+        public float fillAmount = 1f;
+        public bool fillClockwise = true;
+        public bool preserveAspect;
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public bool supportRichText = true;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public bool IsInteractable() { return interactable && isActiveAndEnabled; }
+    }
+
+    public class Button : Selectable
+    {
+        [System.Serializable]
+        public class ButtonClickedEvent : UnityEvent {}
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+    }
+
+    public class InputField : Selectable
+    {
+        [System.Serializable]
+        public class SubmitEvent : UnityEvent<string> {}
+        [System.Serializable]
+        public class OnChangeEvent : UnityEvent<string> {}
+
+        [SerializeField] string m_Text = "";
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public int characterLimit;
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                m_Text = value ?? "";
+                onValueChanged.Invoke(m_Text);
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float value;
+        public float size;
+    }
+
+    public abstract class LayoutGroup : UIBehaviour {}
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize = new Vector2(100f, 100f);
+        public Vector2 spacing;
+    }
+
+    public class AspectRatioFitter : UIBehaviour
+    {
+        public enum AspectMode { None = 0, WidthControlsHeight = 1, HeightControlsWidth = 2, FitInParent = 3, EnvelopeParent = 4 }
+        public AspectMode aspectMode;
+        public float aspectRatio = 1f;
+    }
+
+    /// <summary>The part of Unity's EventSystem that turns mouse clicks into Button clicks.</summary>
+    public static class EventSystem
+    {
+        static Button s_Pressed;
+
+        internal static Button Button_At(Vector2 point)
+        {
+            Button topmost = null;
+            foreach (var go in Engine.All_Loaded_GameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                var button = go.GetComponent<Button>();
+                if (button == null || !button.IsInteractable() || !(go.transform is RectTransform rect)) continue;
+                if (!rect.Screen_Rect().Contains(point)) continue;
+                if (go.GetComponents<ICanvasRaycastFilter>().All(f => !(f is Behaviour b) || !b.isActiveAndEnabled || f.IsRaycastLocationValid(point, null)))
+                {
+                    topmost = button;
+                }
+            }
+            return topmost;
+        }
+
+        internal static void Process()
+        {
+            Vector2 point = Input.mousePosition;
+            if (Input.GetMouseButtonDown(0)) s_Pressed = Button_At(point);
+            if (Input.GetMouseButtonUp(0))
+            {
+                var pressed = s_Pressed;
+                s_Pressed = null;
+                if (pressed != null && pressed == Button_At(point))
+                {
+                    try { pressed.onClick.Invoke(); }
+                    catch (System.Exception e) { Debug.LogException(e is System.Reflection.TargetInvocationException t ? t.InnerException : e); }
+                }
+            }
+        }
+    }
+}

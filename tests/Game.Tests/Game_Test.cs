@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one process-wide state, so tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the host over, with its user data in a folder of its own.</summary>
+public abstract class Game_Test : IDisposable
+{
+    protected readonly string m_Data_Directory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected Game_Test()
+    {
+        Game_Host.Set_Up(m_Data_Directory);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(m_Data_Directory)) Directory.Delete(m_Data_Directory, true);
+    }
+
+    protected static string Scene_Name { get { return SceneManager.GetActiveScene().name; } }
+
+    protected static void Frames(int count) { Game_Host.Run_Frames(count); }
+
+    protected static void Press(KeyCode key)
+    {
+        Engine_Input.Press(key);
+        Frames(2);
+    }
+
+    /// <summary>A left click on the middle of the named UI object.</summary>
+    protected static void Click(string name)
+    {
+        var rect = (RectTransform)GameObject.Find(name).transform;
+        Engine_Input.Mouse_Position(rect.position.x, rect.position.y);
+        Engine_Input.Mouse_Button(0, true);
+        Frames(1);
+        Engine_Input.Mouse_Button(0, false);
+        Frames(2);
+    }
+
+    protected string User_File(string name) { return Path.Combine(m_Data_Directory, Settings.m_Product_Name, name); }
+}
