@@ -15,12 +15,16 @@ public static class Assets
     public static GameObject m_Variables_Save;
     public static AudioClip m_Menu_Music;
     public static VideoClip m_Intro_Video;
+    public static RuntimeAnimatorController m_Unit_Animations;
 
     public static void Create()
     {
         m_Menu_Music = AudioClip.Create("Menu_Music", (int)(m_Menu_Music_Length * 44100), 2, 44100, false);
         m_Intro_Video = VideoClip.Create("Assets/Videos/Intro.mp4", m_Intro_Video_Length);
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
+        m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
+        m_Unit_Animations.Add_State("Idle", 1f);
+        Unit_Prefabs.Create();
     }
 
     /// <summary>
@@ -29,35 +33,15 @@ public static class Assets
     /// </summary>
     static GameObject Create_Variables_Save_Prefab()
     {
-        var root = new GameObject("Variables_Save");
-        root.AddComponent<SerializedPrefabInstance>();
-        root.AddComponent<Variables_Save>();
-
-        var level_state = Child(root, "Level_State", 1).AddComponent<Level_State>();
-        level_state.Select_Level(m_First_Level_Scene, m_First_Briefing_Scene);
-        Child(root, "Level_Selection_State", 2).AddComponent<Level_Selection_State>();
-
-        var preferences = Child(root, "Preferences", 3);
-        preferences.AddComponent<Game_Preferences>();
-        preferences.AddComponent<Audio_Preferences>();
-        preferences.AddComponent<Video_Preferences>();
-
-        var music = Child(root, "MenuMusicPlayer", 4);
-        var audio_source = music.AddComponent<AudioSource>();
+        var root = Prefab_Builder.Root("Variables_Save", typeof(Variables_Save));
+        Prefab_Builder.Child(root, "Level_State", typeof(Level_State)).GetComponent<Level_State>().Select_Level(m_First_Level_Scene, m_First_Briefing_Scene);
+        Prefab_Builder.Child(root, "Level_Selection_State", typeof(Level_Selection_State));
+        Prefab_Builder.Child(root, "Preferences", typeof(Game_Preferences), typeof(Audio_Preferences), typeof(Video_Preferences));
+        var audio_source = Prefab_Builder.Child(root, "MenuMusicPlayer", typeof(AudioSource)).GetComponent<AudioSource>();
         audio_source.loop = true;
         audio_source.playOnAwake = false;
-        music.AddComponent<MenuMusicPlayer>();
-
-        Child(root, "Hotkey_Preferences", 5).AddComponent<Hotkey_Preferences>();
-        root.GetComponent<SerializedGameObject>().Set_NextChildID(5);
+        audio_source.gameObject.AddComponent<MenuMusicPlayer>();
+        Prefab_Builder.Child(root, "Hotkey_Preferences", typeof(Hotkey_Preferences));
         return root;
-    }
-
-    static GameObject Child(GameObject parent, string name, int child_id)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        child.AddComponent<SerializedGameObject>().Set_ChildID(child_id);
-        return child;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -54,6 +55,14 @@ public static class Game_Host
     {
         var report = new StringBuilder();
         report.AppendLine("Scene: " + SceneManager.GetActiveScene().name);
+        foreach (var identity in UnityEngine.Object.FindObjectsOfType<Identity>())
+        {
+            var position = identity.transform.position;
+            var health = identity.GetComponent<Health>();
+            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}",
+                identity.Get_Unit_Type(), identity.GetComponent<Ownership>()?.Get_Owner(), position.x, position.y,
+                health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f));
+        }
         return report.ToString();
     }
 }

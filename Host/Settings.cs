@@ -29,5 +29,35 @@ public static class Settings
         Directory.CreateDirectory(Engine.Persistent_Data_Path);
         Engine.Screen_Width = m_Screen_Width;
         Engine.Screen_Height = m_Screen_Height;
+        Set_Layers();
+    }
+
+    /// <summary>Unity's built-in layers, then the game's (LayerNames) from layer 8 on.</summary>
+    public static readonly string[] m_Layers =
+    {
+        "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+        LayerNames.m_Obstacles, LayerNames.m_Obstacles_Land, LayerNames.m_Obstacles_Water,
+        LayerNames.m_Entities_Neutral, LayerNames.m_Entities_WWA, LayerNames.m_Entities_EAO,
+        LayerNames.m_Detector_All, LayerNames.m_Detector_WWA_Neutral, LayerNames.m_Detector_EAO_Neutral,
+        LayerNames.m_Resources, LayerNames.m_Corpses_Neutral, LayerNames.m_Corpses_WWA, LayerNames.m_Corpses_EAO,
+    };
+
+    /// <summary>
+    /// The 2D collision matrix: detectors touch nothing, until LayerCollisionMatrix lets each
+    /// detector sense the entity layers it lists.
+    /// </summary>
+    static void Set_Layers()
+    {
+        for (int layer = 0; layer < m_Layers.Length; layer++)
+        {
+            if (m_Layers[layer] != null) Engine.Set_Layer_Name(layer, m_Layers[layer]);
+        }
+        foreach (var detector in new[] { LayerNames.m_Detector_All, LayerNames.m_Detector_WWA_Neutral, LayerNames.m_Detector_EAO_Neutral })
+        {
+            for (int layer = 0; layer < 32; layer++)
+            {
+                Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(detector), layer, true);
+            }
+        }
     }
 }

@@ -1,5 +1,4 @@
 // ReSharper disable RedundantUsingDirective
-using LanraVia_SuperTiled2Unity.Scripts.SuperTiled2Unity.Helpers;
 using SuperTiled2Unity;
 using System;
 using UnityEngine;

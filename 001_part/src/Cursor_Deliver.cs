@@ -1,4 +1,3 @@
-using LanraVia_SuperTiled2Unity.Scripts.SuperTiled2Unity.Helpers;
 using UnityEngine;
 
 

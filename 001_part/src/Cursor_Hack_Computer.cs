@@ -1,4 +1,3 @@
-using LanraVia_SuperTiled2Unity.Scripts.SuperTiled2Unity.Helpers;
 using SuperTiled2Unity;
 using UnityEngine;
 using UnityEngine.Assertions;

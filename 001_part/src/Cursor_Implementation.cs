@@ -16,7 +16,7 @@ public abstract class Cursor_Implementation
     /// <summary>
     /// Null means the mode does not apply here.
     /// </summary>
-    public abstract (Texture2D, ClickCallback)? Use_Cursor(Vector2 cursor_position, Identity identity, Collider2D collider); //Customized 'click' behavior depending on the cursor icon.
+    public abstract (Texture2D texture_2d, ClickCallback callback_nullable)? Use_Cursor(Vector2 cursor_position, Identity identity, Collider2D collider); //Customized 'click' behavior depending on the cursor icon.
 
     public virtual void Init(SuperMap superMap)
     {

@@ -1,12 +1,9 @@
 // ReSharper disable RedundantUsingDirective
 using System;
 using System.Collections.Generic;
-using LanraVia_SuperTiled2Unity.Scripts.SuperTiled2Unity.Helpers;
-using PropertyAttributes;
 using SuperTiled2Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = Debug_Logger.Debug;
 
 
 /// <summary>

@@ -17,6 +17,11 @@ public class GameSpeedHotkey : IngameHotkey
     /// </summary>
     protected static int m_GameSpeed = System.Array.IndexOf( m_GameSpeeds, 1f );
 
+    /// <summary>
+    /// While paused the game stands still whatever speed is selected.
+    /// </summary>
+    protected static bool m_Paused;
+
 
 
     /// <summary>
@@ -47,6 +52,16 @@ public class GameSpeedHotkey : IngameHotkey
     {
         // The index is static, so all instances share one selected speed. It starts at the 1x
         // entry, index 2.
-        Time.timeScale = m_GameSpeeds[ m_GameSpeed ];
+        Time.timeScale = m_Paused ? 0f : m_GameSpeeds[ m_GameSpeed ];
+    }
+
+    /// <summary>
+    /// Pauses a running game and resumes a paused one at the selected speed.
+    /// </summary>
+    public static void Toggle_Pause()
+    {
+        m_Paused = !m_Paused;
+
+        Update_GameSpeed();
     }
 }

@@ -117,8 +117,8 @@ public class Health : JsonSerializedMonoBehaviour
 
 	public virtual void Set_Health(
 		float health,
-		Identity attacker,
-		bool silent_death)
+		Identity attacker = null,
+		bool silent_death = false)
 	{
 		// Once health is zero no further change is applied, so Death runs at most once through
 		// this path; an unchanged value sends no notification either.

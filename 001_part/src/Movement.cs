@@ -137,7 +137,7 @@ public class Movement : JsonSerializedMonoBehaviour
 
 	public virtual void Move_To(
 		Vector3 target_position,
-		bool queue)
+		bool queue = false)
 	{
         m_Picked_Random_Pos = false;
 		Reset_Speed();

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine;
 
 /// <summary>
@@ -15,6 +17,7 @@ public class Ownership : JsonSerializedMonoBehaviour
         Neutral_Player,
         West_World_Alliance,
         Empire_Ascending_Order,
+        NONE,
     }
 
     // Serialized Fields

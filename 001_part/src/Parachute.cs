@@ -1,4 +1,3 @@
-using Gilzoide.SerializedComponents;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
-using Gilzoide.SerializedComponents;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine;
 
 public class Patrol_Point_Processor : JsonSerializedMonoBehaviour

@@ -1,4 +1,6 @@
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine;
 
 public class Patrol_Point_Processor_Airplane : Patrol_Point_Processor

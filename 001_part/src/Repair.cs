@@ -1,4 +1,3 @@
-using Gilzoide.SerializedComponents;
 using System.Collections.Generic;
 using UnityEngine;
 

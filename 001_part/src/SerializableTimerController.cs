@@ -73,7 +73,7 @@ public class SerializableTimerController : JsonSerializedMonoBehaviour
         /// Must be called after every load, because only m_Time is saved and the callback and pool
         /// entry are not.
         /// </summary>
-        public virtual void Init_Timer(Return_Method return_method)
+        public virtual void Init_Timer(Return_Method return_method = null)
         {
             m_Return_Method = return_method;
             if (m_Time > 0) {

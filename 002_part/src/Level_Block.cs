@@ -53,8 +53,8 @@ public class Level_Block : MonoBehaviour {
     // Active beats ownership: an active block is drawn in the active colour even if a faction owns
     // it.
     GetComponent<Image>().color = m_Level_Scene_Name != ""   ?   m_Color_Active
-                                : m_Owner == Ownership.Faction.EAO ? m_Color_EAO
-                                : m_Owner == Ownership.Faction.WWA ? m_Color_WWA
+                                : m_Owner == Ownership.Faction.Empire_Ascending_Order ? m_Color_EAO
+                                : m_Owner == Ownership.Faction.West_World_Alliance ? m_Color_WWA
                                 : m_Color_Neutral;
   }
 
@@ -67,7 +67,7 @@ public class Level_Block : MonoBehaviour {
     if (m_Level_Scene_Name != "") {
       transform.SetParent (foreground_2.transform);
     }
-    else  if (m_Owner != Ownership.Faction.None) {
+    else  if (m_Owner != Ownership.Faction.Neutral_Player) {
       transform.SetParent (foreground_1.transform);
     }
   }

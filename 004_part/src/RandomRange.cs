@@ -7,7 +7,7 @@ public static class RandomRange {
 	/// </summary>
 	public static bool enabled = true;
 
-	public static float GetRandom( float min, float max ) {
+	public static float GetRandom( float min = 0f, float max = 1f ) {
 		Assert_Enabled();
 		return Random.Range( min, max );
 	}

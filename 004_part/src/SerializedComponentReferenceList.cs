@@ -5,7 +5,7 @@ using UnityEngine;
 
 [Serializable]
 public abstract class SerializedComponentReferenceList<T> : IEnumerable, IGUIDSerializationCallbackReceiver, IEnumerable<T> where T : Component {
-	[SerializeField, ReadOnly] protected List<string> m_GUIDs;
+	[SerializeField, ReadOnly] protected List<string> m_GUIDs = new List<string>();
 	protected List<T> m_List = new List<T>();
 
 	public virtual int Count {

@@ -85,6 +85,11 @@ namespace Cinemachine
 
         internal override float Orthographic_Size { get { return m_Lens.OrthographicSize; } }
 
+        /// <summary>
+        /// Not in stock Cinemachine: takes over at once the follow target that code has set.
+        /// </summary>
+        public void StoreReferences() { Update_State(); }
+
         internal override void Update_State()
         {
             if (m_Follow == null) return;

@@ -72,6 +72,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics2D.Reset();
+            Array.Clear(LayerMask.s_Names, 0, LayerMask.s_Names.Length);
             SceneManager.Reset();
             Dont_Destroy_On_Load_Scene = new Scene_Data("DontDestroyOnLoad");
             s_Active_Scene = new Scene_Data("");
@@ -82,6 +83,8 @@ namespace UnityEngine
         // ------------------------------------------------------------------ host set-up
 
         public static void Register_Scene(string name, Action build) { s_Scene_Builders[name] = build; }
+        /// <summary>Names a layer, as the project's tag and layer settings do.</summary>
+        public static void Set_Layer_Name(int layer, string name) { LayerMask.s_Names[layer] = name; }
         public static IEnumerable<string> Scene_Names { get { return s_Scene_Builders.Keys; } }
         /// <summary>Makes an asset that Resources.Load finds under the path.</summary>
         public static void Register_Resource(string path, Object asset) { s_Resources[path] = asset; }

@@ -125,7 +125,9 @@ namespace UnityEngine
 
         public bool IsTouching(Collider2D collider)
         {
-            return collider != null && collider != this && isActiveAndEnabled && collider.isActiveAndEnabled && Geometry.Overlap(this, collider);
+            // Contacts exist only between layers the collision matrix lets collide.
+            return collider != null && collider != this && isActiveAndEnabled && collider.isActiveAndEnabled
+                && !Physics2D.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer) && Geometry.Overlap(this, collider);
         }
 
         public int OverlapCollider(ContactFilter2D contactFilter, List<Collider2D> results)
@@ -284,7 +286,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider2D> Overlapping(Collider2D own, ContactFilter2D filter)
         {
-            return Engine.Active_Components<Collider2D>().Where(c => c != own && filter.Accepts(c) && !s_Ignore[own.gameObject.layer, c.gameObject.layer]
+            return Engine.Active_Components<Collider2D>().Where(c => c != own && filter.Accepts(c)
                                                                      && c.attachedRigidbody != own.attachedRigidbody && Geometry.Overlap(own, c)).ToList();
         }
 

@@ -82,9 +82,15 @@ namespace UnityEngine
                 || (type.IsValueType && Is_Engine_Type(type));
         }
 
+        /// <summary>Unity makes serialized objects without needing a parameterless constructor.</summary>
         static object Create(Type type)
         {
-            return type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
+            if (type.IsValueType) return Activator.CreateInstance(type);
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            }
+            return Activator.CreateInstance(type, true);
         }
 
         /// <summary>The value Unity gives a serialized field that holds null.</summary>
@@ -94,7 +100,7 @@ namespace UnityEngine
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (Is_List(type)) return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type) || depth >= Max_Depth || type.IsAbstract || type.IsInterface) return null;
-            if (type.IsClass && !Is_Engine_Type(type) && Is_Serializable_Type(type) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            if (type.IsClass && !Is_Engine_Type(type) && Is_Serializable_Type(type))
             {
                 var value = Create(type);
                 Normalize(value, depth + 1);

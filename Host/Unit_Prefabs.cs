@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using Pathfinding;
+using UnityEngine;
+
+/// <summary>
+/// The unit prefabs of the first level and what they spawn. A unit is laid out as the code finds
+/// it: the root, the logic object (identity, health, movement, attack), under it the detector (its
+/// vision) and the fire zone (its attack range), and the sprite object beside the logic object.
+/// </summary>
+public static class Unit_Prefabs
+{
+    public static GameObject m_Soldier, m_Grenadier, m_Dog, m_Humvee, m_Noyi;
+    public static GameObject m_Destination, m_Bullet, m_Grenade, m_Humvee_Wreck, m_Formation;
+
+    public const string m_Graph_Infantry = "Ground Small";
+    public const string m_Graph_Vehicle = "Ground Big";
+
+    public static void Create()
+    {
+        Engine.Make_Asset(() =>
+        {
+            m_Destination = Prefab_Builder.Root("Destination");
+            m_Bullet = Projectile("Bullet");
+            m_Grenade = Projectile("Grenade");
+            m_Humvee_Wreck = Prefab_Builder.Root("Humvee_Wreck", typeof(SpriteRenderer), typeof(Auto_Destroy));
+            m_Formation = Prefab_Builder.Root("Formation", typeof(Seeker), typeof(AIPath), typeof(AIDestinationQueueSetter));
+            Inspector.Set(m_Formation.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
+
+            m_Soldier = Unit("Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f);
+            Inspector.Set(Logic(m_Soldier).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+
+            m_Grenadier = Unit("Grenadier", Identity.EntityType.Grenadier, typeof(Attack_Grenadier), typeof(Sprite_Logic), 1.5f, 0.7f, 0.1f);
+            Inspector.Set(Logic(m_Grenadier).GetComponent<Attack_Grenadier>(), "m_Bullet_Prefab", m_Grenade);
+
+            m_Dog = Unit("Dog", Identity.EntityType.Dog, typeof(Attack_Melee), typeof(Sprite_Logic), 1.5f, 0.15f, 0.1f);
+
+            m_Noyi = Unit("Noyi", Identity.EntityType.Noyi, typeof(Attack_Mind_Control), typeof(Sprite_Logic), 1.5f, 0.8f, 0.1f);
+            Inspector.Set(Logic(m_Noyi).GetComponent<Attack_Mind_Control>(), "m_Can_Attack_Position", false);
+
+            m_Humvee = Unit("Humvee", Identity.EntityType.Humvee, typeof(Attack_Range), typeof(Sprite_Humvee), 1.8f, 1f, 0.2f);
+            Inspector.Set(Logic(m_Humvee).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+            Inspector.Set(Logic(m_Humvee).GetComponent<SeekerGraph>(), "m_Graph_Name", m_Graph_Vehicle);
+            var bumper = Prefab_Builder.Child(Logic(m_Humvee), "Bumper", typeof(Humvee_Bumper));
+            Trigger_Zone(bumper, 0.15f);
+            var wreck = new EntitySpawn.Spawn_Prefab();
+            wreck.m_Prefabs.Add(m_Humvee_Wreck);
+            Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck });
+            return 0;
+        });
+    }
+
+    public static GameObject Logic(GameObject unit) { return unit.transform.Find("Logic").gameObject; }
+
+    /// <summary>
+    /// A unit of the type; vision and range are the radii of its detector and fire zone, size the
+    /// side of its sprite's collider.
+    /// </summary>
+    static GameObject Unit(string name, Identity.EntityType type, Type attack, Type sprite_logic, float vision, float range, float size)
+    {
+        var root = Prefab_Builder.Root(name);
+        var logic = Prefab_Builder.Child(root, "Logic", typeof(Identity), typeof(Ownership), typeof(Health), typeof(Seeker), typeof(AIPath),
+                                         typeof(AIDestinationQueueSetter), typeof(Movement), typeof(SeekerGraph), attack,
+                                         typeof(Mind_Control_Receiver), typeof(Death_Alert));
+        Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
+        Inspector.Set(logic.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
+        Inspector.Set(logic.GetComponent<SeekerGraph>(), "m_Graph_Name", m_Graph_Infantry);
+        var ai_path = logic.GetComponent<AIPath>();
+        ai_path.endReachedDistance = 0.05f;
+
+        var detector = Prefab_Builder.Child(logic, "Detector", typeof(Enemy_Detector), typeof(Enemy_Alert));
+        Trigger_Zone(detector, vision);
+        var fire_zone = Prefab_Builder.Child(logic, "Fire_Zone", typeof(Immediate_Target));
+        Trigger_Zone(fire_zone, range);
+
+        var sprite = Prefab_Builder.Child(root, "Sprite", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), sprite_logic);
+        sprite.GetComponent<BoxCollider2D>().size = new Vector2(size, size);
+        sprite.GetComponent<Animator>().runtimeAnimatorController = Assets.m_Unit_Animations;
+        return root;
+    }
+
+    /// <summary>A circle trigger with a kinematic body, so it gets trigger messages.</summary>
+    static void Trigger_Zone(GameObject zone, float radius)
+    {
+        var circle = zone.AddComponent<CircleCollider2D>();
+        circle.isTrigger = true;
+        circle.radius = radius;
+        zone.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+    }
+
+    static GameObject Projectile(string name)
+    {
+        var root = Prefab_Builder.Root(name);
+        Prefab_Builder.Child(root, "Logic", typeof(Bullet_Logic));
+        Prefab_Builder.Child(root, "Sprite", typeof(SpriteRenderer));
+        return root;
+    }
+}

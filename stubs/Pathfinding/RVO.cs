@@ -1,0 +1,45 @@
+// Stand-in for the local avoidance parts of the A* Pathfinding Project 4.3 (the real package is not
+// available here): RVOController and RVODestinationCrowdedBehavior hold the settings the game
+// changes; no avoidance is simulated. Written for this project from the game's calls and the
+// package's documented behaviour; it is not the real package and contains none of its code.
+using UnityEngine;
+
+namespace Pathfinding.RVO
+{
+    /// <summary>The local avoidance agent of a unit. It holds its settings; agents do not avoid each other here.</summary>
+    public class RVOController : MonoBehaviour
+    {
+        /// <summary>How strongly other agents give way to this one (0 to 1).</summary>
+        public float priority = 0.5f;
+        public float radius = 0.5f;
+        public bool locked;
+    }
+
+    /// <summary>Stops an agent whose destination is crowded. Without avoidance it only keeps its flags.</summary>
+    public struct RVODestinationCrowdedBehavior
+    {
+        /// <summary>Turns the behaviour on or off.</summary>
+        public bool enabled;
+        /// <summary>The share of the area around the destination that counts as crowded.</summary>
+        public float densityThreshold;
+        public bool returnAfterBeingPushedAway;
+        bool m_Reached_Destination;
+
+        public RVODestinationCrowdedBehavior(bool enabled, float densityFraction, bool returnAfterBeingPushedAway)
+        {
+            this.enabled = enabled;
+            densityThreshold = densityFraction;
+            this.returnAfterBeingPushedAway = returnAfterBeingPushedAway;
+            m_Reached_Destination = false;
+        }
+
+        /// <summary>True once the behaviour has decided the destination is reached.</summary>
+        public bool reachedDestination { get { return m_Reached_Destination; } }
+
+        /// <summary>Marks the destination as no longer reached, so the agent tries again to move on.</summary>
+        public void ClearDestinationReached()
+        {
+            m_Reached_Destination = false;
+        }
+    }
+}
