@@ -26,6 +26,7 @@ public static class Unit_Prefabs
             m_Humvee_Wreck = Prefab_Builder.Root("Humvee_Wreck", typeof(SpriteRenderer), typeof(Auto_Destroy));
             m_Formation = Prefab_Builder.Root("Formation", typeof(Seeker), typeof(AIPath), typeof(AIDestinationQueueSetter));
             Inspector.Set(m_Formation.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
+            m_Formation.GetComponent<AIPath>().endReachedDistance = 0.05f;
 
             m_Soldier = Unit("Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f);
             Inspector.Set(Logic(m_Soldier).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);

@@ -22,6 +22,9 @@ public abstract class Formation : JsonSerializedMonoBehaviour
     [Tooltip("The grid points, one per unit.")]
     [SerializeField, ReadOnly] protected Serialized_GameObject_List m_Grid_Points = new Serialized_GameObject_List();
 
+    [Tooltip("A destination given before the formation started, or positiveInfinity.")]
+    [SerializeField, ReadOnly] protected Vector3 m_Pending_Destination = Vector3.positiveInfinity;
+
     protected AIPath m_AIPath;
     protected AIDestinationQueueSetter m_AIDestinationQueueSetter;
 
@@ -121,11 +124,32 @@ public abstract class Formation : JsonSerializedMonoBehaviour
     }
 
     /// <summary>
+    /// A formation made in this frame gets its first destination once its path agent has started.
+    /// </summary>
+    protected override void Start_Serialized()
+    {
+        base.Start_Serialized();
+
+        if (m_Pending_Destination.x != Mathf.Infinity)
+        {
+            m_AIDestinationQueueSetter.Set_Destination(m_Pending_Destination, false);
+            m_Pending_Destination = Vector3.positiveInfinity;
+        }
+    }
+
+    /// <summary>
     /// Sends the formation to the position; every unit follows its grid point.
     /// </summary>
     public virtual void Move_To(Vector3 target_position, bool queue)
     {
-        m_AIDestinationQueueSetter.Set_Destination(target_position, queue);
+        if (m_FirstStart)
+        {
+            m_AIDestinationQueueSetter.Set_Destination(target_position, queue);
+        }
+        else
+        {
+            m_Pending_Destination = target_position;
+        }
 
         foreach (Movement unit in m_Units)
         {

@@ -91,4 +91,28 @@ public class Unit_Side_Tests : Level_Test
         Assert.Null(Target_Of(soldier));
         Assert.Null(Target_Of(enemy));
     }
+
+    [Fact]
+    public void A_Formation_Moves_Its_Units_Together_And_Disbanding_Frees_Them()
+    {
+        var units = new[] { 5.6f, 5.9f, 6.2f }.Select(x => Spawn(Unit_Prefabs.m_Soldier, WWA, x, 1f).GetComponent<Movement>()).ToList();
+        Frames(2);
+        var manager = Map_Controller.GetComponentInChildren<FormationManager>();
+        Assert.Null(manager.GetFormationType(units));
+
+        var formation = manager.CreateFormation(units, typeof(Formation_Box), null);
+        Assert.Same(formation, manager.GetFormation(units));
+        Assert.Equal(typeof(Formation_Box), manager.GetFormationType(units));
+        var target = new Vector3(7f, 2f, 0f);
+        formation.Move_To(target, false);
+
+        Assert.True(Run_Until(() => units.All(u => Vector2.Distance(u.transform.position, u.m_Formation.Get().GetGridPoint(u).position) < 0.1f)
+                                    && Vector2.Distance(formation.transform.position, target) < 0.1f, 1800));
+        Assert.Equal(3, units.Select(u => formation.GetGridPoint(u).position).Distinct().Count());
+
+        manager.DisbandUnits(units);
+        Frames(1);
+        Assert.True(formation == null);
+        Assert.All(units, u => Assert.False(u.m_Formation.Has()));
+    }
 }
