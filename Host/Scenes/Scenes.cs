@@ -104,23 +104,24 @@ public static partial class Scenes
         UI_Builder.Text(canvas, "Stat_GameTime", new Vector2(700f, 800f)).gameObject.AddComponent<Stat_GameTime>();
         UI_Builder.Text(canvas, "Stat_Units_Killed", new Vector2(700f, 740f)).gameObject.AddComponent<Stat_Units_Killed>();
         UI_Builder.Text(canvas, "Stat_Units_Lost", new Vector2(700f, 680f)).gameObject.AddComponent<Stat_Units_Lost>();
-        Add_Percent_Bar<Stat_Military_Efficiency>(canvas, "Stat_Military_Efficiency", 620f);
-        Add_Percent_Bar<Stat_Economic_Efficiency>(canvas, "Stat_Economic_Efficiency", 560f);
+        Add_Percent_Bar<Stat_Military_Efficiency>(canvas, "Stat_Military_Efficiency", new Vector2(700f, 620f));
+        Add_Percent_Bar<Stat_Economic_Efficiency>(canvas, "Stat_Economic_Efficiency", new Vector2(700f, 560f));
 
         var score = UI_Builder.Element(canvas, "Score_Manager", new Vector2(1300f, 540f), new Vector2(600f, 800f));
         score.AddComponent<Score_Manager>();
-        Add_Percent_Bar<Stat_Total_Score>(score.transform, "Stat_Total_Score", 880f);
+        Add_Percent_Bar<Stat_Total_Score>(score.transform, "Stat_Total_Score", new Vector2(1300f, 880f));
         var board = UI_Builder.Element(score.transform, "Score_Board", new Vector2(1300f, 500f), new Vector2(600f, 500f)).AddComponent<Score_Board>();
         Inspector.Set(board, "m_Color_Highlighted", Color.yellow);
         Inspector.Set(board, "m_Text_Dates", UI_Builder.Text(board.transform, "Dates", new Vector2(1150f, 500f)));
         Inspector.Set(board, "m_Text_Scores", UI_Builder.Text(board.transform, "Scores", new Vector2(1450f, 500f)));
     }
 
-    static void Add_Percent_Bar<T>(Transform parent, string name, float y) where T : Stat_PercentBar
+    /// <summary>A percentage text with its bar to the right of it.</summary>
+    static void Add_Percent_Bar<T>(Transform parent, string name, Vector2 position) where T : Stat_PercentBar
     {
-        var text = UI_Builder.Text(parent, name, new Vector2(parent.position.x > 0f ? 1300f : 700f, y));
+        var text = UI_Builder.Text(parent, name, position);
         var bar = text.gameObject.AddComponent<T>();
         Inspector.Set(bar, "m_Text", text);
-        Inspector.Set(bar, "m_Image", UI_Builder.Bar(text.transform, "Bar", new Vector2(text.transform.position.x + 300f, y)));
+        Inspector.Set(bar, "m_Image", UI_Builder.Bar(text.transform, "Bar", position + new Vector2(300f, 0f)));
     }
 }
