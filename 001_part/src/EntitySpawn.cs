@@ -22,10 +22,8 @@ public class EntitySpawn : MonoBehaviour
     /// Spawns one prefab of each given list at the position, under parent or else under this
     /// container. Empty lists spawn nothing.
     /// </summary>
-    public virtual List<SerializedPrefabInstance> Spawn_Prefabs(List<Spawn_Prefab> spawn_prefabs, Vector3 position, Transform parent = null)
+    public virtual void Spawn_Prefabs(List<Spawn_Prefab> spawn_prefabs, Vector3 position, Transform parent = null)
     {
-        var instances = new List<SerializedPrefabInstance>();
-
         foreach (Spawn_Prefab spawn_prefab in spawn_prefabs)
         {
             if (spawn_prefab.m_Prefabs.Count == 0)
@@ -34,9 +32,7 @@ public class EntitySpawn : MonoBehaviour
             }
 
             GameObject prefab = spawn_prefab.m_Prefabs[RandomRange.GetRandomInt(0, spawn_prefab.m_Prefabs.Count)];
-            instances.Add(GUID_Manager.Instantiate_Serialized(prefab, position, Quaternion.identity, parent != null ? parent : transform));
+            GUID_Manager.Instantiate_Serialized(prefab, position, Quaternion.identity, parent != null ? parent : transform);
         }
-
-        return instances;
     }
 }

@@ -13,10 +13,7 @@ namespace Cinemachine
     public struct LensSettings
     {
         public float OrthographicSize;
-        public float FieldOfView;
-        public float NearClipPlane;
-        public float FarClipPlane;
-        public static LensSettings Default { get { return new LensSettings { OrthographicSize = 5f, FieldOfView = 40f, NearClipPlane = 0.1f, FarClipPlane = 5000f }; } }
+        public static LensSettings Default { get { return new LensSettings { OrthographicSize = 5f }; } }
     }
 
     [Serializable]
@@ -38,7 +35,6 @@ namespace Cinemachine
             public CinemachineBlendDefinition m_Blend;
         }
 
-        public const string kBlendFromAnyCameraLabel = "**ANY CAMERA**";
         public CustomBlend[] m_CustomBlends = new CustomBlend[0];
     }
 
@@ -46,12 +42,8 @@ namespace Cinemachine
     {
         public int m_Priority = 10;
         public Transform m_Follow;
-        public Transform m_LookAt;
         [NonSerialized] internal int m_Activation_Order;
         static int s_Activations;
-
-        public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
-        public int Priority { get { return m_Priority; } set { m_Priority = value; } }
 
         protected virtual void OnEnable() { m_Activation_Order = ++s_Activations; }
 
@@ -101,8 +93,6 @@ namespace Cinemachine
 
     public class CinemachineConfiner : MonoBehaviour
     {
-        public enum Mode { Confine2D, Confine3D }
-        public Mode m_ConfineMode = Mode.Confine2D;
         public Collider2D m_BoundingShape2D;
         public bool m_ConfineScreenEdges = true;
 

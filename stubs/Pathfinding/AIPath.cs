@@ -45,7 +45,7 @@ namespace Pathfinding
         public CloseToDestinationMode whenCloseToDestination = CloseToDestinationMode.Stop;
         /// <summary>Seconds between automatic path searches.</summary>
         public float repathRate = 0.5f;
-        /// <summary>The crowded-destination settings; without local avoidance only its flags are kept.</summary>
+        /// <summary>The crowded-destination settings; without local avoidance only its enabled flag is kept.</summary>
         public RVODestinationCrowdedBehavior rvoDensityBehavior = new RVODestinationCrowdedBehavior(true, 0.5f, false);
         /// <summary>While true the agent does not move (it still searches paths).</summary>
         public bool isStopped;
@@ -81,14 +81,6 @@ namespace Pathfinding
 
         /// <summary>This frame's movement divided by the frame's time.</summary>
         public Vector3 velocity { get { return m_Velocity; } }
-
-        public bool hasPath { get { return m_Path != null; } }
-
-        /// <summary>Searches finish at once, so no path is ever pending.</summary>
-        public bool pathPending { get { return false; } }
-
-        /// <summary>The point the agent is heading for.</summary>
-        public Vector3 steeringTarget { get { return m_Path != null ? m_Path[m_Waypoint] : position; } }
 
         /// <summary>The distance along the path to its end (in the XY plane); infinity without a path.</summary>
         public float remainingDistance

@@ -22,10 +22,6 @@ public class AstarPath : MonoBehaviour
     /// <summary>Scan the graphs in Awake (the game adds its graphs later and scans them itself).</summary>
     public bool scanOnStartup = true;
 
-    public NavGraph[] graphs { get { return data.graphs; } }
-
-    public bool isScanning { get { return false; } }
-
     protected virtual void Awake()
     {
         active = this;
@@ -46,27 +42,6 @@ public class AstarPath : MonoBehaviour
         }
     }
 
-    /// <summary>Scans one graph.</summary>
-    public void Scan(NavGraph graphToScan)
-    {
-        if (graphToScan == null) throw new ArgumentNullException(nameof(graphToScan));
-        graphToScan.Scan_Internal();
-    }
-
-    /// <summary>Scans the given graphs (all graphs when null).</summary>
-    public void Scan(NavGraph[] graphsToScan)
-    {
-        if (graphsToScan == null)
-        {
-            Scan();
-            return;
-        }
-        foreach (var graph in graphsToScan)
-        {
-            if (graph != null) graph.Scan_Internal();
-        }
-    }
-
     /// <summary>Rescans the nodes of every graph that lie inside the bounds (grown by the nodes'
     /// collision radius), at once.</summary>
     public void UpdateGraphs(Bounds bounds)
@@ -75,15 +50,6 @@ public class AstarPath : MonoBehaviour
         {
             if (graph != null) graph.Update_Bounds(bounds);
         }
-    }
-
-    /// <summary>Updates are applied at once, so there is nothing to flush.</summary>
-    public void FlushGraphUpdates() {}
-
-    /// <summary>The nearest node of any graph, without constraints.</summary>
-    public NNInfo GetNearest(Vector3 position)
-    {
-        return GetNearest(position, NNConstraint.None);
     }
 
     /// <summary>The nearest node the constraint accepts, over the graphs the constraint accepts
@@ -121,9 +87,6 @@ namespace Pathfinding
         /// <summary>The graphs; a graph's index here is its graphIndex.</summary>
         public NavGraph[] graphs = new NavGraph[0];
 
-        /// <summary>The first grid graph, or null.</summary>
-        public GridGraph gridGraph { get { return (GridGraph)FindGraphOfType(typeof(GridGraph)); } }
-
         /// <summary>Adds a new graph of the type (a NavGraph subclass) and returns it; scan to build its nodes.</summary>
         public NavGraph AddGraph(Type type)
         {
@@ -132,7 +95,6 @@ namespace Pathfinding
                 throw new ArgumentException("Cannot add a graph of type " + type);
             }
             var graph = (NavGraph)Activator.CreateInstance(type);
-            graph.active = AstarPath.active;
             graph.graphIndex = (uint)graphs.Length;
             var list = new List<NavGraph>(graphs) { graph };
             graphs = list.ToArray();
@@ -149,16 +111,6 @@ namespace Pathfinding
             graphs = new NavGraph[0];
         }
 
-        /// <summary>Removes the graph; its slot stays empty so the other indices keep their meaning.</summary>
-        public bool RemoveGraph(NavGraph graph)
-        {
-            int index = Array.IndexOf(graphs, graph);
-            if (index < 0) return false;
-            graph.Destroy_Nodes();
-            graphs[index] = null;
-            return true;
-        }
-
         /// <summary>The first graph the predicate accepts, or null.</summary>
         public NavGraph FindGraph(Func<NavGraph, bool> predicate)
         {
@@ -167,23 +119,6 @@ namespace Pathfinding
                 if (graph != null && predicate(graph)) return graph;
             }
             return null;
-        }
-
-        /// <summary>The first graph of exactly this type, or null.</summary>
-        public NavGraph FindGraphOfType(Type type)
-        {
-            return FindGraph(graph => graph.GetType() == type);
-        }
-
-        /// <summary>The index of the graph, or -1.</summary>
-        public int GetGraphIndex(NavGraph graph)
-        {
-            return Array.IndexOf(graphs, graph);
-        }
-
-        internal bool Holds(NavGraph graph)
-        {
-            return graph != null && Array.IndexOf(graphs, graph) >= 0;
         }
 
         internal bool Has_Graphs()

@@ -11,35 +11,21 @@ namespace Pathfinding.RVO
     {
         /// <summary>How strongly other agents give way to this one (0 to 1).</summary>
         public float priority = 0.5f;
-        public float radius = 0.5f;
-        public bool locked;
     }
 
-    /// <summary>Stops an agent whose destination is crowded. Without avoidance it only keeps its flags.</summary>
+    /// <summary>Stops an agent whose destination is crowded. Without avoidance it only keeps its enabled flag.</summary>
     public struct RVODestinationCrowdedBehavior
     {
         /// <summary>Turns the behaviour on or off.</summary>
         public bool enabled;
-        /// <summary>The share of the area around the destination that counts as crowded.</summary>
-        public float densityThreshold;
-        public bool returnAfterBeingPushedAway;
-        bool m_Reached_Destination;
 
         public RVODestinationCrowdedBehavior(bool enabled, float densityFraction, bool returnAfterBeingPushedAway)
         {
             this.enabled = enabled;
-            densityThreshold = densityFraction;
-            this.returnAfterBeingPushedAway = returnAfterBeingPushedAway;
-            m_Reached_Destination = false;
         }
 
-        /// <summary>True once the behaviour has decided the destination is reached.</summary>
-        public bool reachedDestination { get { return m_Reached_Destination; } }
-
-        /// <summary>Marks the destination as no longer reached, so the agent tries again to move on.</summary>
-        public void ClearDestinationReached()
-        {
-            m_Reached_Destination = false;
-        }
+        /// <summary>Marks the destination as no longer reached, so the agent tries again to move on.
+        /// Without avoidance it is never marked reached, so there is nothing to clear.</summary>
+        public void ClearDestinationReached() {}
     }
 }

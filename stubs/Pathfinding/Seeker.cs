@@ -13,8 +13,5 @@ namespace Pathfinding
 
         /// <summary>The tags paths may enter (a bit per tag); all by default.</summary>
         public int traversableTags = -1;
-
-        /// <summary>Extra cost per tag; kept for the callers, the search does not use it.</summary>
-        public int[] tagPenalties = new int[32];
     }
 }

@@ -11,7 +11,6 @@ namespace SuperTiled2Unity
     public class CustomProperty
     {
         public string m_Name;
-        public string m_Type = "string";
         public string m_Value;
     }
 
@@ -26,18 +25,9 @@ namespace SuperTiled2Unity
         }
     }
 
-    public class SuperMap : MonoBehaviour
-    {
-        public int m_Width;
-        public int m_Height;
-        public int m_TileWidth;
-        public int m_TileHeight;
-    }
+    public class SuperMap : MonoBehaviour {}
 
-    public class SuperLayer : MonoBehaviour
-    {
-        public string m_TiledName;
-    }
+    public class SuperLayer : MonoBehaviour {}
 
     public class SuperTileLayer : SuperLayer {}
     public class SuperObjectLayer : SuperLayer {}

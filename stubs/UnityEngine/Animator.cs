@@ -11,11 +11,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public class Motion : Object {}
-    public class AnimationClip : Motion
-    {
-        public float length;
-        public float frameRate = 60f;
-    }
+    public class AnimationClip : Motion {}
 
     public class RuntimeAnimatorController : Object
     {
@@ -24,14 +20,12 @@ namespace UnityEngine
             public string m_Name;
             public float m_Length = 1f;
             public string m_Next_After_Length;
-            public AnimationClip m_Clip;
             public readonly List<StateMachineBehaviour> m_Behaviours = new List<StateMachineBehaviour>();
         }
 
         public readonly List<State> m_States = new List<State>();
+        /// <summary>from null means from any state.</summary>
         public readonly List<(string from, string trigger, string to)> m_Transitions = new List<(string, string, string)>();
-
-        public AnimationClip[] animationClips { get { return m_States.Where(s => s.m_Clip != null).Select(s => s.m_Clip).ToArray(); } }
 
         /// <summary>The first state added is the default state.</summary>
         public State Add_State(string name, float length, params StateMachineBehaviour[] behaviours)
@@ -42,9 +36,6 @@ namespace UnityEngine
             return state;
         }
 
-        /// <summary>from null means from any state.</summary>
-        public void Add_Transition(string from, string trigger, string to) { m_Transitions.Add((from, trigger, to)); }
-
         internal State Find(string name) { return m_States.FirstOrDefault(s => s.m_Name == name); }
     }
 
@@ -52,11 +43,6 @@ namespace UnityEngine
     {
         internal string m_Name;
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public int shortNameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (m_Name ?? "")); } }
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
     }
 
@@ -83,24 +69,9 @@ namespace UnityEngine
             set { m_Controller = value; m_State = null; m_State_Time = 0f; }
         }
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int hash = 23;
-                foreach (char c in name) hash = hash * 31 + c;
-                return hash;
-            }
-        }
-
         public void SetTrigger(string name) { m_Triggers.Add(name); }
-        public void ResetTrigger(string name) { m_Triggers.Remove(name); }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out var v) ? v : 0f; }
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
-        public bool GetBool(string name) { return m_Bools.TryGetValue(name, out var v) && v; }
-        public void SetInteger(string name, int value) { m_Floats[name] = value; }
-        public int GetInteger(string name) { return (int)GetFloat(name); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -108,13 +79,9 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 m_Name = m_State.m_Name,
-                length = m_State.m_Length,
-                speed = speed,
                 normalizedTime = m_State.m_Length > 0f ? m_State_Time / m_State.m_Length : 1f,
             };
         }
-
-        public void Play(string stateName) { Enter(m_Controller?.Find(stateName)); }
 
         /// <summary>Takes the set triggers and advances the current state by deltaTime.</summary>
         public void Update(float deltaTime)

@@ -10,8 +10,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
-
         static void Write(LogType type, string message)
         {
             Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
@@ -19,20 +17,12 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, message?.ToString() ?? "Null"); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message?.ToString() ?? "Null"); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception?.ToString()); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) {}
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) {}
-        public static void DrawRay(Vector3 start, Vector3 dir) {}
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) {}
     }
 
     public static class Application
@@ -45,8 +35,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static string persistentDataPath { get { return Engine.Persistent_Data_Path; } }
         public static string productName { get { return Engine.Product_Name; } }
-        public static string companyName { get { return Engine.Company_Name; } }
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)
@@ -58,26 +46,17 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) { return Engine.Find_Resource(path); }
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            var asset = Engine.Find_Resource(path);
-            return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-        }
         public static T Load<T>(string path) where T : Object { return Engine.Find_Resource(path) as T; }
     }
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Engine.Cursor_Texture = texture;
-            Engine.Cursor_Mode = cursorMode;
         }
     }
 
@@ -86,6 +65,5 @@ namespace UnityEngine
         public static int width { get { return Engine.Screen_Width; } }
         public static int height { get { return Engine.Screen_Height; } }
         public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 96f; } }
     }
 }

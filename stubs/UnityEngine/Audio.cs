@@ -8,20 +8,13 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -30,15 +23,11 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public float volume = 1f;
         public float pitch = 1f;
-        public float spatialBlend;
         public float minDistance = 1f;
         public float maxDistance = 500f;
-        public int priority = 128;
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_Time;
-        [NonSerialized] float m_Delay;
 
         public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }
         public float time { get { return m_Time; } set { m_Time = Mathf.Max(0f, value); } }
@@ -59,25 +48,16 @@ namespace UnityEngine
         {
             if (!isActiveAndEnabled || clip == null) return;
             if (m_Time >= clip.length) m_Time = 0f;
-            m_Delay = 0f;
             m_Playing = true;
         }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
-        public void PlayOneShot(AudioClip clip) {}
-        public void PlayOneShot(AudioClip clip, float volumeScale) {}
         public void Pause() { m_Playing = false; }
-        public void UnPause() { if (clip != null && isActiveAndEnabled) m_Playing = true; }
         public void Stop() { m_Playing = false; m_Time = 0f; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) {}
 
         internal static void Advance_All(float delta_time)
         {
             foreach (var source in Engine.Active_Components<AudioSource>())
             {
                 if (!source.m_Playing || source.clip == null) continue;
-                if (source.m_Delay > 0f) { source.m_Delay -= delta_time; continue; }
                 source.m_Time += delta_time * Mathf.Abs(source.pitch);
                 if (source.m_Time < source.clip.length) continue;
                 if (source.loop && source.clip.length > 0f) source.m_Time %= source.clip.length;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's coroutines and yield instructions (Unity is not available here): nested
-// IEnumerators, null, WaitForSeconds(Realtime), WaitForEndOfFrame, WaitForFixedUpdate,
-// WaitUntil/WaitWhile, AsyncOperation and waiting on another Coroutine. Written from Unity's
-// documented behaviour for this project.
+// IEnumerators, null, WaitForSeconds(Realtime), WaitForEndOfFrame, WaitUntil/WaitWhile,
+// AsyncOperation and waiting on another Coroutine. Written from Unity's documented behaviour for
+// this project.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction {}
-    public sealed class WaitForFixedUpdate : YieldInstruction {}
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -30,8 +29,7 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float m_End;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_End = Time.unscaledTime + time; }
+        public WaitForSecondsRealtime(float time) { m_End = Time.unscaledTime + time; }
         public override bool keepWaiting { get { return Time.unscaledTime < m_End; } }
     }
 
@@ -51,10 +49,9 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Update, Fixed_Update, End_Of_Frame }
+        internal enum Wait { Update, End_Of_Frame }
 
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         Wait m_Phase;
@@ -65,7 +62,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Root = routine;
             m_Stack.Push(routine);
         }
 
@@ -131,9 +127,6 @@ namespace UnityEngine
                             return;
                         case WaitForEndOfFrame _:
                             m_Phase = Wait.End_Of_Frame;
-                            return;
-                        case WaitForFixedUpdate _:
-                            m_Phase = Wait.Fixed_Update;
                             return;
                         case AsyncOperation operation:
                             m_Until = () => operation.isDone;

@@ -31,20 +31,15 @@ namespace UnityEngine
         static readonly List<Object> s_Pending_Destroy = new List<Object>();
         static readonly List<(Object obj, float time)> s_Delayed_Destroy = new List<(Object, float)>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_Invocations = new List<Invocation>();
-
-        class Invocation { public MonoBehaviour m_Target; public string m_Method; public float m_Time; public float m_Repeat; }
 
         /// <summary>Set by Application.Quit; the host ends its loop after the frame.</summary>
         public static bool Quit_Requested { get; internal set; }
         public static string Persistent_Data_Path { get; set; } = "";
         public static string Product_Name { get; set; } = "Game";
-        public static string Company_Name { get; set; } = "";
         public static int Screen_Width { get; set; } = 1920;
         public static int Screen_Height { get; set; } = 1080;
-        /// <summary>The texture and mode of the last Cursor.SetCursor.</summary>
+        /// <summary>The texture of the last Cursor.SetCursor.</summary>
         public static Texture2D Cursor_Texture { get; internal set; }
-        public static CursorMode Cursor_Mode { get; internal set; }
 
         static Engine() { Reset(); }
 
@@ -60,7 +55,6 @@ namespace UnityEngine
             s_Pending_Destroy.Clear();
             s_Delayed_Destroy.Clear();
             s_Coroutines.Clear();
-            s_Invocations.Clear();
             s_Resources.Clear();
             s_Scene_Builders.Clear();
             s_Asset_Mode = 0;
@@ -85,7 +79,6 @@ namespace UnityEngine
         public static void Register_Scene(string name, Action build) { s_Scene_Builders[name] = build; }
         /// <summary>Names a layer, as the project's tag and layer settings do.</summary>
         public static void Set_Layer_Name(int layer, string name) { LayerMask.s_Names[layer] = name; }
-        public static IEnumerable<string> Scene_Names { get { return s_Scene_Builders.Keys; } }
         /// <summary>Makes an asset that Resources.Load finds under the path.</summary>
         public static void Register_Resource(string path, Object asset) { s_Resources[path] = asset; }
         internal static Object Find_Resource(string path) { return s_Resources.TryGetValue(path, out var o) ? o : null; }
@@ -268,8 +261,6 @@ namespace UnityEngine
             return methods.FirstOrDefault(m => m.GetParameters().Length == 0) ?? methods.FirstOrDefault(m => m.GetParameters().Length == 1 && value == null);
         }
 
-        internal static bool Has_Method(Type type, string name) { return Methods(type, name).Length > 0; }
-
         /// <summary>Calls a message by name, as Unity does for Awake, Update, SendMessage and the
         /// others; an exception is logged and the loop goes on. Returns whether a receiver existed.</summary>
         internal static bool Send(Object target, string name, object value = null, bool has_value = false)
@@ -357,7 +348,6 @@ namespace UnityEngine
             {
                 foreach (var coroutine in mono.m_Coroutines.ToList()) coroutine.Stop();
                 s_Behaviours.Remove(mono);
-                s_Invocations.RemoveAll(i => i.m_Target == mono);
             }
             else s_Components.Remove(component);
             component.Mark_Destroyed();
@@ -523,7 +513,6 @@ namespace UnityEngine
             var scene = new Scene_Data(name);
             s_Loaded_Scenes.Insert(s_Loaded_Scenes.IndexOf(Dont_Destroy_On_Load_Scene), scene);
             if (mode == LoadSceneMode.Single || s_Active_Scene == null) s_Active_Scene = scene;
-            Time.s_Level_Load_Time = Time.time;
             s_Building = scene;
             s_Activation_Suspended++;
             try
@@ -544,7 +533,7 @@ namespace UnityEngine
             SceneManager.Raise_Loaded(new Scene(scene), mode);
         }
 
-        // ------------------------------------------------------------------ coroutines and Invoke
+        // ------------------------------------------------------------------ coroutines
 
         internal static Coroutine Start_Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -566,32 +555,6 @@ namespace UnityEngine
             foreach (var coroutine in s_Coroutines.ToList())
             {
                 if (!coroutine.m_Done && coroutine.Ready(phase)) coroutine.Advance();
-            }
-        }
-
-        internal static void Schedule_Invoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            s_Invocations.Add(new Invocation { m_Target = target, m_Method = method, m_Time = Time.time + time, m_Repeat = repeat });
-        }
-
-        internal static void Cancel_Invoke(MonoBehaviour target, string method)
-        {
-            s_Invocations.RemoveAll(i => i.m_Target == target && (method == null || i.m_Method == method));
-        }
-
-        internal static bool Is_Invoking(MonoBehaviour target, string method)
-        {
-            return s_Invocations.Any(i => i.m_Target == target && i.m_Method == method);
-        }
-
-        static void Run_Invocations()
-        {
-            foreach (var invocation in s_Invocations.ToList())
-            {
-                if (invocation.m_Time > Time.time || !s_Invocations.Contains(invocation)) continue;
-                if (invocation.m_Repeat > 0f) invocation.m_Time += invocation.m_Repeat;
-                else s_Invocations.Remove(invocation);
-                if (invocation.m_Target != null) Send(invocation.m_Target, invocation.m_Method);
             }
         }
 
@@ -627,13 +590,11 @@ namespace UnityEngine
             {
                 Call_All("FixedUpdate");
                 Physics2D.Simulate_Step();
-                Resume_Coroutines(Coroutine.Wait.Fixed_Update);
                 Run_Starts();
             }
             Time.End_Fixed_Steps();
             UI.EventSystem.Process();
             Call_All("Update");
-            Run_Invocations();
             Resume_Coroutines(Coroutine.Wait.Update);
             Animator.Advance_All(Time.deltaTime);
             AudioSource.Advance_All(Time.deltaTime);

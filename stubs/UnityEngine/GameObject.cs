@@ -36,7 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -48,7 +47,6 @@ namespace UnityEngine
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
         public Scene scene { get { return m_Scene != null ? new Scene(m_Scene) : default(Scene); } }
 
         public void SetActive(bool value)
@@ -96,10 +94,8 @@ namespace UnityEngine
             Engine.Component_Added(component);
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && GetComponent(required) == null) AddComponent(required);
-                }
+                var required = require.m_Type0;
+                if (required != null && GetComponent(required) == null) AddComponent(required);
             }
             if (activeInHierarchy && !Engine.Activation_Suspended) Engine.Activate_Component(component);
             return component;
@@ -111,28 +107,12 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();
             return component != null;
         }
-        public bool TryGetComponent(Type type, out Component component)
-        {
-            component = GetComponent(type);
-            return component != null;
-        }
-        public Component[] GetComponents(Type type) { return Components_Of(type).ToArray(); }
         public T[] GetComponents<T>() { return Components_Of(typeof(T)).Cast<T>().ToArray(); }
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(Components_Of(typeof(T)).Cast<T>());
-        }
 
         internal IEnumerable<Component> Components_Of(Type type)
         {
@@ -177,7 +157,6 @@ namespace UnityEngine
             results.Clear();
             results.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
         public Component GetComponentInParent(Type type, bool includeInactive = false)
         {
@@ -185,20 +164,12 @@ namespace UnityEngine
         }
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
             return Self_And_Ancestors(includeInactive).SelectMany(go => go.Components_Of(typeof(T))).Cast<T>().ToArray();
         }
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInParent<T>(includeInactive));
-        }
 
         // Messages
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -209,7 +180,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -219,16 +189,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (var go in Self_And_Ancestors(false).ToList()) received |= go.Send_To_Self(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
             }
         }
 
@@ -263,12 +223,6 @@ namespace UnityEngine
                 return null;
             }
             return Engine.Loaded_Roots().SelectMany(r => r.Self_And_Descendants(false)).FirstOrDefault(go => go.name == name);
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Loaded_Roots().SelectMany(r => r.Self_And_Descendants(false)).Where(go => go.tag == tag).ToArray();
         }
 
         internal override void Mark_Destroyed()

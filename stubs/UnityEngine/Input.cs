@@ -11,13 +11,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
         static readonly List<KeyCode> s_Release_Next = new List<KeyCode>();
         static readonly List<(KeyCode key, bool down)> s_Queued = new List<(KeyCode, bool)>();
-        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static float s_Wheel, s_Queued_Wheel;
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, s_Wheel); } }
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -34,14 +30,14 @@ namespace UnityEngine
                 case "Vertical": return Key_Axis(KeyCode.UpArrow, KeyCode.W) - Key_Axis(KeyCode.DownArrow, KeyCode.S);
                 case "Mouse ScrollWheel": return s_Wheel * 0.1f;
             }
-            return s_Axes.TryGetValue(axisName, out var value) ? value : 0f;
+            return 0f;
         }
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
         static float Key_Axis(KeyCode a, KeyCode b) { return GetKey(a) || GetKey(b) ? 1f : 0f; }
 
         internal static void Reset()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Release_Next.Clear(); s_Queued.Clear(); s_Axes.Clear();
+            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Release_Next.Clear(); s_Queued.Clear();
             s_Wheel = s_Queued_Wheel = 0f;
             mousePosition = Vector3.zero;
         }
@@ -50,7 +46,6 @@ namespace UnityEngine
         internal static void Queue_Key(KeyCode key, bool down) { s_Queued.Add((key, down)); }
         internal static void Queue_Press(KeyCode key) { s_Queued.Add((key, true)); s_Release_Next.Add(key); }
         internal static void Queue_Wheel(float delta) { s_Queued_Wheel += delta; }
-        internal static void Set_Axis(string name, float value) { s_Axes[name] = value; }
 
         internal static void Begin_Frame()
         {
@@ -83,6 +78,5 @@ namespace UnityEngine
         public static void Mouse_Button(int button, bool down) { Input.Queue_Key(KeyCode.Mouse0 + button, down); }
         public static void Mouse_Position(float x, float y) { Input.mousePosition = new Vector3(x, y, 0f); }
         public static void Wheel(float delta) { Input.Queue_Wheel(delta); }
-        public static void Axis(string name, float value) { Input.Set_Axis(name, value); }
     }
 }

@@ -83,21 +83,15 @@ namespace UnityEngine
         }
 
         // Instantiation
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             return (T)Engine.Clone(original, parent, !instantiateInWorldSpace, null, null);
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Engine.Clone(original, null, false, position, rotation);
-        }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Engine.Clone(original, parent, false, position, rotation);
         }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, null); }
 
         // Finding
         public static T FindObjectOfType<T>() where T : Object { return FindObjectOfType<T>(false); }
@@ -105,7 +99,6 @@ namespace UnityEngine
         {
             return (T)FindObjectOfType(typeof(T), includeInactive);
         }
-        public static Object FindObjectOfType(Type type) { return FindObjectOfType(type, false); }
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
             return Engine.Find_Objects(type, includeInactive).FirstOrDefault();
@@ -115,7 +108,6 @@ namespace UnityEngine
         {
             return Engine.Find_Objects(typeof(T), includeInactive).Cast<T>().ToArray();
         }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.Find_Objects(type, false).ToArray(); }
     }
 
     /// <summary>Plain data assets the host creates; ScriptableObject.CreateInstance makes them at runtime.</summary>

@@ -15,11 +15,9 @@ namespace UnityEngine
         int m_Mask;
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -38,12 +36,6 @@ namespace UnityEngine
     {
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public Vector2 velocity;
-        public float gravityScale = 1f;
-        public float angularVelocity;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void MovePosition(Vector2 position) { this.position = position; }
 
         internal IEnumerable<Collider2D> Attached() { return Engine.Active_Components<Collider2D>().Where(c => c.attachedRigidbody == this); }
 
@@ -73,7 +65,6 @@ namespace UnityEngine
             layerMask = -1;
             return this;
         }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
         internal bool Accepts(Collider2D c)
         {
             if (c.isTrigger && !useTriggers) return false;
@@ -84,18 +75,12 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(true); } }
 
@@ -129,13 +114,6 @@ namespace UnityEngine
             return collider != null && collider != this && isActiveAndEnabled && collider.isActiveAndEnabled
                 && !Physics2D.GetIgnoreLayerCollision(gameObject.layer, collider.gameObject.layer) && Geometry.Overlap(this, collider);
         }
-
-        public int OverlapCollider(ContactFilter2D contactFilter, List<Collider2D> results)
-        {
-            results.Clear();
-            results.AddRange(Physics2D.Overlapping(this, contactFilter));
-            return results.Count;
-        }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -165,9 +143,6 @@ namespace UnityEngine
     public sealed class PolygonCollider2D : Collider2D
     {
         public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
-        public int pathCount { get { return 1; } }
-        public Vector2[] GetPath(int index) { return points; }
-        public void SetPath(int index, Vector2[] points) { this.points = points; }
         internal override Vector2[] World_Polygon() { return points.Select(p => (Vector2)transform.TransformPoint(offset + p)).ToArray(); }
     }
 
@@ -252,7 +227,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int AllLayers = -1;
         public const int DefaultRaycastLayers = -5;
         public static bool queriesHitTriggers { get; set; } = true;
         static readonly bool[,] s_Ignore = new bool[32, 32];
@@ -271,12 +245,6 @@ namespace UnityEngine
             s_Ignore[layer1, layer2] = s_Ignore[layer2, layer1] = ignore;
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignore[layer1, layer2]; }
-        public static int GetLayerCollisionMask(int layer)
-        {
-            int mask = 0;
-            for (int i = 0; i < 32; i++) if (!s_Ignore[layer, i]) mask |= 1 << i;
-            return mask;
-        }
 
         static IEnumerable<Collider2D> Candidates(int layer_mask)
         {
@@ -293,10 +261,6 @@ namespace UnityEngine
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
             return Candidates(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
-        }
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            return Candidates(layerMask).Where(c => c.OverlapPoint(point)).ToArray();
         }
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
@@ -324,7 +288,7 @@ namespace UnityEngine
             if (direction == Vector2.zero)
             {
                 var at = OverlapPoint(origin, layerMask);
-                return new RaycastHit2D { collider = at, point = origin, distance = 0f };
+                return new RaycastHit2D { collider = at };
             }
             var dir = direction.normalized;
             float max = float.IsInfinity(distance) ? 10000f : distance;
@@ -333,7 +297,7 @@ namespace UnityEngine
             {
                 var p = origin + dir * travelled;
                 var hit = OverlapPoint(p, layerMask);
-                if (hit != null) return new RaycastHit2D { collider = hit, point = p, distance = travelled };
+                if (hit != null) return new RaycastHit2D { collider = hit };
             }
             return default(RaycastHit2D);
         }

@@ -12,30 +12,23 @@ using UnityEngine.Experimental.Rendering;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
         public GraphicsFormat graphicsFormat { get { return GraphicsFormat.R8G8B8A8_SRGB; } }
     }
 
     public sealed class Texture2D : Texture
     {
         Color32[] m_Pixels;
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-        public bool isReadable { get { return true; } }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {}
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             Resize(width, height);
-            format = textureFormat;
         }
 
         void Resize(int w, int h)
@@ -51,15 +44,6 @@ namespace UnityEngine
             y = Mathf.Clamp(y, 0, height - 1);
             return m_Pixels[y * width + x];
         }
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            m_Pixels[y * width + x] = color;
-        }
-        public Color[] GetPixels() { return m_Pixels.Select(p => (Color)p).ToArray(); }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-        public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-        public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
         public NativeArray<T> GetRawTextureData<T>() where T : struct
         {
             if (typeof(T) != typeof(Color32)) throw new NotSupportedException("Only Color32 texture data is held here.");
@@ -75,7 +59,6 @@ namespace UnityEngine
             return bytes;
         }
         public void Apply() {}
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) {}
 
         internal void Set_Rgba(int w, int h, byte[] rgba, bool flip_rows)
         {
@@ -97,7 +80,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
         public bool Create() { return true; }
         public void Release() {}
-        public bool IsCreated() { return true; }
     }
 
     /// <summary>Image files: rows run bottom-up in a texture and top-down in a file.</summary>
@@ -110,10 +92,6 @@ namespace UnityEngine
                 new StbImageWriteSharp.ImageWriter().WritePng(Top_Down(tex.GetRawTextureData(), tex.width, tex.height), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
                 return stream.ToArray();
             }
-        }
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality = 75)
-        {
-            return EncodeArrayToJPG(tex.GetRawTextureData(), tex.graphicsFormat, (uint)tex.width, (uint)tex.height, 0, quality);
         }
         public static byte[] EncodeArrayToJPG(Array array, GraphicsFormat format, uint width, uint height, uint rowBytes = 0, int quality = 75)
         {
@@ -154,7 +132,6 @@ namespace UnityEngine
         {
             return new Texture2D(Screen.width * Math.Max(1, superSize), Screen.height * Math.Max(1, superSize));
         }
-        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
         public static void CaptureScreenshot(string filename, int superSize)
         {
             File.WriteAllBytes(filename, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
@@ -166,68 +143,27 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect { get { return rect; } }
-        public Vector2 pivot { get; private set; }
         public Vector4 border { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, Vector4.zero);
-        }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, Vector4 border)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border, name = texture != null ? texture.name : "" };
-        }
-    }
-
-    public class Material : Object
-    {
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
-        public Material material;
-        public Material sharedMaterial;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
-        public Bounds bounds
-        {
-            get
-            {
-                var size = sprite != null ? sprite.bounds.size : Vector3.zero;
-                var scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(size.x * Mathf.Abs(scale.x), size.y * Mathf.Abs(scale.y), 0f));
-            }
-        }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     /// <summary>Orthographic cameras only, as in this 2D game.</summary>
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
-        public float depth;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 
         public static Camera main
         {
@@ -243,8 +179,6 @@ namespace UnityEngine
                 return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
             }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { var p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
         // Viewport (0..1 over the camera's rect) to world: the camera looks along +z at its position.
@@ -272,7 +206,6 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public void Render() {}
     }
 
     public static class Gizmos
@@ -280,11 +213,7 @@ namespace UnityEngine
         public static Color color { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) {}
         public static void DrawWireSphere(Vector3 center, float radius) {}
-        public static void DrawSphere(Vector3 center, float radius) {}
-        public static void DrawWireCube(Vector3 center, Vector3 size) {}
-        public static void DrawCube(Vector3 center, Vector3 size) {}
         public static void DrawIcon(Vector3 center, string name) {}
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling) {}
     }
 }
 
@@ -300,10 +229,7 @@ namespace Unity.Collections
     {
         readonly T[] m_Array;
         internal NativeArray(T[] array) { m_Array = array; }
-        public int Length { get { return m_Array.Length; } }
         public T this[int index] { get { return m_Array[index]; } set { m_Array[index] = value; } }
-        public T[] ToArray() { return (T[])m_Array.Clone(); }
-        public void Dispose() {}
         public System.Collections.Generic.IEnumerator<T> GetEnumerator() { return ((System.Collections.Generic.IEnumerable<T>)m_Array).GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return m_Array.GetEnumerator(); }
     }

@@ -21,9 +21,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete()
         {
@@ -45,17 +42,8 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Data?.m_Name; } }
         public int handle { get { return m_Data?.m_Handle ?? 0; } }
         public bool isLoaded { get { return m_Data != null && m_Data.m_IsLoaded; } }
-        public bool IsValid() { return m_Data != null; }
-        public int rootCount { get { return m_Data?.m_Roots.Count ?? 0; } }
         public GameObject[] GetRootGameObjects() { return m_Data?.m_Roots.Where(g => g != null).ToArray() ?? new GameObject[0]; }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
-        }
 
-        public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Data != b.m_Data; }
         public override bool Equals(object other) { return other is Scene s && s.m_Data == m_Data; }
         public override int GetHashCode() { return handle; }
     }
@@ -64,31 +52,17 @@ namespace UnityEngine.SceneManagement
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount { get { return Engine.s_Loaded_Scenes.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(Engine.s_Active_Scene); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = GetActiveScene();
-            Engine.s_Active_Scene = scene.m_Data;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { return new Scene(Engine.s_Loaded_Scenes[index]); }
-        public static Scene GetSceneByName(string name) { return new Scene(Engine.s_Loaded_Scenes.FirstOrDefault(s => s.m_Name == name)); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.Request_Load(sceneName, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.Request_Load(sceneName, mode); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Engine.Request_Unload(sceneName); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Engine.Request_Unload(scene.name); }
 
         internal static void Raise_Loaded(Scene scene, LoadSceneMode mode) { sceneLoaded?.Invoke(scene, mode); }
         internal static void Raise_Unloaded(Scene scene) { sceneUnloaded?.Invoke(scene); }
-        internal static void Reset() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void Reset() { sceneLoaded = null; sceneUnloaded = null; }
     }
 }

@@ -5,27 +5,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float s_Time, s_Delta_Time, s_Unscaled_Time, s_Unscaled_Delta_Time, s_Fixed_Time;
+        static float s_Time, s_Delta_Time, s_Unscaled_Time, s_Fixed_Time;
         static bool s_In_Fixed_Step;
-        internal static float s_Level_Load_Time;
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int frameCount { get; private set; }
         public static float time { get { return s_In_Fixed_Step ? s_Fixed_Time : s_Time; } }
         public static float deltaTime { get { return s_In_Fixed_Step ? fixedDeltaTime : s_Delta_Time; } }
         public static float fixedTime { get { return s_Fixed_Time; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float unscaledTime { get { return s_Unscaled_Time; } }
-        public static float unscaledDeltaTime { get { return s_Unscaled_Delta_Time; } }
-        public static float realtimeSinceStartup { get { return s_Unscaled_Time; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_Level_Load_Time; } }
-        public static bool inFixedTimeStep { get { return s_In_Fixed_Step; } }
 
         internal static void Reset()
         {
-            s_Time = s_Delta_Time = s_Unscaled_Time = s_Unscaled_Delta_Time = s_Fixed_Time = s_Level_Load_Time = 0f;
+            s_Time = s_Delta_Time = s_Unscaled_Time = s_Fixed_Time = 0f;
             s_In_Fixed_Step = false;
             frameCount = 0;
             timeScale = 1f;
@@ -35,7 +28,6 @@ namespace UnityEngine
         internal static void Begin_Frame(float frame_length)
         {
             frameCount++;
-            s_Unscaled_Delta_Time = frame_length;
             s_Unscaled_Time += frame_length;
             s_Delta_Time = frame_length * timeScale;
             s_Time += s_Delta_Time;

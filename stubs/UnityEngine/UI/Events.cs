@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEventBase
@@ -26,9 +25,6 @@ namespace UnityEngine.Events
         {
             m_PersistentCalls.Add(new Persistent_Call { m_Target = target, m_MethodName = methodName });
         }
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].m_MethodName; }
-        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
 
         protected void Invoke_Persistent(object argument)
         {
@@ -47,8 +43,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { (m_Listeners ??= new List<UnityAction>()).Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners?.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners?.Clear(); }
         public void Invoke()
         {
             Invoke_Persistent(null);
@@ -60,15 +54,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { (m_Listeners ??= new List<UnityAction<T0>>()).Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Listeners?.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners?.Clear(); }
-        public void Invoke(T0 arg0)
-        {
-            Invoke_Persistent(arg0);
-            if (m_Listeners == null) return;
-            foreach (var listener in m_Listeners.ToArray()) listener(arg0);
-        }
+        public void Invoke(T0 arg0) { Invoke_Persistent(arg0); }
     }
 }

@@ -10,13 +10,9 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
-        public int sortingOrder;
     }
 
     public interface ICanvasRaycastFilter
@@ -36,10 +32,6 @@ namespace UnityEngine
             worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            return rect.Screen_Rect().Contains(screenPoint);
-        }
     }
 }
 
@@ -50,8 +42,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public abstract class MaskableGraphic : Graphic {}
@@ -70,20 +60,16 @@ namespace UnityEngine.UI
         public int fillOrigin;
         public float fillAmount = 1f;
         public bool fillClockwise = true;
-        public bool preserveAspect;
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public bool supportRichText = true;
     }
 
     public class Selectable : UIBehaviour
@@ -104,14 +90,10 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [System.Serializable]
-        public class SubmitEvent : UnityEvent<string> {}
-        [System.Serializable]
         public class OnChangeEvent : UnityEvent<string> {}
 
         [SerializeField] string m_Text = "";
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
         public string text
         {
             get { return m_Text; }
@@ -123,24 +105,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public float value;
-        public float size;
-    }
+    public class Scrollbar : Selectable {}
 
     public abstract class LayoutGroup : UIBehaviour {}
 
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize = new Vector2(100f, 100f);
-        public Vector2 spacing;
     }
 
     public class AspectRatioFitter : UIBehaviour
     {
-        public enum AspectMode { None = 0, WidthControlsHeight = 1, HeightControlsWidth = 2, FitInParent = 3, EnvelopeParent = 4 }
-        public AspectMode aspectMode;
         public float aspectRatio = 1f;
     }
 

@@ -24,7 +24,6 @@ namespace UnityEngine.Video
 
         public event EventHandler started;
         public event EventHandler loopPointReached;
-        public event EventHandler prepareCompleted;
         public event ErrorEventHandler errorReceived;
 
         public VideoClip clip;
@@ -35,9 +34,6 @@ namespace UnityEngine.Video
         [NonSerialized] double m_Time;
 
         public bool isPlaying { get { return m_Playing; } }
-        public bool isPrepared { get { return clip != null; } }
-        public double time { get { return m_Time; } set { m_Time = value; } }
-        public double length { get { return clip != null ? clip.length : 0.0; } }
 
         internal override void Engine_Enable()
         {
@@ -46,7 +42,6 @@ namespace UnityEngine.Video
 
         internal override void Engine_Disable() { Stop(); }
 
-        public void Prepare() { if (clip != null) prepareCompleted?.Invoke(this); }
         public void Play()
         {
             if (clip == null)
@@ -58,7 +53,6 @@ namespace UnityEngine.Video
             m_Playing = true;
             m_Started = false;
         }
-        public void Pause() { m_Playing = false; }
         public void Stop() { m_Playing = false; m_Time = 0.0; }
 
         internal static void Advance_All(float delta_time)
