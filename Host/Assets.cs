@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Video;
 
 /// <summary>
-/// The project's assets that scenes refer to: the Variables_Save prefab, the menu music and the intro
-/// video. Sound and video hold only their length (there is no audio or video output here).
+/// The project's assets that scenes refer to: the Variables_Save prefab, the menu music, the intro and
+/// outro videos and the victory and defeat clips. Sound and video hold only their length (there is no audio or video output here).
 /// </summary>
 public static class Assets
 {
@@ -11,16 +11,22 @@ public static class Assets
     public const string m_First_Briefing_Scene = "Briefing_1";
     public const float m_Menu_Music_Length = 90f;
     public const double m_Intro_Video_Length = 3.0;
+    public const double m_Outro_Video_Length = 0.5;
+    public const float m_Victory_Clip_Length = 2f;
 
     public static GameObject m_Variables_Save;
     public static AudioClip m_Menu_Music;
-    public static VideoClip m_Intro_Video;
+    public static VideoClip m_Intro_Video, m_Outro_Video;
+    public static AudioClip m_Victory_Clip, m_Defeat_Clip;
     public static RuntimeAnimatorController m_Unit_Animations;
 
     public static void Create()
     {
         m_Menu_Music = AudioClip.Create("Menu_Music", (int)(m_Menu_Music_Length * 44100), 2, 44100, false);
         m_Intro_Video = VideoClip.Create("Assets/Videos/Intro.mp4", m_Intro_Video_Length);
+        m_Outro_Video = VideoClip.Create("Assets/Videos/Outro_1.mp4", m_Outro_Video_Length);
+        m_Victory_Clip = AudioClip.Create("Victory", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
+        m_Defeat_Clip = AudioClip.Create("Defeat", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
         m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
         m_Unit_Animations.Add_State("Idle", 1f);

@@ -50,7 +50,9 @@ public static class Game_Host
         return Time.frameCount - start;
     }
 
-    /// <summary>The text stand-in for the screen: the active scene and the units left in it.</summary>
+    /// <summary>
+    /// The text stand-in for the screen: the active scene, the units left in it and the texts shown.
+    /// </summary>
     public static string Report()
     {
         var report = new StringBuilder();
@@ -62,6 +64,10 @@ public static class Game_Host
             report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}",
                 identity.Get_Unit_Type(), identity.GetComponent<Ownership>()?.Get_Owner(), position.x, position.y,
                 health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f));
+        }
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+        {
+            report.AppendLine("Text " + text.name + ": " + text.text.Replace("\n", " | "));
         }
         return report.ToString();
     }

@@ -21,14 +21,20 @@ public static class Prefab_Builder
     /// <summary>A saved child with the next child id of its parent.</summary>
     public static GameObject Child(GameObject parent, string name, params Type[] components)
     {
-        var child = new GameObject(name);
+        var child = Adopt(parent, new GameObject(name));
+        foreach (var type in components) child.AddComponent(type);
+        return child;
+    }
+
+    /// <summary>Makes child a saved child of parent, with the parent's next child id.</summary>
+    public static GameObject Adopt(GameObject parent, GameObject child)
+    {
         child.transform.SetParent(parent.transform, false);
         var serialized = child.AddComponent<SerializedGameObject>();
         var parent_serialized = parent.GetComponent<SerializedGameObject>();
         int child_id = parent_serialized.Get_NextChildID() + 1;
         parent_serialized.Set_NextChildID(child_id);
         serialized.Set_ChildID(child_id);
-        foreach (var type in components) child.AddComponent(type);
         return child;
     }
 }

@@ -9,6 +9,11 @@ public static partial class Scenes
     public const string m_Map_Name = "Map_1";
     /// <summary>The map's land: 8 by 5 world units from the origin.</summary>
     public static readonly Bounds m_Land = new Bounds(new Vector3(4f, 2.5f, 0f), new Vector3(8f, 5f, 0f));
+    /// <summary>The time from the game's start to the victory: the two armies' fight is over by then.</summary>
+    public const float m_Victory_Time = 6f;
+    public const int m_Remote_Action_Id = 1;
+    /// <summary>The level-selection map that the victory leads on to (no scene of this name is built yet).</summary>
+    public const string m_Level_Selection = "Level_Selection";
     /// <summary>A wall in the map's north-west, an obstacle for the ground graphs.</summary>
     public static readonly Bounds m_Wall = new Bounds(new Vector3(1.5f, 3.5f, 0f), new Vector3(0.2f, 2f, 0f));
 
@@ -23,6 +28,8 @@ public static partial class Scenes
         game.AddComponent<SerializedGameObject>();
         game.AddComponent<GUID_Manager>();
         game.AddComponent<SerializableTimerController>();
+        // Variables_Save is made once GUIDs and timers can be had, before the managers that read it.
+        Add_Create_Variables_Save(game);
         game.AddComponent<Statistics_Tracker>();
         game.AddComponent<Player_Resources>();
         game.AddComponent<LayerCollisionMatrix>();
@@ -30,12 +37,15 @@ public static partial class Scenes
         game.AddComponent<Astar_Graph_Manager>();
         // The graph manager turns pathfinding on once it has made the graphs.
         game.AddComponent<AstarPath>().enabled = false;
-        Add_Create_Variables_Save();
+        game.AddComponent<AudioSource>().playOnAwake = false;
+        var victory_manager = game.AddComponent<Victory_Manager>();
+        Inspector.Set(victory_manager, "m_AudioClip_Victory", Assets.m_Victory_Clip);
+        Inspector.Set(victory_manager, "m_AudioClip_Defeat", Assets.m_Defeat_Clip);
 
         var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
         main_camera.tag = "MainCamera";
         main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
-        Add_Minimap_Display();
+        Build_Interface(game);
 
         var map = Build_Map(m_Map_Name);
         var spawn = SuperMap_Controller_Of(map).transform.Find("EntitySpawn").gameObject;
@@ -73,7 +83,8 @@ public static partial class Scenes
         Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
                       "m_Formation_Prefab", Unit_Prefabs.m_Formation);
-        Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager));
+        Add_Triggers(Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager)));
+        Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
         Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
         var bounds = Prefab_Builder.Child(controller, "TileLayerBounds", typeof(TileLayerBounds)).GetComponent<TileLayerBounds>();
         Inspector.Set(bounds, "m_Bounds_Land", m_Land);
@@ -85,13 +96,94 @@ public static partial class Scenes
         wall.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
         wall.transform.position = m_Wall.center;
         wall.GetComponent<BoxCollider2D>().size = m_Wall.size;
+
+        // Layers that only the harder difficulties keep: a wall each in the south-east.
+        Add_Wall(Prefab_Builder.Child(map, "medium_Obstacles", typeof(SuperObjectLayer)), new Vector2(6.5f, 0.6f));
+        Add_Wall(Prefab_Builder.Child(map, "hard_Obstacles", typeof(SuperObjectLayer)), new Vector2(7.2f, 0.6f));
         return map;
     }
 
-    /// <summary>The minimap in the corner of the screen, with its own camera.</summary>
-    static void Add_Minimap_Display()
+    static void Add_Wall(GameObject layer, Vector2 position)
     {
-        var display = UI_Builder.Element(UI_Builder.Canvas("Interface").transform, "Minimap_Display", new Vector2(1800f, 120f), new Vector2(240f, 240f));
+        var wall = Prefab_Builder.Child(layer, "Wall", typeof(BoxCollider2D));
+        wall.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
+        wall.transform.position = position;
+        wall.GetComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.8f);
+    }
+
+    /// <summary>
+    /// The level's scripting, as a level designer places it under the map's Trigger_Manager. At game
+    /// start the objective hint shows and the victory timer starts (the hints named medium_ and hard_
+    /// only on those difficulties). When the time is up, a remote action fires the remote event that
+    /// removes the objective hint, and the level is won. The defeat action waits for a caller.
+    /// </summary>
+    static void Add_Triggers(GameObject trigger_manager)
+    {
+        var events = Prefab_Builder.Child(trigger_manager, "Events");
+        var actions = Prefab_Builder.Child(trigger_manager, "Actions");
+
+        var objective = Hint(actions, "Hint_Objective", "Defeat the enemy patrol.");
+        var medium_hint = Hint(actions, "medium_Hint", "Their Noyi takes over minds: keep your soldiers apart.");
+        var hard_hint = Hint(actions, "hard_Hint", "No reinforcements will come.");
+
+        var victory = Prefab_Builder.Child(actions, "Victory", typeof(Trigger_Action_Victory)).GetComponent<Trigger_Action_Victory>();
+        Inspector.Set(victory, "m_Scene_Name_Video", m_Outro);
+        Inspector.Set(victory, "m_Scene_Name_Level_Selection", m_Level_Selection);
+        Inspector.Set(victory, "m_Victory_Text", "The enemy patrol is beaten.");
+        var defeat = Prefab_Builder.Child(actions, "Defeat", typeof(Trigger_Action_Defeat)).GetComponent<Trigger_Action_Defeat>();
+        Inspector.Set(defeat, "m_Scene_Name_Video", m_Outro);
+        Inspector.Set(defeat, "m_Defeat_Text", "Your forces are beaten.");
+
+        var remote = Prefab_Builder.Child(actions, "Remote", typeof(Trigger_Action_Remote));
+        Inspector.Set(remote.GetComponent<Trigger_Action_Remote>(), "m_Remote_Action_Id", m_Remote_Action_Id);
+        var remote_event = Prefab_Builder.Child(events, "Remote_Event", typeof(Trigger_Event_Remote));
+        Inspector.Set(remote_event.GetComponent<Trigger_Event_Remote>(), "m_Remote_Action_Id", m_Remote_Action_Id);
+        var remove_objective = Prefab_Builder.Child(actions, "Remove_Objective", typeof(Trigger_Action_Destroy));
+        Inspector.Link(remove_objective.GetComponent<Trigger_Action_Destroy>(), "m_Destruction_Targets", objective);
+        Inspector.Link(remote_event.GetComponent<Trigger_Event_Remote>(), "m_Trigger_Action", remove_objective);
+
+        var end = Prefab_Builder.Child(actions, "End_Actions", typeof(Trigger_Action_Multiple));
+        Inspector.Link(end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", remote, victory.gameObject);
+        var timer = Prefab_Builder.Child(actions, "Victory_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
+        Inspector.Set(timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Victory_Time);
+        Inspector.Link(timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", end);
+
+        var start = Prefab_Builder.Child(actions, "Start_Actions", typeof(Trigger_Action_Multiple));
+        Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer);
+        var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
+        Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
+    }
+
+    static GameObject Hint(GameObject parent, string name, string text)
+    {
+        var hint = Prefab_Builder.Child(parent, name, typeof(Trigger_Action_Hint));
+        Inspector.Set(hint.GetComponent<Trigger_Action_Hint>(), "m_Text", text);
+        return hint;
+    }
+
+    /// <summary>
+    /// The level's interface, under the managers' root where they look it up: the minimap, the hints
+    /// at the top of the screen, and the victory or defeat picture, hidden until the level ends.
+    /// </summary>
+    static void Build_Interface(GameObject game)
+    {
+        var user_interface = Prefab_Builder.Adopt(game, UI_Builder.Canvas("Interface"));
+        Add_Minimap_Display(user_interface);
+
+        var hints = Prefab_Builder.Adopt(user_interface, UI_Builder.Text(user_interface.transform, "Hints", new Vector2(960f, 1000f)).gameObject);
+        Inspector.Set(hints.AddComponent<Hint_Manager>(), "m_Text", hints.GetComponent<Text>());
+
+        var state_image = UI_Builder.Element(user_interface.transform, "Victory_State_Image", new Vector2(960f, 540f), new Vector2(800f, 400f));
+        var victory_state_image = state_image.AddComponent<Victory_State_Image>();
+        Inspector.Set(victory_state_image, "m_Victory_Image", UI_Builder.Element(state_image.transform, "Victory_Image", new Vector2(960f, 540f), new Vector2(800f, 400f)).AddComponent<Image>().gameObject);
+        Inspector.Set(victory_state_image, "m_Defeat_Image", UI_Builder.Element(state_image.transform, "Defeat_Image", new Vector2(960f, 540f), new Vector2(800f, 400f)).AddComponent<Image>().gameObject);
+        state_image.SetActive(false);
+    }
+
+    /// <summary>The minimap in the corner of the screen, with its own camera.</summary>
+    static void Add_Minimap_Display(GameObject user_interface)
+    {
+        var display = UI_Builder.Element(user_interface.transform, "Minimap_Display", new Vector2(1800f, 120f), new Vector2(240f, 240f));
         display.AddComponent<SerializedGameObject>();
         display.AddComponent<RawImage>();
         display.AddComponent<Image>();

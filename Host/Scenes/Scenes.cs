@@ -14,6 +14,8 @@ public static partial class Scenes
     public const string m_Difficulty = "Difficulty";
     public const string m_LoadingScreen = "LoadingScreen";
     public const string m_Victory = "Victory";
+    /// <summary>The first level's outro video, shown after a victory or a defeat.</summary>
+    public const string m_Outro = "Outro_1";
 
     public static void Register_All()
     {
@@ -24,12 +26,14 @@ public static partial class Scenes
         Engine.Register_Scene(Assets.m_First_Briefing_Scene, Build_Briefing);
         Engine.Register_Scene(m_LoadingScreen, Build_LoadingScreen);
         Engine.Register_Scene(Assets.m_First_Level_Scene, Build_Level_1);
+        Engine.Register_Scene(m_Outro, Build_Outro);
         Engine.Register_Scene(m_Victory, Build_Victory);
     }
 
-    public static GameObject Add_Create_Variables_Save()
+    /// <summary>Puts Create_Variables_Save on creator, or on an object of its own.</summary>
+    public static GameObject Add_Create_Variables_Save(GameObject creator = null)
     {
-        var creator = new GameObject("Create_Variables_Save");
+        creator ??= new GameObject("Create_Variables_Save");
         Inspector.Set(creator.AddComponent<Create_Variables_Save>(), "m_Prefab_Variables_Save", Assets.m_Variables_Save);
         return creator;
     }
@@ -49,14 +53,19 @@ public static partial class Scenes
         Inspector.Set(splash.AddComponent<SplashScreen_Controller>(), "m_Next_Scene_Name", m_Intro);
     }
 
-    static void Build_Intro()
+    static void Build_Intro() { Build_Video(Assets.m_Intro_Video, m_MainMenu); }
+
+    static void Build_Outro() { Build_Video(Assets.m_Outro_Video, m_Victory); }
+
+    /// <summary>A video scene: the clip plays, then the next scene loads.</summary>
+    static void Build_Video(VideoClip clip, string next_scene)
     {
         Add_Create_Variables_Save();
         var video = new GameObject("Video");
         var player = video.AddComponent<VideoPlayer>();
         player.playOnAwake = false;
-        player.clip = Assets.m_Intro_Video;
-        Inspector.Set(video.AddComponent<VideoPlayer_SceneSwitcher>(), "m_NextScene", m_MainMenu);
+        player.clip = clip;
+        Inspector.Set(video.AddComponent<VideoPlayer_SceneSwitcher>(), "m_NextScene", next_scene);
     }
 
     static void Build_MainMenu()

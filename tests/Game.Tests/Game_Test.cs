@@ -27,6 +27,17 @@ public abstract class Game_Test : IDisposable
 
     protected static void Frames(int count) { Game_Host.Run_Frames(count); }
 
+    /// <summary>Runs frames until the condition holds; false if it never does within the frames.</summary>
+    protected static bool Run_Until(Func<bool> condition, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            if (condition()) return true;
+            Frames(1);
+        }
+        return condition();
+    }
+
     protected static void Press(KeyCode key)
     {
         Engine_Input.Press(key);

@@ -3,8 +3,9 @@ using SuperTiled2Unity;
 using UnityEngine;
 
 /// <summary>
-/// Tests of units in the first level's scene: the level is loaded, its armies are taken away, and
-/// each test spawns the units it needs from the level's prefabs, as the game spawns units.
+/// Tests of units in the first level's scene: the level is loaded, its armies are taken away, its end
+/// does not leave the scene, and each test spawns the units it needs from the level's prefabs, as the
+/// game spawns units.
 /// </summary>
 public abstract class Level_Test : Game_Test
 {
@@ -18,6 +19,7 @@ public abstract class Level_Test : Game_Test
         {
             GUID_Manager.Destroy_Serialized(identity.transform.parent);
         }
+        Object.FindObjectOfType<Victory_Manager>().Disable_Scene_Switching();
         Frames(2);
     }
 
@@ -36,17 +38,6 @@ public abstract class Level_Test : Game_Test
     protected static Identity Target_Of(Identity identity)
     {
         return ((Serialized_Identity_Reference)Inspector.Get(identity.GetComponent<Attack>(), "m_Attack_Target")).Get();
-    }
-
-    /// <summary>Runs frames until the condition holds; false if it never does within the frames.</summary>
-    protected static bool Run_Until(System.Func<bool> condition, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            if (condition()) return true;
-            Frames(1);
-        }
-        return condition();
     }
 
     protected static int Bullets_In_Flight() { return Object.FindObjectsOfType<Bullet_Logic>().Length; }
