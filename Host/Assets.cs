@@ -18,7 +18,8 @@ public static class Assets
     public static AudioClip m_Menu_Music;
     public static VideoClip m_Intro_Video, m_Outro_Video;
     public static AudioClip m_Victory_Clip, m_Defeat_Clip;
-    public static RuntimeAnimatorController m_Unit_Animations;
+    public static RuntimeAnimatorController m_Unit_Animations, m_Computer_Animations;
+    public static AudioClip m_Hack_Clip;
 
     public static void Create()
     {
@@ -30,7 +31,27 @@ public static class Assets
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
         m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
         m_Unit_Animations.Add_State("Idle", 1f);
+        m_Computer_Animations = new RuntimeAnimatorController { name = "Computer" };
+        m_Computer_Animations.Add_State("Idle", 1f);
+        m_Computer_Animations.Add_State("Hacked", 1f);
+        m_Computer_Animations.m_Transitions.Add((null, "Hack", "Hacked"));
+        m_Hack_Clip = AudioClip.Create("Hack", 44100, 2, 44100, false);
         Unit_Prefabs.Create();
+    }
+
+    /// <summary>
+    /// A harvester's animations: a state for each of its triggers; when the dropping has played, it
+    /// is idle again and the delivery ends.
+    /// </summary>
+    public static RuntimeAnimatorController Harvester_Animations(string name)
+    {
+        var controller = new RuntimeAnimatorController { name = name };
+        controller.Add_State("Idle", 1f);
+        controller.Add_State("Driving", 1f);
+        controller.Add_State("Shovel", 1f);
+        controller.Add_State("Dropping", 1f, ScriptableObject.CreateInstance<Harvester_Delivered_Behaviour>()).m_Next_After_Length = "Idle";
+        foreach (var state in controller.m_States) controller.m_Transitions.Add((null, state.m_Name, state.m_Name));
+        return controller;
     }
 
     /// <summary>

@@ -50,8 +50,19 @@ public static class Game_Host
         return Time.frameCount - start;
     }
 
+    /// <summary>The amount of Substance D that fills the bar (SubstanceD_Bar's scale).</summary>
+    public const float m_Full_Bar = 10000f;
+
+    /// <summary>The amount the bar shows: its height in its frame, as a share of a full bar.</summary>
+    public static float Bar_Value(SubstanceD_Bar bar)
+    {
+        var height = ((RectTransform)bar.transform.parent).rect.height;
+        return (((RectTransform)bar.transform).sizeDelta.y / height + 1f) * m_Full_Bar;
+    }
+
     /// <summary>
-    /// The text stand-in for the screen: the active scene, the units left in it and the texts shown.
+    /// The text stand-in for the screen: the active scene, the units left in it, the Substance D bar
+    /// and the texts shown.
     /// </summary>
     public static string Report()
     {
@@ -64,6 +75,10 @@ public static class Game_Host
             report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}",
                 identity.Get_Unit_Type(), identity.GetComponent<Ownership>()?.Get_Owner(), position.x, position.y,
                 health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f));
+        }
+        foreach (var bar in UnityEngine.Object.FindObjectsOfType<SubstanceD_Bar>())
+        {
+            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Bar {0}: {1:0.#} of {2}", bar.name, Bar_Value(bar), m_Full_Bar));
         }
         foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
         {

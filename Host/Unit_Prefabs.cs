@@ -4,11 +4,12 @@ using Pathfinding;
 using UnityEngine;
 
 /// <summary>
-/// The unit prefabs of the first level and what they spawn. A unit is laid out as the code finds
-/// it: the root, the logic object (identity, health, movement, attack), under it the detector (its
+/// The unit prefabs of the levels and what they spawn. A unit is laid out as the code finds it: the
+/// root, the logic object (identity, health, movement, attack, tasks), under it the detector (its
 /// vision) and the fire zone (its attack range), and the sprite object beside the logic object.
+/// Foot units take harm from Substance D.
 /// </summary>
-public static class Unit_Prefabs
+public static partial class Unit_Prefabs
 {
     public static GameObject m_Soldier, m_Grenadier, m_Dog, m_Humvee, m_Noyi;
     public static GameObject m_Destination, m_Bullet, m_Grenade, m_Humvee_Wreck, m_Formation;
@@ -28,15 +29,15 @@ public static class Unit_Prefabs
             Inspector.Set(m_Formation.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
             m_Formation.GetComponent<AIPath>().endReachedDistance = 0.05f;
 
-            m_Soldier = Unit("Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f);
+            m_Soldier = Unit("Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f, typeof(SubstanceD_Harm_Receiver));
             Inspector.Set(Logic(m_Soldier).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
 
-            m_Grenadier = Unit("Grenadier", Identity.EntityType.Grenadier, typeof(Attack_Grenadier), typeof(Sprite_Logic), 1.5f, 0.7f, 0.1f);
+            m_Grenadier = Unit("Grenadier", Identity.EntityType.Grenadier, typeof(Attack_Grenadier), typeof(Sprite_Logic), 1.5f, 0.7f, 0.1f, typeof(SubstanceD_Harm_Receiver));
             Inspector.Set(Logic(m_Grenadier).GetComponent<Attack_Grenadier>(), "m_Bullet_Prefab", m_Grenade);
 
-            m_Dog = Unit("Dog", Identity.EntityType.Dog, typeof(Attack_Melee), typeof(Sprite_Logic), 1.5f, 0.15f, 0.1f);
+            m_Dog = Unit("Dog", Identity.EntityType.Dog, typeof(Attack_Melee), typeof(Sprite_Logic), 1.5f, 0.15f, 0.1f, typeof(SubstanceD_Harm_Receiver));
 
-            m_Noyi = Unit("Noyi", Identity.EntityType.Noyi, typeof(Attack_Mind_Control), typeof(Sprite_Logic), 1.5f, 0.8f, 0.1f);
+            m_Noyi = Unit("Noyi", Identity.EntityType.Noyi, typeof(Attack_Mind_Control), typeof(Sprite_Logic), 1.5f, 0.8f, 0.1f, typeof(SubstanceD_Harm_Receiver));
             Inspector.Set(Logic(m_Noyi).GetComponent<Attack_Mind_Control>(), "m_Can_Attack_Position", false);
 
             m_Humvee = Unit("Humvee", Identity.EntityType.Humvee, typeof(Attack_Range), typeof(Sprite_Humvee), 1.8f, 1f, 0.2f);
@@ -47,6 +48,7 @@ public static class Unit_Prefabs
             var wreck = new EntitySpawn.Spawn_Prefab();
             wreck.m_Prefabs.Add(m_Humvee_Wreck);
             Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck });
+            Create_Economy();
             return 0;
         });
     }
@@ -57,12 +59,16 @@ public static class Unit_Prefabs
     /// A unit of the type; vision and range are the radii of its detector and fire zone, size the
     /// side of its sprite's collider.
     /// </summary>
-    static GameObject Unit(string name, Identity.EntityType type, Type attack, Type sprite_logic, float vision, float range, float size)
+    static GameObject Unit(string name, Identity.EntityType type, Type attack, Type sprite_logic, float vision, float range, float size, params Type[] tasks)
     {
         var root = Prefab_Builder.Root(name);
         var logic = Prefab_Builder.Child(root, "Logic", typeof(Identity), typeof(Ownership), typeof(Health), typeof(Seeker), typeof(AIPath),
-                                         typeof(AIDestinationQueueSetter), typeof(Movement), typeof(SeekerGraph), attack,
-                                         typeof(Mind_Control_Receiver), typeof(Death_Alert));
+                                         typeof(AIDestinationQueueSetter), typeof(Movement), typeof(SeekerGraph));
+        // A unit without an attack has no fire zone; its tasks (harvesting, conversion...) come after.
+        if (attack != null) logic.AddComponent(attack);
+        logic.AddComponent<Mind_Control_Receiver>();
+        logic.AddComponent<Death_Alert>();
+        foreach (var task in tasks) logic.AddComponent(task);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
         Inspector.Set(logic.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
         Inspector.Set(logic.GetComponent<SeekerGraph>(), "m_Graph_Name", m_Graph_Infantry);
@@ -71,8 +77,7 @@ public static class Unit_Prefabs
 
         var detector = Prefab_Builder.Child(logic, "Detector", typeof(Enemy_Detector), typeof(Enemy_Alert));
         Trigger_Zone(detector, vision);
-        var fire_zone = Prefab_Builder.Child(logic, "Fire_Zone", typeof(Immediate_Target));
-        Trigger_Zone(fire_zone, range);
+        if (attack != null) Trigger_Zone(Prefab_Builder.Child(logic, "Fire_Zone", typeof(Immediate_Target)), range);
 
         var sprite = Prefab_Builder.Child(root, "Sprite", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), sprite_logic);
         sprite.GetComponent<BoxCollider2D>().size = new Vector2(size, size);

@@ -12,7 +12,7 @@ namespace Pathfinding
         [Tooltip("The object the unit moves to; it is followed when it moves.")]
         public Transform target;
 
-        [Tooltip("This is true while the agent stays at its destination, so arriving is reported once.")]
+        [Tooltip("This is true while the agent stays at the end of its path, so arriving is reported once a path.")]
         [SerializeField, ReadOnly] protected bool m_Reached_Destination;
 
         protected AIPath m_AI;
@@ -20,6 +20,21 @@ namespace Pathfinding
         protected virtual void OnEnable()
         {
             m_AI = GetComponent<AIPath>();
+            m_AI.onSearchPath += On_Search_Path;
+        }
+
+        protected virtual void OnDisable()
+        {
+            m_AI.onSearchPath -= On_Search_Path;
+        }
+
+        /// <summary>
+        /// A new path ends in a new arrival, also where the agent stands already, as for an order
+        /// to the place it is at.
+        /// </summary>
+        protected virtual void On_Search_Path()
+        {
+            m_Reached_Destination = false;
         }
 
         protected virtual void Update()

@@ -65,7 +65,7 @@ public class Conversion : JsonSerializedMonoBehaviour
     // Stop other tasks like attacking, building or repairing.
 
     // Stop current engineer tasks and move to target.
-    identity_target.transform.parent.BroadcastMessage("On_Stop_Task", SendMessageOptions.DontRequireReceiver);
+    transform.parent.BroadcastMessage("On_Stop_Task", SendMessageOptions.DontRequireReceiver);
 
     // Move to sprite and convert it.
     m_Conversion_Target.Set(identity_target.GetComponent<Ownership>());

@@ -22,7 +22,7 @@ public class Cursor_Minimap : Cursor_Implementation
     public override void Init(SuperMap superMap)
     {
         base.Init(superMap);
-        m_Minimap_Display = FindObjectOfType<Minimap_Display>(true);
+        m_Minimap_Display = Object.FindObjectOfType<Minimap_Display>(true);
         m_RectTransform = m_Minimap_Display.GetComponent<RectTransform>();
         m_Camera = m_RectTransform.GetComponentInChildren<Camera>(true);
     }

@@ -35,7 +35,7 @@ public class Hacker : JsonSerializedMonoBehaviour {
     public virtual void Move_To_And_Hack(Identity identity_target) {
         // Stops every task in the unit's hierarchy, including this one's Stop_Hacking, before the
         // new target is set.
-        identity_target.transform.parent.BroadcastMessage("On_Stop_Task", SendMessageOptions.DontRequireReceiver);
+        transform.parent.BroadcastMessage("On_Stop_Task", SendMessageOptions.DontRequireReceiver);
         m_Hack_Target.Set(identity_target);
         // Moves to the nearest reachable point, because the computer itself may sit on blocked
         // ground.

@@ -348,7 +348,7 @@ public class Harvester_Logic : JsonSerializedMonoBehaviour {
         for (int i = 0; i < potential_resources.Length; ++i) {
             // Random draws with repeats, so a free resource can be missed and null returned even
             // when one exists.
-            Resource_Logic resource_logic = potential_resources[RandomRange.GetRandomInt(0, potential_resources.Length - 1)];
+            Resource_Logic resource_logic = potential_resources[RandomRange.GetRandomInt(0, potential_resources.Length)];
             if (Can_Harvest(resource_logic)) {
                 return resource_logic;
             }

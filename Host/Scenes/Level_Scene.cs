@@ -19,11 +19,39 @@ public static partial class Scenes
 
     /// <summary>
     /// The first level: one Tiled map with its controller hierarchy, the scene's managers, the
-    /// cameras, and two armies close enough to see each other.
+    /// cameras, the level's scripting, and two armies close enough to see each other.
     /// </summary>
     static void Build_Level_1()
     {
-        // The managers wake first, as the project's script execution order has them.
+        var map = Build_Level(m_Map_Name);
+        Add_Triggers(SuperMap_Controller_Of(map).transform.Find("Trigger_Manager").gameObject);
+
+        // Layers that only the harder difficulties keep: a wall each in the south-east.
+        Add_Wall(Prefab_Builder.Child(map, "medium_Obstacles", typeof(SuperObjectLayer)), new Vector2(6.5f, 0.6f));
+        Add_Wall(Prefab_Builder.Child(map, "hard_Obstacles", typeof(SuperObjectLayer)), new Vector2(7.2f, 0.6f));
+
+        var spawn = SuperMap_Controller_Of(map).transform.Find("EntitySpawn").gameObject;
+        Place(spawn, Unit_Prefabs.m_Humvee, Ownership.Faction.West_World_Alliance, new Vector2(3.0f, 2.5f));
+        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.2f));
+        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.8f));
+        Place(spawn, Unit_Prefabs.m_Grenadier, Ownership.Faction.West_World_Alliance, new Vector2(3.1f, 3.1f));
+        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.6f, 2.2f));
+        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.6f, 2.8f));
+        Place(spawn, Unit_Prefabs.m_Dog, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.8f, 2.5f));
+        Place(spawn, Unit_Prefabs.m_Noyi, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.9f, 3.1f));
+    }
+
+    /// <summary>
+    /// What every level holds: the main camera, the scene's managers (they wake first of the scripts,
+    /// as the project's script execution order has them), the interface, and the level's Tiled map.
+    /// </summary>
+    static GameObject Build_Level(string map_name)
+    {
+        // The main camera is on before the managers wake (Sound3DController keeps Camera.main).
+        var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
+        main_camera.tag = "MainCamera";
+        main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
+
         var game = new GameObject("Game");
         game.AddComponent<SerializedGameObject>();
         game.AddComponent<GUID_Manager>();
@@ -41,23 +69,9 @@ public static partial class Scenes
         var victory_manager = game.AddComponent<Victory_Manager>();
         Inspector.Set(victory_manager, "m_AudioClip_Victory", Assets.m_Victory_Clip);
         Inspector.Set(victory_manager, "m_AudioClip_Defeat", Assets.m_Defeat_Clip);
-
-        var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
-        main_camera.tag = "MainCamera";
-        main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
         Build_Interface(game);
 
-        var map = Build_Map(m_Map_Name);
-        var spawn = SuperMap_Controller_Of(map).transform.Find("EntitySpawn").gameObject;
-
-        Place(spawn, Unit_Prefabs.m_Humvee, Ownership.Faction.West_World_Alliance, new Vector2(3.0f, 2.5f));
-        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.2f));
-        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.8f));
-        Place(spawn, Unit_Prefabs.m_Grenadier, Ownership.Faction.West_World_Alliance, new Vector2(3.1f, 3.1f));
-        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.6f, 2.2f));
-        Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.6f, 2.8f));
-        Place(spawn, Unit_Prefabs.m_Dog, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.8f, 2.5f));
-        Place(spawn, Unit_Prefabs.m_Noyi, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.9f, 3.1f));
+        return Build_Map(map_name);
     }
 
     public static GameObject SuperMap_Controller_Of(GameObject map) { return map.transform.Find(nameof(SuperMap_Controller)).gameObject; }
@@ -80,10 +94,10 @@ public static partial class Scenes
         Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer));
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
 
-        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection));
+        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
                       "m_Formation_Prefab", Unit_Prefabs.m_Formation);
-        Add_Triggers(Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager)));
+        Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager));
         Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
         Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
         var bounds = Prefab_Builder.Child(controller, "TileLayerBounds", typeof(TileLayerBounds)).GetComponent<TileLayerBounds>();
@@ -96,10 +110,6 @@ public static partial class Scenes
         wall.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
         wall.transform.position = m_Wall.center;
         wall.GetComponent<BoxCollider2D>().size = m_Wall.size;
-
-        // Layers that only the harder difficulties keep: a wall each in the south-east.
-        Add_Wall(Prefab_Builder.Child(map, "medium_Obstacles", typeof(SuperObjectLayer)), new Vector2(6.5f, 0.6f));
-        Add_Wall(Prefab_Builder.Child(map, "hard_Obstacles", typeof(SuperObjectLayer)), new Vector2(7.2f, 0.6f));
         return map;
     }
 
@@ -162,13 +172,18 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The level's interface, under the managers' root where they look it up: the minimap, the hints
-    /// at the top of the screen, and the victory or defeat picture, hidden until the level ends.
+    /// The level's interface, under the managers' root where they look it up: the minimap, the
+    /// Substance D bar beside it, the hints at the top of the screen, and the victory or defeat
+    /// picture, hidden until the level ends.
     /// </summary>
     static void Build_Interface(GameObject game)
     {
         var user_interface = Prefab_Builder.Adopt(game, UI_Builder.Canvas("Interface"));
         Add_Minimap_Display(user_interface);
+
+        // The bar is a child of its frame, whose height stands for a full bar.
+        var frame = UI_Builder.Element(user_interface.transform, "SubstanceD_Frame", new Vector2(1650f, 120f), new Vector2(30f, 240f));
+        UI_Builder.Element(frame.transform, "SubstanceD_Bar", new Vector2(1650f, 120f), new Vector2(30f, 240f)).AddComponent<SubstanceD_Bar>();
 
         var hints = Prefab_Builder.Adopt(user_interface, UI_Builder.Text(user_interface.transform, "Hints", new Vector2(960f, 1000f)).gameObject);
         Inspector.Set(hints.AddComponent<Hint_Manager>(), "m_Text", hints.GetComponent<Text>());

@@ -71,6 +71,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { m_Triggers.Add(name); }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
+        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out var value) ? value : 0f; }
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -1,0 +1,72 @@
+using SuperTiled2Unity;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public const string m_Economy_Level = "Level_2";
+    public const string m_Economy_Map_Name = "Map_2";
+    public const int m_Field_Amount = 20;
+    public const int m_Outpost_Resources = 500;
+
+    /// <summary>
+    /// The economy level: on one map, each side harvests the Substance D fields of its half with its
+    /// harvester (the computer's on its own) and delivers to its refinery, beside its silo. In the
+    /// north the player's engineer finds a neutral house, an enemy outpost silo holding Substance D,
+    /// and a computer whose hack shows a hint; the player's humvee meets an enemy raider; the player's
+    /// spy has an enemy power plant to bomb.
+    /// </summary>
+    static void Build_Level_2()
+    {
+        var map = Build_Level(m_Economy_Map_Name);
+        var controller = SuperMap_Controller_Of(map);
+        var spawn = controller.transform.Find("EntitySpawn").gameObject;
+        const Ownership.Faction WWA = Ownership.Faction.West_World_Alliance;
+        const Ownership.Faction EAO = Ownership.Faction.Empire_Ascending_Order;
+
+        var resources = Prefab_Builder.Child(map, "Resources", typeof(SuperGroupLayer));
+        var west = Prefab_Builder.Child(resources, "Fields_West", typeof(SuperGroupLayer));
+        Add_Field(west, new Vector2(2.5f, 0.8f));
+        Add_Field(west, new Vector2(2.5f, 1.2f));
+        Add_Field(west, new Vector2(2.9f, 1.0f));
+        var east = Prefab_Builder.Child(resources, "Fields_East", typeof(SuperGroupLayer));
+        Add_Field(east, new Vector2(5.5f, 0.8f));
+        Add_Field(east, new Vector2(5.5f, 1.2f));
+        Add_Field(east, new Vector2(5.1f, 1.0f));
+
+        Place(spawn, Unit_Prefabs.m_Refinery, WWA, new Vector2(1.0f, 1.0f)).name = "Refinery_WWA";
+        Place(spawn, Unit_Prefabs.m_Silo, WWA, new Vector2(1.0f, 2.0f)).name = "Silo_WWA";
+        Place(spawn, Unit_Prefabs.m_Harvester, WWA, new Vector2(1.6f, 1.4f)).name = "Harvester_WWA";
+        Place(spawn, Unit_Prefabs.m_Refinery, EAO, new Vector2(7.0f, 1.0f)).name = "Refinery_EAO";
+        Place(spawn, Unit_Prefabs.m_Silo, EAO, new Vector2(7.0f, 2.0f)).name = "Silo_EAO";
+        Place(spawn, Unit_Prefabs.m_Harvester, EAO, new Vector2(6.4f, 1.4f)).name = "Harvester_EAO";
+
+        Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(2.6f, 3.4f));
+        Place(spawn, Unit_Prefabs.m_House, Ownership.Faction.Neutral_Player, new Vector2(3.0f, 4.2f));
+        var outpost = Place(spawn, Unit_Prefabs.m_Silo, EAO, new Vector2(3.6f, 3.2f));
+        outpost.name = "Silo_Outpost";
+        Inspector.Set(Unit_Prefabs.Logic(outpost).GetComponent<Resource_Storage_Logic>(), "m_Amount", m_Outpost_Resources);
+        Inspector.Set(Unit_Prefabs.Logic(outpost).GetComponent<Resource_Storage_Logic>(), "m_Gain_Resources_On_Conversion", true);
+
+        var computer = Place(spawn, Unit_Prefabs.m_Computer, Ownership.Faction.Neutral_Player, new Vector2(2.6f, 2.8f));
+        var hacked = Prefab_Builder.Child(controller.transform.Find("Trigger_Manager").gameObject, "Hint_Hacked", typeof(Trigger_Action_Hint));
+        Inspector.Set(hacked.GetComponent<Trigger_Action_Hint>(), "m_Text", "The enemy's plans are ours.");
+        Inspector.Link(Unit_Prefabs.Logic(computer).GetComponent<Trigger_Event_Computer_Hacked>(), "m_Trigger_Action", hacked);
+
+        Place(spawn, Unit_Prefabs.m_Humvee, WWA, new Vector2(0.6f, 4.4f));
+        Place(spawn, Unit_Prefabs.m_Soldier, EAO, new Vector2(1.3f, 4.4f)).name = "Raider";
+
+        Place(spawn, Unit_Prefabs.m_Spy, WWA, new Vector2(5.4f, 4.3f));
+        Place(spawn, Unit_Prefabs.m_Power_Plant, EAO, new Vector2(6.4f, 4.3f));
+    }
+
+    /// <summary>A Substance D field on the Resources layer, in a group of fields.</summary>
+    static void Add_Field(GameObject group, Vector2 position)
+    {
+        var field = Prefab_Builder.Child(group, "Field", typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(Resource_Logic));
+        field.layer = LayerMask.NameToLayer(LayerNames.m_Resources);
+        field.transform.position = position;
+        field.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        field.GetComponent<Animator>().runtimeAnimatorController = Assets.m_Unit_Animations;
+        field.GetComponent<Resource_Logic>().m_Amount_Resource = m_Field_Amount;
+    }
+}
