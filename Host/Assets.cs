@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Video;
 
 /// <summary>
-/// The project's assets that scenes refer to: the Variables_Save prefab, the menu music, the intro and
-/// outro videos and the victory and defeat clips. Sound and video hold only their length (there is no audio or video output here).
+/// The project's assets that scenes refer to: the Variables_Save prefab, the menu and level music, the
+/// intro and outro videos, the victory and defeat clips, the cursors and the animations. Sound and video hold only their length (there is no audio or video output here).
 /// </summary>
 public static class Assets
 {
@@ -17,7 +17,7 @@ public static class Assets
     public static GameObject m_Variables_Save;
     public static AudioClip m_Menu_Music;
     public static VideoClip m_Intro_Video, m_Outro_Video;
-    public static AudioClip m_Victory_Clip, m_Defeat_Clip;
+    public static AudioClip m_Victory_Clip, m_Defeat_Clip, m_Level_Music;
     public static RuntimeAnimatorController m_Unit_Animations, m_Computer_Animations;
     public static AudioClip m_Hack_Clip;
 
@@ -28,6 +28,7 @@ public static class Assets
         m_Outro_Video = VideoClip.Create("Assets/Videos/Outro_1.mp4", m_Outro_Video_Length);
         m_Victory_Clip = AudioClip.Create("Victory", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
         m_Defeat_Clip = AudioClip.Create("Defeat", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
+        m_Level_Music = AudioClip.Create("Level_Music", (int)(m_Menu_Music_Length * 44100), 2, 44100, false);
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
         m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
         m_Unit_Animations.Add_State("Idle", 1f);
@@ -37,6 +38,15 @@ public static class Assets
         m_Computer_Animations.m_Transitions.Add((null, "Hack", "Hacked"));
         m_Hack_Clip = AudioClip.Create("Hack", 44100, 2, 44100, false);
         Unit_Prefabs.Create();
+    }
+
+    /// <summary>The cursor textures: a blank placeholder for each slot, named after it.</summary>
+    public static void Set_Cursor_Textures(Cursor_Textures cursor_textures)
+    {
+        foreach (var field in typeof(Cursor_Textures).GetFields())
+        {
+            field.SetValue(cursor_textures, new Texture2D(32, 32) { name = field.Name.Substring(2) });
+        }
     }
 
     /// <summary>

@@ -63,7 +63,8 @@ public static partial class Unit_Prefabs
     static GameObject Building(string name, Identity.EntityType type, Type sprite_logic, params Type[] parts)
     {
         var root = Prefab_Builder.Root(name);
-        var logic = Prefab_Builder.Child(root, "Logic", typeof(Identity), typeof(Ownership), typeof(Health));
+        var logic = Prefab_Builder.Child(root, "Logic", typeof(Identity), typeof(Ownership), typeof(Health),
+                                         typeof(Fog_Of_War_Detected), typeof(Fog_Of_War_Discoverer_Circle));
         foreach (var part in parts) logic.AddComponent(part);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
 

@@ -61,8 +61,8 @@ public static class Game_Host
     }
 
     /// <summary>
-    /// The text stand-in for the screen: the active scene, the units left in it, the Substance D bar
-    /// and the texts shown.
+    /// The text stand-in for the screen: the active scene, the units left in it (the selected ones
+    /// marked), the Substance D bar and the texts shown.
     /// </summary>
     public static string Report()
     {
@@ -72,15 +72,16 @@ public static class Game_Host
         {
             var position = identity.transform.position;
             var health = identity.GetComponent<Health>();
-            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}",
+            bool selected = UnityEngine.Object.FindObjectsOfType<UnitSelection>().Any(selection => selection.Is_Selected(identity));
+            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}{6}",
                 identity.Get_Unit_Type(), identity.GetComponent<Ownership>()?.Get_Owner(), position.x, position.y,
-                health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f));
+                health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f, selected ? " selected" : ""));
         }
         foreach (var bar in UnityEngine.Object.FindObjectsOfType<SubstanceD_Bar>())
         {
             report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Bar {0}: {1:0.#} of {2}", bar.name, Bar_Value(bar), m_Full_Bar));
         }
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(text => text.enabled))
         {
             report.AppendLine("Text " + text.name + ": " + text.text.Replace("\n", " | "));
         }

@@ -68,6 +68,8 @@ public static partial class Unit_Prefabs
         if (attack != null) logic.AddComponent(attack);
         logic.AddComponent<Mind_Control_Receiver>();
         logic.AddComponent<Death_Alert>();
+        logic.AddComponent<Fog_Of_War_Detected>();
+        logic.AddComponent<Fog_Of_War_Discoverer_Circle>();
         foreach (var task in tasks) logic.AddComponent(task);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
         Inspector.Set(logic.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);

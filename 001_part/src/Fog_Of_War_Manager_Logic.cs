@@ -42,6 +42,7 @@ public class Fog_Of_War_Manager_Logic : JsonSerializedMonoBehaviour
     protected virtual void Awake()
     {
         m_RectTransform = GetComponent<RectTransform>();
+        Init();
     }
 
 
@@ -51,6 +52,31 @@ public class Fog_Of_War_Manager_Logic : JsonSerializedMonoBehaviour
     protected virtual Bounds Get_Bounds()
     {
         return SuperMap_Controller.Get(GetComponentInParent<SuperMap>()).Get_TileLayerBounds().Get_Bounds_Land_Or_Water();
+    }
+
+    /// <summary>
+    /// Lays the fog over the map's bounds, with nothing discovered: the rect is centred on them and
+    /// the square texture, one pixel for m_Pixel_Size world units, covers them however the rect is
+    /// turned. Runs before the texture and the discoveries read the size and the arrays.
+    /// </summary>
+    protected virtual void Init()
+    {
+        Bounds bounds = Get_Bounds();
+        m_RectTransform.position = bounds.center;
+        // Pixels per local unit along each axis of the rect.
+        m_Local_Size = new Vector2(m_RectTransform.TransformVector(Vector3.right).magnitude,
+            m_RectTransform.TransformVector(Vector3.up).magnitude) / m_Pixel_Size;
+
+        float half_size = 0f;
+        foreach (Vector3 corner in new[] { bounds.min, bounds.max, new Vector3(bounds.min.x, bounds.max.y), new Vector3(bounds.max.x, bounds.min.y) })
+        {
+            Vector2 local = (Vector2)m_RectTransform.InverseTransformPoint(corner) * m_Local_Size;
+            half_size = Mathf.Max(half_size, Mathf.Max(Mathf.Abs(local.x), Mathf.Abs(local.y)));
+        }
+        m_TextureSize = 2 * Mathf.CeilToInt(half_size) + 1;
+        m_Local_Center = new Vector2Int(m_TextureSize / 2, m_TextureSize / 2);
+        m_Pixels_Outer = new bool[m_TextureSize * m_TextureSize];
+        m_Pixels_Inner = new bool[m_TextureSize * m_TextureSize];
     }
 
 

@@ -63,5 +63,8 @@ public class GameSpeedHotkey : IngameHotkey
         m_Paused = !m_Paused;
 
         Update_GameSpeed();
+
+        // The pause sign over the game view follows the pause.
+        Object.FindObjectOfType<PauseController>(true)?.SetPaused(m_Paused);
     }
 }

@@ -69,6 +69,13 @@ public static partial class Scenes
         var victory_manager = game.AddComponent<Victory_Manager>();
         Inspector.Set(victory_manager, "m_AudioClip_Victory", Assets.m_Victory_Clip);
         Inspector.Set(victory_manager, "m_AudioClip_Defeat", Assets.m_Defeat_Clip);
+        game.AddComponent<SuperMap_Selector>();
+        game.AddComponent<UnitSelectionGroups>();
+        game.AddComponent<HotkeyManager>();
+        Assets.Set_Cursor_Textures(game.AddComponent<Cursor_Textures>());
+        var music = Prefab_Builder.Child(game, "Music_Player", typeof(AudioSource), typeof(Music_Player));
+        music.GetComponent<AudioSource>().playOnAwake = false;
+        Inspector.Set(music.GetComponent<Music_Player>(), "m_Clips", new List<AudioClip> { Assets.m_Level_Music });
         Build_Interface(game);
 
         return Build_Map(map_name);
@@ -87,16 +94,17 @@ public static partial class Scenes
 
         var controller = Prefab_Builder.Child(map, nameof(SuperMap_Controller), typeof(SuperMap_Controller));
         var user_interface = Prefab_Builder.Child(controller, "User_Interface");
-        var camera_controller = Prefab_Builder.Child(user_interface, "Camera_Controller", typeof(Camera_Controller), typeof(Camera_Center));
+        var camera_controller = Prefab_Builder.Child(user_interface, "Camera_Controller", typeof(Camera_Controller), typeof(Camera_Center), typeof(ZoomController));
         // The recorder comes first: the scroller moves the camera, and so the recorder, when it wakes.
         Prefab_Builder.Child(camera_controller, "Minimap_Recorder", typeof(CinemachineVirtualCamera), typeof(Minimap_Recorder));
         var game_camera = Prefab_Builder.Child(camera_controller, "Game_Camera_Controller", typeof(Game_Camera_Controller));
         Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer));
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
 
-        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands));
+        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Unit_Multi_Selection));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
                       "m_Formation_Prefab", Unit_Prefabs.m_Formation);
+        Add_Fog_Of_War(controller);
         Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager));
         Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
         Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
@@ -111,6 +119,22 @@ public static partial class Scenes
         wall.transform.position = m_Wall.center;
         wall.GetComponent<BoxCollider2D>().size = m_Wall.size;
         return map;
+    }
+
+    /// <summary>
+    /// The map's fog of war: the manager's rect, turned by 45 degrees as the discoveries expect it,
+    /// the texture's canvas and the circle and box discoveries.
+    /// </summary>
+    static void Add_Fog_Of_War(GameObject controller)
+    {
+        var fog = Prefab_Builder.Adopt(controller, new GameObject("Fog_Of_War", typeof(RectTransform)));
+        fog.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
+        fog.AddComponent<Fog_Of_War_Manager_Logic>();
+        var texture = Prefab_Builder.Adopt(fog, new GameObject("Fog_Of_War_Texture", typeof(RectTransform), typeof(Canvas)));
+        texture.AddComponent<Fog_Of_War_Manager_Texture>();
+        Prefab_Builder.Adopt(texture, new GameObject("Fog_Of_War_Image", typeof(RectTransform), typeof(RawImage)));
+        Prefab_Builder.Child(fog, "Fog_Of_War_Discovery_Circle", typeof(Fog_Of_War_Discovery_Circle));
+        Prefab_Builder.Child(fog, "Fog_Of_War_Discovery_Box", typeof(Fog_Of_War_Discovery_Box));
     }
 
     static void Add_Wall(GameObject layer, Vector2 position)
@@ -169,42 +193,6 @@ public static partial class Scenes
         var hint = Prefab_Builder.Child(parent, name, typeof(Trigger_Action_Hint));
         Inspector.Set(hint.GetComponent<Trigger_Action_Hint>(), "m_Text", text);
         return hint;
-    }
-
-    /// <summary>
-    /// The level's interface, under the managers' root where they look it up: the minimap, the
-    /// Substance D bar beside it, the hints at the top of the screen, and the victory or defeat
-    /// picture, hidden until the level ends.
-    /// </summary>
-    static void Build_Interface(GameObject game)
-    {
-        var user_interface = Prefab_Builder.Adopt(game, UI_Builder.Canvas("Interface"));
-        Add_Minimap_Display(user_interface);
-
-        // The bar is a child of its frame, whose height stands for a full bar.
-        var frame = UI_Builder.Element(user_interface.transform, "SubstanceD_Frame", new Vector2(1650f, 120f), new Vector2(30f, 240f));
-        UI_Builder.Element(frame.transform, "SubstanceD_Bar", new Vector2(1650f, 120f), new Vector2(30f, 240f)).AddComponent<SubstanceD_Bar>();
-
-        var hints = Prefab_Builder.Adopt(user_interface, UI_Builder.Text(user_interface.transform, "Hints", new Vector2(960f, 1000f)).gameObject);
-        Inspector.Set(hints.AddComponent<Hint_Manager>(), "m_Text", hints.GetComponent<Text>());
-
-        var state_image = UI_Builder.Element(user_interface.transform, "Victory_State_Image", new Vector2(960f, 540f), new Vector2(800f, 400f));
-        var victory_state_image = state_image.AddComponent<Victory_State_Image>();
-        Inspector.Set(victory_state_image, "m_Victory_Image", UI_Builder.Element(state_image.transform, "Victory_Image", new Vector2(960f, 540f), new Vector2(800f, 400f)).AddComponent<Image>().gameObject);
-        Inspector.Set(victory_state_image, "m_Defeat_Image", UI_Builder.Element(state_image.transform, "Defeat_Image", new Vector2(960f, 540f), new Vector2(800f, 400f)).AddComponent<Image>().gameObject);
-        state_image.SetActive(false);
-    }
-
-    /// <summary>The minimap in the corner of the screen, with its own camera.</summary>
-    static void Add_Minimap_Display(GameObject user_interface)
-    {
-        var display = UI_Builder.Element(user_interface.transform, "Minimap_Display", new Vector2(1800f, 120f), new Vector2(240f, 240f));
-        display.AddComponent<SerializedGameObject>();
-        display.AddComponent<RawImage>();
-        display.AddComponent<Image>();
-        display.AddComponent<Minimap_Display>();
-        var camera = new GameObject("Minimap_Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
-        camera.transform.SetParent(display.transform, false);
     }
 
     /// <summary>A unit of the owner placed on the map, as the level editor places prefabs.</summary>

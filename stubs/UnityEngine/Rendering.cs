@@ -25,6 +25,17 @@ namespace UnityEngine
     {
         Color32[] m_Pixels;
 
+        static Texture2D s_White;
+        /// <summary>A white texture of 4 by 4 pixels.</summary>
+        public static Texture2D whiteTexture { get { if (s_White == null) s_White = White(); return s_White; } }
+
+        static Texture2D White()
+        {
+            var texture = new Texture2D(4, 4) { name = "White" };
+            for (int i = 0; i < texture.m_Pixels.Length; i++) texture.m_Pixels[i] = new Color32(255, 255, 255, 255);
+            return texture;
+        }
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {}
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -136,6 +147,13 @@ namespace UnityEngine
         {
             File.WriteAllBytes(filename, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
         }
+    }
+
+    /// <summary>The immediate-mode GUI: nothing is drawn here, and OnGUI is not called.</summary>
+    public static class GUI
+    {
+        public static Color color = Color.white;
+        public static void DrawTexture(Rect position, Texture image) {}
     }
 
     public sealed class Sprite : Object

@@ -121,7 +121,18 @@ namespace UnityEngine
                     var empty = Empty_Value(f.FieldType, depth);
                     if (empty != null) f.SetValue(target, empty);
                 }
-                else if (!Is_Plain_Value(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType) && !(value is IList))
+                else if (value is IList list)
+                {
+                    // The elements of an array or list of serialized objects are never null either.
+                    var element_type = f.FieldType.IsArray ? f.FieldType.GetElementType() : Element_Type(f.FieldType);
+                    if (Is_Plain_Value(element_type) || typeof(Object).IsAssignableFrom(element_type)) continue;
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        if (list[i] == null) list[i] = Empty_Value(element_type, depth + 1);
+                        else Normalize(list[i], depth + 1);
+                    }
+                }
+                else if (!Is_Plain_Value(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType))
                 {
                     Normalize(value, depth + 1);
                     if (f.FieldType.IsValueType) f.SetValue(target, value);

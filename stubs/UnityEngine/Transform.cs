@@ -69,6 +69,11 @@ namespace UnityEngine
             var in_parent = m_LocalPosition + m_LocalRotation * scaled;
             return m_Parent == null ? in_parent : m_Parent.TransformPoint(in_parent);
         }
+        /// <summary>A vector from local to world space: scaled and turned, not moved.</summary>
+        public Vector3 TransformVector(Vector3 vector)
+        {
+            return TransformPoint(vector) - TransformPoint(Vector3.zero);
+        }
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             var in_parent = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,6 +16,9 @@ public abstract class Game_Test : IDisposable
     protected Game_Test()
     {
         Game_Host.Set_Up(m_Data_Directory);
+        // The game speed is kept for the whole run of the program, which here holds many games.
+        typeof(GameSpeedHotkey).GetField("m_GameSpeed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 2);
+        typeof(GameSpeedHotkey).GetField("m_Paused", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
     }
 
     public void Dispose()
