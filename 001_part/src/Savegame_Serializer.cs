@@ -20,7 +20,7 @@ public static class Savegame_Serializer
         xml_document.InsertBefore(xml_document.CreateXmlDeclaration("1.0", "UTF-8", null), xml_document.DocumentElement);
 
         /* Scene */
-        XmlNode xml_node_scene = Scene_Serializer.Serialize_Scene(xml_document);
+        XmlElement xml_node_scene = Scene_Serializer.Serialize_Scene(xml_document);
 
         /* Variables_Save */
         Variables_Save_Serializer.Serialize_Variables_Save(xml_document, xml_node_scene);
