@@ -86,9 +86,8 @@ public static class GameObject_Children_Serializer
         for (int i = serialized_gameObject_parent.transform.childCount - 1; i >= 0; i--)
         {
             Transform child_transform = serialized_gameObject_parent.transform.GetChild(i);
-            // Every child here needs a SerializedGameObject, or GetComponent returns null and this
-            // throws.
-            if (!child_ids.Contains(child_transform.GetComponent<SerializedGameObject>().Get_ChildID()))
+            // Children without SerializedGameObject are not saved, so they are left as they are.
+            if (child_transform.TryGetComponent(out SerializedGameObject serialized_gameObject_child) && !child_ids.Contains(serialized_gameObject_child.Get_ChildID()))
             {
                 /* Child node is not listed in childNodes of xml node child. Destroy it */
                 GUID_Manager.Destroy_Serialized_Immediate(child_transform);

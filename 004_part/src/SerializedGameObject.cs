@@ -57,11 +57,11 @@ public class SerializedGameObject : JsonSerializedMonoBehaviour {
 	}
 
 	public virtual SerializedGameObject Get_Child_By_Id( int childID ) {
-		// Assumes every direct child has a SerializedGameObject.
 		foreach ( Transform transform in transform ) {
 			var serialized_gameObject = transform.GetComponent<SerializedGameObject>();
 
-			if ( serialized_gameObject.m_ChildID == childID ) {
+			// Children without SerializedGameObject have no childID.
+			if ( serialized_gameObject != null && serialized_gameObject.m_ChildID == childID ) {
 				return serialized_gameObject;
 			}
 		}
