@@ -20,6 +20,8 @@ public static class Game_Host
         Engine.Reset();
         SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Frame " + Time.frameCount + ": scene " + scene.name + " loaded");
         Settings.Apply(data_directory);
+        // The pointer rests in the middle of the screen until the input moves it.
+        Engine_Input.Mouse_Position(Settings.m_Screen_Width / 2f, Settings.m_Screen_Height / 2f);
         Assets.Create();
         Scenes.Register_All();
     }
@@ -62,7 +64,7 @@ public static class Game_Host
 
     /// <summary>
     /// The text stand-in for the screen: the active scene, the units left in it (the selected ones
-    /// marked), the Substance D bar and the texts shown.
+    /// marked), the main camera, each map's uncovered fog, the Substance D bar and the texts shown.
     /// </summary>
     public static string Report()
     {
@@ -76,6 +78,19 @@ public static class Game_Host
             report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Unit {0} {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}{6}",
                 identity.Get_Unit_Type(), identity.GetComponent<Ownership>()?.Get_Owner(), position.x, position.y,
                 health?.Get_Health() ?? 0f, health?.Get_Max_Health() ?? 0f, selected ? " selected" : ""));
+        }
+        var camera = Camera.main;
+        if (camera != null)
+        {
+            report.AppendLine(string.Format(CultureInfo.InvariantCulture, "Camera at ({0:0.00}, {1:0.00}) size {2:0.##}",
+                camera.transform.position.x, camera.transform.position.y, camera.orthographicSize));
+        }
+        foreach (var fog in UnityEngine.Object.FindObjectsOfType<Fog_Of_War_Manager_Logic>(true))
+        {
+            var inner = fog.Get_Pixels_Inner();
+            var outer = fog.Get_Pixels_Outer();
+            report.AppendLine("Fog " + fog.GetComponentInParent<SuperTiled2Unity.SuperMap>().name + ": "
+                + Enumerable.Range(0, inner.Length).Count(i => inner[i] || outer[i]) + " of " + inner.Length + " pixels uncovered");
         }
         foreach (var bar in UnityEngine.Object.FindObjectsOfType<SubstanceD_Bar>())
         {

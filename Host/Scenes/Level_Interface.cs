@@ -20,6 +20,8 @@ public static partial class Scenes
 
         var menu_bar = UI_Builder.Element(user_interface.transform, "Menu_Bar", new Vector2(1800f, 540f), new Vector2(240f, 1080f));
         menu_bar.AddComponent<MainUI_Controller>();
+        // The game view ends at the menu bar's left edge.
+        UI_Builder.Element(menu_bar.transform, "CameraLimit", new Vector2(1680f, 540f), new Vector2(0f, 1080f)).AddComponent<CameraLimit>();
         Add_Minimap_Display(menu_bar);
         // The bar is a child of its frame, whose height stands for a full bar.
         var frame = UI_Builder.Element(menu_bar.transform, "SubstanceD_Frame", new Vector2(1800f, 500f), new Vector2(30f, 240f));

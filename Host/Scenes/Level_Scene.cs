@@ -94,14 +94,20 @@ public static partial class Scenes
 
         var controller = Prefab_Builder.Child(map, nameof(SuperMap_Controller), typeof(SuperMap_Controller));
         var user_interface = Prefab_Builder.Child(controller, "User_Interface");
-        var camera_controller = Prefab_Builder.Child(user_interface, "Camera_Controller", typeof(Camera_Controller), typeof(Camera_Center), typeof(ZoomController));
+        var camera_controller = Prefab_Builder.Child(user_interface, "Camera_Controller", typeof(Camera_Controller), typeof(Camera_Center),
+                                                      typeof(ZoomController), typeof(Camera_Resizer), typeof(Camera_Confiner));
         // The recorder comes first: the scroller moves the camera, and so the recorder, when it wakes.
         Prefab_Builder.Child(camera_controller, "Minimap_Recorder", typeof(CinemachineVirtualCamera), typeof(Minimap_Recorder));
         var game_camera = Prefab_Builder.Child(camera_controller, "Game_Camera_Controller", typeof(Game_Camera_Controller));
-        Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer));
+        var virtual_camera = Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer), typeof(CinemachineConfiner));
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
+        // The camera's bounds, as the map's importer writes them into the confiner's polygon.
+        var confiner = Prefab_Builder.Child(camera_controller, "Camera_Bounds", typeof(PolygonCollider2D));
+        confiner.GetComponent<PolygonCollider2D>().isTrigger = true;
+        virtual_camera.GetComponent<CinemachineConfiner>().m_BoundingShape2D = confiner.GetComponent<PolygonCollider2D>();
+        camera_controller.GetComponent<Camera_Confiner>().Import_Bounds(m_Land);
 
-        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Unit_Multi_Selection));
+        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Cursor_Setter), typeof(Unit_Multi_Selection));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
                       "m_Formation_Prefab", Unit_Prefabs.m_Formation);
         Add_Fog_Of_War(controller);

@@ -1,8 +1,10 @@
 // Stand-in for the Cinemachine 2 package (not available here): virtual cameras hold the fields the
 // game sets, and the brain puts its Camera on the live virtual camera (the enabled one of highest
 // priority) every LateUpdate, as a cut. The framing transposer keeps the follow target at the
-// camera distance; the confiner keeps the camera view inside its bounding shape. Written from the
-// game's calls and Cinemachine's documented behaviour.
+// camera distance and moves the virtual camera only as far as keeps the target inside its dead
+// zone (no damping); the confiner moves the camera's view back inside its bounding shape, leaving
+// the virtual camera where it is. Written from the game's calls and Cinemachine's documented
+// behaviour.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -53,8 +55,8 @@ namespace Cinemachine
             transform.rotation = rot;
         }
 
-        /// <summary>Where the camera stands this frame.</summary>
-        internal virtual void Update_State() {}
+        /// <summary>Where the camera stands this frame, seen through output (null: not known).</summary>
+        internal virtual void Update_State(Camera output) {}
         internal virtual float Orthographic_Size { get { return 5f; } }
     }
 
@@ -80,14 +82,31 @@ namespace Cinemachine
         /// <summary>
         /// Not in stock Cinemachine: takes over at once the follow target that code has set.
         /// </summary>
-        public void StoreReferences() { Update_State(); }
+        public void StoreReferences() { Update_State(null); }
 
-        internal override void Update_State()
+        internal override void Update_State(Camera output)
         {
             if (m_Follow == null) return;
             var framing = GetCinemachineComponent<CinemachineFramingTransposer>();
             var target = m_Follow.position;
-            transform.position = new Vector3(target.x, target.y, target.z - (framing != null ? framing.m_CameraDistance : 0f));
+            float z = target.z - (framing != null ? framing.m_CameraDistance : 0f);
+            if (framing == null || output == null)
+            {
+                transform.position = new Vector3(target.x, target.y, z);
+                return;
+            }
+            // The target's place in the output's viewport, against the dead zone around (m_ScreenX, m_ScreenY).
+            float width = 2f * m_Lens.OrthographicSize * output.aspect, height = 2f * m_Lens.OrthographicSize;
+            var position = transform.position;
+            float dx = Outside((target.x - position.x) / width + 0.5f, framing.m_ScreenX, framing.m_DeadZoneWidth) * width;
+            float dy = Outside((target.y - position.y) / height + 0.5f, framing.m_ScreenY, framing.m_DeadZoneHeight) * height;
+            transform.position = new Vector3(position.x + dx, position.y + dy, z);
+        }
+
+        static float Outside(float value, float centre, float size)
+        {
+            float min = centre - size / 2f, max = centre + size / 2f;
+            return value < min ? value - min : value > max ? value - max : 0f;
         }
     }
 
@@ -104,14 +123,17 @@ namespace Cinemachine
             if (m_BoundingShape2D == null || vcam == null) return Vector3.zero;
             var b = m_BoundingShape2D.bounds;
             var p = vcam.transform.position;
+            var output = Camera.main;
             float half_h = m_ConfineScreenEdges ? vcam.Orthographic_Size : 0f;
-            float half_w = half_h * (Screen.height > 0 ? (float)Screen.width / Screen.height : 1f);
+            float half_w = half_h * (output != null ? output.aspect : (float)Screen.width / Screen.height);
             return new Vector3(Clamp(p.x, b.min.x + half_w, b.max.x - half_w) - p.x, Clamp(p.y, b.min.y + half_h, b.max.y - half_h) - p.y, 0f);
         }
 
         static float Clamp(float v, float min, float max) { return min > max ? (min + max) / 2f : Mathf.Clamp(v, min, max); }
     }
 
+    /// <summary>It updates after the game's scripts have moved the cameras' targets.</summary>
+    [DefaultExecutionOrder(1000)]
     public class CinemachineBrain : MonoBehaviour
     {
         public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 2f);
@@ -131,10 +153,10 @@ namespace Cinemachine
             var vcam = ActiveVirtualCamera;
             var camera = GetComponent<Camera>();
             if (vcam == null || camera == null) return;
-            vcam.Update_State();
+            vcam.Update_State(camera);
             var confiner = vcam.GetComponent<CinemachineConfiner>();
-            if (confiner != null && confiner.enabled) vcam.transform.position += confiner.GetCameraDisplacement(vcam);
-            transform.position = vcam.transform.position;
+            var displacement = confiner != null && confiner.enabled ? confiner.GetCameraDisplacement(vcam) : Vector3.zero;
+            transform.position = vcam.transform.position + displacement;
             transform.rotation = vcam.transform.rotation;
             camera.orthographicSize = vcam.Orthographic_Size;
         }

@@ -1,6 +1,6 @@
 // Stand-ins for the attributes of UnityEngine that the game puts on its classes and fields (Unity is
 // not available here). They carry no behaviour but what the stand-in reads: SerializeField for
-// serialization, RequireComponent for AddComponent.
+// serialization, RequireComponent for AddComponent, DefaultExecutionOrder for the player loop.
 using System;
 
 namespace UnityEngine
@@ -17,6 +17,14 @@ namespace UnityEngine
     public class TooltipAttribute : PropertyAttribute
     {
         public TooltipAttribute(string tooltip) {}
+    }
+
+    /// <summary>The script's place in the order of the player loop's calls; lower runs first.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DefaultExecutionOrder : Attribute
+    {
+        public int order { get; }
+        public DefaultExecutionOrder(int order) { this.order = order; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

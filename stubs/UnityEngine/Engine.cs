@@ -560,9 +560,23 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ the player loop
 
+        static readonly Dictionary<Type, int> s_Execution_Orders = new Dictionary<Type, int>();
+
+        /// <summary>A script's place in the execution order: its DefaultExecutionOrder, else 0.</summary>
+        static int Execution_Order(MonoBehaviour behaviour)
+        {
+            var type = behaviour.GetType();
+            if (!s_Execution_Orders.TryGetValue(type, out int order))
+            {
+                order = type.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
+                s_Execution_Orders[type] = order;
+            }
+            return order;
+        }
+
         static void Call_All(string message)
         {
-            foreach (var behaviour in s_Behaviours.ToList())
+            foreach (var behaviour in s_Behaviours.OrderBy(Execution_Order).ToList())
             {
                 if (behaviour.m_Started && behaviour.m_Enabled_Called && !behaviour.m_Destroyed) Send(behaviour, message);
             }
