@@ -25,13 +25,13 @@ public static partial class Scenes
 
         var resources = Prefab_Builder.Child(map, "Resources", typeof(SuperGroupLayer));
         var west = Prefab_Builder.Child(resources, "Fields_West", typeof(SuperGroupLayer));
-        Add_Field(west, new Vector2(2.5f, 0.8f));
+        Add_Field(west, new Vector2(2.2f, 1.0f));
+        Add_Field(west, new Vector2(2.2f, 1.4f));
         Add_Field(west, new Vector2(2.5f, 1.2f));
-        Add_Field(west, new Vector2(2.9f, 1.0f));
         var east = Prefab_Builder.Child(resources, "Fields_East", typeof(SuperGroupLayer));
-        Add_Field(east, new Vector2(5.5f, 0.8f));
+        Add_Field(east, new Vector2(5.8f, 1.0f));
+        Add_Field(east, new Vector2(5.8f, 1.4f));
         Add_Field(east, new Vector2(5.5f, 1.2f));
-        Add_Field(east, new Vector2(5.1f, 1.0f));
 
         Place(spawn, Unit_Prefabs.m_Refinery, WWA, new Vector2(1.0f, 1.0f)).name = "Refinery_WWA";
         Place(spawn, Unit_Prefabs.m_Silo, WWA, new Vector2(1.0f, 2.0f)).name = "Silo_WWA";

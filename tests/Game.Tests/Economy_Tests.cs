@@ -175,6 +175,48 @@ public class Economy_Tests : Game_Test
         Assert.True(Run_Until(() => engineer == null, 60));
     }
 
+    /// <summary>Selects the unit by a click on it, then clicks the target; returns the cursor shown over it.</summary>
+    static string Order_By_Cursor(Identity unit, Component target)
+    {
+        Map_Camera.Move_Camera_To((unit.transform.position + target.transform.position) / 2f);
+        Frames(1);
+        Engine_Input.Mouse_Button(1, true);
+        Frames(1);
+        Engine_Input.Mouse_Button(1, false);
+        Click_World(unit.transform.position);
+        Assert.True(Object.FindObjectOfType<UnitSelection>().Is_Selected(unit));
+        Click_World(target.transform.position);
+        return Engine.Cursor_Texture.name;
+    }
+
+    static Camera_Controller Map_Camera { get { return Object.FindObjectOfType<Camera_Controller>(); } }
+
+    [Fact]
+    public void Each_Special_Units_Cursor_Gives_Its_Order()
+    {
+        var engineer = Unit(Identity.EntityType.Engineer);
+        Assert.Equal("Convert", Order_By_Cursor(engineer, Unit("Silo_Outpost")));
+        Assert.Same(Unit("Silo_Outpost").GetComponent<Ownership>(), ((Serialized_Ownership_Reference)Inspector.Get(engineer.GetComponent<Conversion>(), "m_Conversion_Target")).Get());
+        Assert.Equal("Hack_Computer", Order_By_Cursor(engineer, Unit(Identity.EntityType.Computer22)));
+        Assert.True(((Serialized_Identity_Reference)Inspector.Get(engineer.GetComponent<Hacker>(), "m_Hack_Target")).Has());
+        var humvee = Unit(Identity.EntityType.Humvee);
+        Assert.True(Run_Until(() => Unit("Raider") == null, 600));
+        Assert.Equal("Repair", Order_By_Cursor(engineer, humvee));
+        Assert.True(((Serialized_Health_Reference)Inspector.Get(engineer.GetComponent<Repair>(), "m_Repair_Target")).Has());
+
+        var harvester = Unit("Harvester_WWA");
+        Assert.Equal("Harvest", Order_By_Cursor(harvester, Fields("Fields_West")[1]));
+        Assert.Equal(Harvester_Logic.HarvesterState.Moving_To_Resource, harvester.GetComponent<Harvester_Logic>().Get_State());
+        Inspector.Set(harvester.GetComponent<Harvester_Logic>(), "m_Resource_Collected", 10);
+        Assert.Equal("Deliver", Order_By_Cursor(harvester, Unit("Refinery_WWA")));
+        Assert.Equal(Harvester_Logic.HarvesterState.Moving_To_Refinery, harvester.GetComponent<Harvester_Logic>().Get_State());
+
+        var spy = Unit(Identity.EntityType.Spy);
+        var plant = Unit(Identity.EntityType.PowerPlant);
+        Assert.Equal("Bomb", Order_By_Cursor(spy, plant));
+        Assert.Same(plant, ((Serialized_Identity_Reference)Inspector.Get(spy.GetComponent<Bomb_Placer>(), "m_Bomb_Target")).Get());
+    }
+
     [Fact]
     public void The_Spy_Lays_A_Bomb_Runs_Back_And_The_Target_Dies_By_Its_Hand()
     {

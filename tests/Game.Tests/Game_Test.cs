@@ -59,5 +59,19 @@ public abstract class Game_Test : IDisposable
         Frames(2);
     }
 
+    /// <summary>A left click on the screen point where the main camera shows the world point, with the keys held.</summary>
+    protected static void Click_World(Vector3 world, params KeyCode[] held)
+    {
+        foreach (var key in held) Engine_Input.Hold(key);
+        var screen = Camera.main.WorldToScreenPoint(world);
+        Engine_Input.Mouse_Position(screen.x, screen.y);
+        Engine_Input.Mouse_Button(0, true);
+        Frames(1);
+        Engine_Input.Mouse_Button(0, false);
+        Frames(1);
+        foreach (var key in held) Engine_Input.Release(key);
+        Frames(1);
+    }
+
     protected string User_File(string name) { return Path.Combine(m_Data_Directory, Settings.m_Product_Name, name); }
 }
