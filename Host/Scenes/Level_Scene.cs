@@ -14,6 +14,8 @@ public static partial class Scenes
     public const int m_Remote_Action_Id = 1;
     /// <summary>The level-selection map that the victory leads on to (no scene of this name is built yet).</summary>
     public const string m_Level_Selection = "Level_Selection";
+    /// <summary>Where the enemy patrol stands, uncovered at the game's start.</summary>
+    public static readonly Bounds m_Patrol_Area = new Bounds(new Vector3(4.8f, 2.65f, 0f), new Vector3(1.2f, 1.5f, 0f));
     /// <summary>A wall in the map's north-west, an obstacle for the ground graphs.</summary>
     public static readonly Bounds m_Wall = new Bounds(new Vector3(1.5f, 3.5f, 0f), new Vector3(0.2f, 2f, 0f));
 
@@ -153,8 +155,8 @@ public static partial class Scenes
 
     /// <summary>
     /// The level's scripting, as a level designer places it under the map's Trigger_Manager. At game
-    /// start the objective hint shows and the victory timer starts (the hints named medium_ and hard_
-    /// only on those difficulties). When the time is up, a remote action fires the remote event that
+    /// start the objective hint shows, the fog over the enemy patrol lifts and the victory timer
+    /// starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
     /// removes the objective hint, and the level is won. The defeat action waits for a caller.
     /// </summary>
     static void Add_Triggers(GameObject trigger_manager)
@@ -188,8 +190,17 @@ public static partial class Scenes
         Inspector.Set(timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Victory_Time);
         Inspector.Link(timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", end);
 
+        // The fog over the enemy patrol is lifted: the box of the area's collider, uncovered by its discoverer.
+        var area = Prefab_Builder.Child(trigger_manager, "Patrol_Area", typeof(BoxCollider2D), typeof(Fog_Of_War_Discoverer_Box));
+        area.transform.position = m_Patrol_Area.center;
+        area.GetComponent<BoxCollider2D>().size = m_Patrol_Area.size;
+        area.GetComponent<BoxCollider2D>().isTrigger = true;
+        area.GetComponent<Fog_Of_War_Discoverer_Box>().enabled = false;
+        var reveal = Prefab_Builder.Child(actions, "Reveal_Patrol", typeof(Trigger_Action_Reveal));
+        Inspector.Link(reveal.GetComponent<Trigger_Action_Reveal>(), "m_Collider2D", area);
+
         var start = Prefab_Builder.Child(actions, "Start_Actions", typeof(Trigger_Action_Multiple));
-        Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer);
+        Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer, reveal);
         var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
     }

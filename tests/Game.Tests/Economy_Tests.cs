@@ -194,6 +194,8 @@ public class Economy_Tests : Game_Test
     [Fact]
     public void Each_Special_Units_Cursor_Gives_Its_Order()
     {
+        // Time for the fog to show what the units can see.
+        Frames(20);
         var engineer = Unit(Identity.EntityType.Engineer);
         Assert.Equal("Convert", Order_By_Cursor(engineer, Unit("Silo_Outpost")));
         Assert.Same(Unit("Silo_Outpost").GetComponent<Ownership>(), ((Serialized_Ownership_Reference)Inspector.Get(engineer.GetComponent<Conversion>(), "m_Conversion_Target")).Get());
