@@ -6,14 +6,15 @@ using UnityEngine;
 
 /// <summary>
 /// The prefabs of the economy and of the units' special tasks: the harvester, the engineer, the spy
-/// that places bombs and its bomb, and the buildings (refinery, silo, house, power plant, computer).
+/// that places bombs and its bomb, and the buildings (refinery, silo, house, power plant, computer,
+/// radar).
 /// A building is laid out as a unit is, without movement: the root, the logic object (identity,
 /// ownership, health and its tasks) and the sprite object.
 /// </summary>
 public static partial class Unit_Prefabs
 {
     public static GameObject m_Harvester, m_Engineer, m_Spy, m_Bomb, m_Explosion;
-    public static GameObject m_Refinery, m_Silo, m_House, m_Power_Plant, m_Computer;
+    public static GameObject m_Refinery, m_Silo, m_House, m_Power_Plant, m_Computer, m_Radar;
 
     /// <summary>Building types an engineer captures and repairs, vehicles it repairs.</summary>
     static readonly List<Identity.EntityType> m_Buildings = new List<Identity.EntityType>
@@ -52,6 +53,7 @@ public static partial class Unit_Prefabs
         Inspector.Set(Logic(m_Silo).GetComponent<Resource_Storage_Logic>(), "m_Amount_Max", 2000);
         m_House = Building("House", Identity.EntityType.House, typeof(Sprite_Logic));
         m_Power_Plant = Building("Power_Plant", Identity.EntityType.PowerPlant, typeof(Sprite_Logic));
+        m_Radar = Building("Radar", Identity.EntityType.Radar, typeof(Sprite_Logic), typeof(Radar));
 
         m_Computer = Building("Computer", Identity.EntityType.Computer22, typeof(Sprite_Logic), typeof(Trigger_Event_Computer_Hacked));
         var computer_sprite = m_Computer.transform.Find("Sprite");
@@ -67,6 +69,7 @@ public static partial class Unit_Prefabs
                                          typeof(Fog_Of_War_Detected), typeof(Fog_Of_War_Discoverer_Circle));
         foreach (var part in parts) logic.AddComponent(part);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
+        Add_Minimap_Icon(logic);
 
         var sprite = Prefab_Builder.Child(root, "Sprite", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), sprite_logic);
         sprite.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);

@@ -32,7 +32,7 @@ public static class Settings
         Set_Layers();
     }
 
-    /// <summary>Unity's built-in layers, then the game's (LayerNames) from layer 8 on.</summary>
+    /// <summary>Unity's built-in layers, then the game's (LayerNames) from layer 8 on, then the minimap's.</summary>
     public static readonly string[] m_Layers =
     {
         "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
@@ -40,7 +40,11 @@ public static class Settings
         LayerNames.m_Entities_Neutral, LayerNames.m_Entities_WWA, LayerNames.m_Entities_EAO,
         LayerNames.m_Detector_All, LayerNames.m_Detector_WWA_Neutral, LayerNames.m_Detector_EAO_Neutral,
         LayerNames.m_Resources, LayerNames.m_Corpses_Neutral, LayerNames.m_Corpses_WWA, LayerNames.m_Corpses_EAO,
+        m_Minimap_Layer,
     };
+
+    /// <summary>The layer of the minimap's virtual cameras and icons: only the minimap's camera sees it.</summary>
+    public const string m_Minimap_Layer = "Minimap";
 
     /// <summary>
     /// The 2D collision matrix: detectors touch nothing, until LayerCollisionMatrix lets each

@@ -70,6 +70,7 @@ public static partial class Unit_Prefabs
         logic.AddComponent<Death_Alert>();
         logic.AddComponent<Fog_Of_War_Detected>();
         logic.AddComponent<Fog_Of_War_Discoverer_Circle>();
+        Add_Minimap_Icon(logic);
         foreach (var task in tasks) logic.AddComponent(task);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);
         Inspector.Set(logic.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
@@ -85,6 +86,13 @@ public static partial class Unit_Prefabs
         sprite.GetComponent<BoxCollider2D>().size = new Vector2(size, size);
         sprite.GetComponent<Animator>().runtimeAnimatorController = Assets.m_Unit_Animations;
         return root;
+    }
+
+    /// <summary>The unit's icon on the minimap, seen only by the minimap's camera.</summary>
+    static void Add_Minimap_Icon(GameObject logic)
+    {
+        var icon = Prefab_Builder.Child(logic, "Minimap_Icon", typeof(SpriteRenderer), typeof(MinimapIcon));
+        icon.layer = LayerMask.NameToLayer(Settings.m_Minimap_Layer);
     }
 
     /// <summary>A circle trigger with a kinematic body, so it gets trigger messages.</summary>

@@ -22,6 +22,7 @@ public class Fog_Of_War_Discoverer_Circle : Fog_Of_War_Discoverer {
         // Turns a border in texture pixels into a fraction of the radius. Example: border 6, pixel
         // size 0.02, radius 0.6 gives 1 - 0.12/0.6 = 0.8.
         m_Radius_Inner_Relative = 1f - border_size * m_Fog_Of_War_Manager_Logic.Get_Pixel_Size() / m_Radius_Outer;
+        Compute_Radius(1f);
     }
 
     protected override void Awake() {

@@ -149,10 +149,8 @@ public class Fog_Of_War_Manager_Logic : JsonSerializedMonoBehaviour
     public virtual bool Is_Discovered(Vector3 position)
     {
         var pos = World_To_Local_Position_Int(position);
-        // A point just past the right edge wraps into the next row rather than going out of range;
-        // only the bottom and top edges are caught by the check below.
+        if (pos.x < 0 || pos.x >= m_TextureSize || pos.y < 0 || pos.y >= m_TextureSize) return false; // Doesn't show for units outside the map, even if wished. Would require changes in the cshader code
         int i = pos.y * m_TextureSize + pos.x;
-        if (i < 0 || i >= m_Pixels_Inner.Length) return false; // Doesn't show for units outside the map, even if wished. Would require changes in the cshader code
         // A pixel counts as discovered when it is either currently inside the borders or was seen
         // before.
         return m_Pixels_Inner[i] || m_Pixels_Outer[i];

@@ -75,5 +75,6 @@ public static partial class Scenes
         display.AddComponent<Minimap_Display>();
         var camera = new GameObject("Minimap_Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
         camera.transform.SetParent(display.transform, false);
+        camera.GetComponent<Camera>().cullingMask = LayerMask.GetMask(Settings.m_Minimap_Layer);
     }
 }

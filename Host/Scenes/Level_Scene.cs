@@ -16,6 +16,10 @@ public static partial class Scenes
     public const string m_Level_Selection = "Level_Selection";
     /// <summary>Where the enemy patrol stands, uncovered at the game's start.</summary>
     public static readonly Bounds m_Patrol_Area = new Bounds(new Vector3(4.8f, 2.65f, 0f), new Vector3(1.2f, 1.5f, 0f));
+    /// <summary>How long the trigger camera shows the patrol at the start.</summary>
+    public const float m_Preview_Time = 0.5f;
+    /// <summary>The camera's bounds from the game's start on.</summary>
+    public static readonly Bounds m_Battlefield = new Bounds(new Vector3(4f, 2.5f, 0f), new Vector3(6f, 4f, 0f));
     /// <summary>A wall in the map's north-west, an obstacle for the ground graphs.</summary>
     public static readonly Bounds m_Wall = new Bounds(new Vector3(1.5f, 3.5f, 0f), new Vector3(0.2f, 2f, 0f));
 
@@ -33,6 +37,7 @@ public static partial class Scenes
         Add_Wall(Prefab_Builder.Child(map, "hard_Obstacles", typeof(SuperObjectLayer)), new Vector2(7.2f, 0.6f));
 
         var spawn = SuperMap_Controller_Of(map).transform.Find("EntitySpawn").gameObject;
+        Place(spawn, Unit_Prefabs.m_Radar, Ownership.Faction.West_World_Alliance, new Vector2(1.0f, 1.0f));
         Place(spawn, Unit_Prefabs.m_Humvee, Ownership.Faction.West_World_Alliance, new Vector2(3.0f, 2.5f));
         Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.2f));
         Place(spawn, Unit_Prefabs.m_Soldier, Ownership.Faction.West_World_Alliance, new Vector2(3.3f, 2.8f));
@@ -53,6 +58,7 @@ public static partial class Scenes
         var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
         main_camera.tag = "MainCamera";
         main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
+        main_camera.GetComponent<Camera>().cullingMask = ~LayerMask.GetMask(Settings.m_Minimap_Layer);
 
         var game = new GameObject("Game");
         game.AddComponent<SerializedGameObject>();
@@ -99,7 +105,7 @@ public static partial class Scenes
         var camera_controller = Prefab_Builder.Child(user_interface, "Camera_Controller", typeof(Camera_Controller), typeof(Camera_Center),
                                                       typeof(ZoomController), typeof(Camera_Resizer), typeof(Camera_Confiner));
         // The recorder comes first: the scroller moves the camera, and so the recorder, when it wakes.
-        Prefab_Builder.Child(camera_controller, "Minimap_Recorder", typeof(CinemachineVirtualCamera), typeof(Minimap_Recorder));
+        Prefab_Builder.Child(camera_controller, "Minimap_Recorder", typeof(CinemachineVirtualCamera), typeof(Minimap_Recorder)).layer = LayerMask.NameToLayer(Settings.m_Minimap_Layer);
         var game_camera = Prefab_Builder.Child(camera_controller, "Game_Camera_Controller", typeof(Game_Camera_Controller));
         var virtual_camera = Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer), typeof(CinemachineConfiner));
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
@@ -155,8 +161,9 @@ public static partial class Scenes
 
     /// <summary>
     /// The level's scripting, as a level designer places it under the map's Trigger_Manager. At game
-    /// start the objective hint shows, the fog over the enemy patrol lifts and the victory timer
-    /// starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
+    /// start the objective hint shows, the fog over the enemy patrol lifts, the camera is confined to
+    /// the battlefield, a trigger camera shows the patrol for half a second before the view returns,
+    /// and the victory timer starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
     /// removes the objective hint, and the level is won. The defeat action waits for a caller.
     /// </summary>
     static void Add_Triggers(GameObject trigger_manager)
@@ -199,8 +206,33 @@ public static partial class Scenes
         var reveal = Prefab_Builder.Child(actions, "Reveal_Patrol", typeof(Trigger_Action_Reveal));
         Inspector.Link(reveal.GetComponent<Trigger_Action_Reveal>(), "m_Collider2D", area);
 
+        // The camera is confined to the battlefield; a trigger camera shows the patrol for a moment
+        // and gives the view back.
+        var preview = Prefab_Builder.Child(actions, "Patrol_Preview", typeof(Trigger_Action_Camera_Follow_Start));
+        Prefab_Builder.Child(Prefab_Builder.Child(preview, "Preview_Confiner", typeof(Camera_Confiner)), "Preview_Bounds", typeof(PolygonCollider2D))
+            .GetComponent<PolygonCollider2D>().isTrigger = true;
+        var preview_camera = Prefab_Builder.Child(preview, "Preview_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineConfiner));
+        preview_camera.transform.position = m_Patrol_Area.center;
+        preview_camera.GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize = 1.5f;
+        preview_camera.GetComponent<CinemachineVirtualCamera>().enabled = false;
+        preview_camera.GetComponent<CinemachineConfiner>().m_BoundingShape2D = preview.GetComponentInChildren<PolygonCollider2D>();
+        var preview_stop = Prefab_Builder.Child(actions, "Patrol_Preview_Stop", typeof(Trigger_Action_Camera_Follow_Stop));
+        Inspector.Link(preview_stop.GetComponent<Trigger_Action_Camera_Follow_Stop>(), "m_Trigger_Action_Camera_Follow_Start", preview);
+        var battlefield = Prefab_Builder.Child(trigger_manager, "Battlefield", typeof(BoxCollider2D));
+        battlefield.transform.position = m_Battlefield.center;
+        battlefield.GetComponent<BoxCollider2D>().size = m_Battlefield.size;
+        battlefield.GetComponent<BoxCollider2D>().isTrigger = true;
+        var confine = Prefab_Builder.Child(actions, "Confine_Battlefield", typeof(Trigger_Action_Camera_Confine));
+        Inspector.Link(confine.GetComponent<Trigger_Action_Camera_Confine>(), "m_Collider2D", battlefield);
+        var preview_end = Prefab_Builder.Child(actions, "Preview_End", typeof(Trigger_Action_Multiple));
+        Inspector.Link(preview_end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", preview_stop);
+        var preview_timer = Prefab_Builder.Child(actions, "Preview_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
+        Inspector.Set(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Preview_Time);
+        Inspector.Link(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", preview_end);
+
         var start = Prefab_Builder.Child(actions, "Start_Actions", typeof(Trigger_Action_Multiple));
-        Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer, reveal);
+        Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer, reveal,
+                       confine, preview, preview_timer);
         var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Cinemachine 2 package (not available here): virtual cameras hold the fields the
 // game sets, and the brain puts its Camera on the live virtual camera (the enabled one of highest
-// priority) every LateUpdate, as a cut. The framing transposer keeps the follow target at the
+// priority, of those on the layers its camera sees) every LateUpdate, as a cut. The framing transposer keeps the follow target at the
 // camera distance and moves the virtual camera only as far as keeps the target inside its dead
 // zone (no damping); the confiner moves the camera's view back inside its bounding shape, leaving
 // the virtual camera where it is. Written from the game's calls and Cinemachine's documented
@@ -139,11 +139,14 @@ namespace Cinemachine
         public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 2f);
         public CinemachineBlenderSettings m_CustomBlends;
 
+        /// <summary>Of the virtual cameras on the layers its camera sees, the live one.</summary>
         public CinemachineVirtualCameraBase ActiveVirtualCamera
         {
             get
             {
-                return FindObjectsOfType<CinemachineVirtualCameraBase>().Where(v => v.isActiveAndEnabled)
+                var camera = GetComponent<Camera>();
+                int mask = camera != null ? camera.cullingMask : -1;
+                return FindObjectsOfType<CinemachineVirtualCameraBase>().Where(v => v.isActiveAndEnabled && (mask & (1 << v.gameObject.layer)) != 0)
                        .OrderByDescending(v => v.m_Priority).ThenByDescending(v => v.m_Activation_Order).FirstOrDefault();
             }
         }

@@ -181,6 +181,8 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        /// <summary>The layers the camera sees.</summary>
+        public int cullingMask = -1;
         public RenderTexture targetTexture;
 
         public static Camera main

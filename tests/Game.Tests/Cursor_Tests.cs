@@ -12,6 +12,8 @@ public class Cursor_Tests : Level_Test
 
     public Cursor_Tests()
     {
+        // The level's trigger camera shows the enemy's side first.
+        Frames(40);
         Map_Controller.Get_Camera_Controller().Move_Camera_To(new Vector2(3f, 2f));
         m_A = Spawn(Unit_Prefabs.m_Soldier, WWA, 2.5f, 2f);
         m_B = Spawn(Unit_Prefabs.m_Soldier, WWA, 2.9f, 2f);
