@@ -90,7 +90,8 @@ public static class Game_Host
             var inner = fog.Get_Pixels_Inner();
             var outer = fog.Get_Pixels_Outer();
             report.AppendLine("Fog " + fog.GetComponentInParent<SuperTiled2Unity.SuperMap>().name + ": "
-                + Enumerable.Range(0, inner.Length).Count(i => inner[i] || outer[i]) + " of " + inner.Length + " pixels uncovered");
+                + Enumerable.Range(0, inner.Length).Count(i => inner[i] || outer[i]) + " of " + inner.Length + " pixels uncovered"
+                + (fog.GetComponentInChildren<Canvas>(true).enabled ? "" : ", hidden"));
         }
         foreach (var bar in UnityEngine.Object.FindObjectsOfType<SubstanceD_Bar>())
         {

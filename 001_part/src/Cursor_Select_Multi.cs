@@ -14,6 +14,7 @@ public class Cursor_Select_Multi : Cursor_Implementation
     protected const float m_Minimum_Distance = 25;
 
     protected Unit_Multi_Selection m_Unit_Multi_Selection;
+    protected Camera m_Camera_Main;
     protected bool m_Is_Pressed;
     protected bool m_Is_Dragging;
     protected Vector2 m_Press_Screen_Position;
@@ -22,6 +23,7 @@ public class Cursor_Select_Multi : Cursor_Implementation
     {
         base.Init(superMap);
         m_Unit_Multi_Selection = m_Unit_Selection.GetComponent<Unit_Multi_Selection>();
+        m_Camera_Main = Camera.main;
     }
 
     public override (Texture2D, ClickCallback)? Use_Cursor(Vector2 cursor_position, Identity identity, Collider2D collider)
@@ -40,11 +42,11 @@ public class Cursor_Select_Multi : Cursor_Implementation
 
     /// <summary>
     /// Only the shown cursor hears the press, so the press is read here, where every cursor hears
-    /// the held button.
+    /// the held button. A box starts only in the game view, not over the side panel.
     /// </summary>
     public override void OnMouse(Vector2 cursor_position)
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && m_Camera_Main.pixelRect.Contains(Input.mousePosition))
         {
             m_Is_Pressed = true;
             m_Press_Screen_Position = Input.mousePosition;
