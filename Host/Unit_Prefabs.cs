@@ -49,9 +49,17 @@ public static partial class Unit_Prefabs
             wreck.m_Prefabs.Add(m_Humvee_Wreck);
             Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck });
             Create_Economy();
+            Create_Transport();
+            Create_Life();
+            Create_Portals_And_Doors();
             return 0;
         });
     }
+
+    // The prefabs of the living level's parts, each made in a file of its own.
+    static partial void Create_Transport();
+    static partial void Create_Life();
+    static partial void Create_Portals_And_Doors();
 
     public static GameObject Logic(GameObject unit) { return unit.transform.Find("Logic").gameObject; }
 

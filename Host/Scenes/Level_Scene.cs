@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Cinemachine;
 using SuperTiled2Unity;
@@ -48,11 +49,21 @@ public static partial class Scenes
         Place(spawn, Unit_Prefabs.m_Noyi, Ownership.Faction.Empire_Ascending_Order, new Vector2(4.9f, 3.1f));
     }
 
+    /// <summary>A level of one map at the origin, the size of the first level's land.</summary>
+    static GameObject Build_Level(string map_name)
+    {
+        var map = Build_Level((map_name, Vector3.zero, m_Land))[0];
+        Add_Wall(Prefab_Builder.Child(map, TiledNames.ObjectLayers.m_Obstacles, typeof(SuperObjectLayer)), m_Wall);
+        return map;
+    }
+
     /// <summary>
     /// What every level holds: the main camera, the scene's managers (they wake first of the scripts,
-    /// as the project's script execution order has them), the interface, and the level's Tiled map.
+    /// as the project's script execution order has them), the interface, and the level's Tiled maps,
+    /// each at its origin with its land (relative to the origin, as the importer stores it). The
+    /// first map is the one shown at the start.
     /// </summary>
-    static GameObject Build_Level(string map_name)
+    static GameObject[] Build_Level(params (string name, Vector3 origin, Bounds land)[] maps)
     {
         // The main camera is on before the managers wake (Sound3DController keeps Camera.main).
         var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
@@ -77,7 +88,6 @@ public static partial class Scenes
         var victory_manager = game.AddComponent<Victory_Manager>();
         Inspector.Set(victory_manager, "m_AudioClip_Victory", Assets.m_Victory_Clip);
         Inspector.Set(victory_manager, "m_AudioClip_Defeat", Assets.m_Defeat_Clip);
-        game.AddComponent<SuperMap_Selector>();
         game.AddComponent<UnitSelectionGroups>();
         game.AddComponent<HotkeyManager>();
         Assets.Set_Cursor_Textures(game.AddComponent<Cursor_Textures>());
@@ -86,7 +96,12 @@ public static partial class Scenes
         Inspector.Set(music.GetComponent<Music_Player>(), "m_Clips", new List<AudioClip> { Assets.m_Level_Music });
         Build_Interface(game);
 
-        return Build_Map(map_name);
+        var built = maps.Select(map => Build_Map(map.name, map.origin, map.land)).ToArray();
+        // The map selector comes last in the script execution order (its Start shows only the
+        // viewed map once every other script has started).
+        var selector = new GameObject("SuperMap_Selector", typeof(SerializedGameObject));
+        Inspector.Set(selector.AddComponent<SuperMap_Selector>(), "m_Viewed_SuperMap_Name", maps[0].name);
+        return built;
     }
 
     public static GameObject SuperMap_Controller_Of(GameObject map) { return map.transform.Find(nameof(SuperMap_Controller)).gameObject; }
@@ -94,9 +109,11 @@ public static partial class Scenes
     /// <summary>
     /// A Tiled map as the importer makes it, with the controller hierarchy its scripts look up.
     /// </summary>
-    static GameObject Build_Map(string name)
+    static GameObject Build_Map(string name, Vector3 origin, Bounds land)
     {
         var map = new GameObject(name, typeof(SerializedGameObject), typeof(SuperMap), typeof(SuperCustomProperties));
+        map.transform.position = origin;
+        var world_land = new Bounds(origin + land.center, land.size);
         map.GetComponent<SuperCustomProperties>().m_Properties.Add(new CustomProperty { m_Name = "Starting_Resources_WWA", m_Value = "1000" });
         map.GetComponent<SuperCustomProperties>().m_Properties.Add(new CustomProperty { m_Name = "Starting_Resources_EAO", m_Value = "1000" });
 
@@ -113,7 +130,7 @@ public static partial class Scenes
         var confiner = Prefab_Builder.Child(camera_controller, "Camera_Bounds", typeof(PolygonCollider2D));
         confiner.GetComponent<PolygonCollider2D>().isTrigger = true;
         virtual_camera.GetComponent<CinemachineConfiner>().m_BoundingShape2D = confiner.GetComponent<PolygonCollider2D>();
-        camera_controller.GetComponent<Camera_Confiner>().Import_Bounds(m_Land);
+        camera_controller.GetComponent<Camera_Confiner>().Import_Bounds(world_land);
 
         Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Cursor_Setter), typeof(Unit_Multi_Selection));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
@@ -123,15 +140,9 @@ public static partial class Scenes
         Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
         Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
         var bounds = Prefab_Builder.Child(controller, "TileLayerBounds", typeof(TileLayerBounds)).GetComponent<TileLayerBounds>();
-        Inspector.Set(bounds, "m_Bounds_Land", m_Land);
-        Inspector.Set(bounds, "m_Bounds_Land_Or_Water", m_Land);
-        Inspector.Set(bounds, "m_Bounds_Flight", new Bounds(m_Land.center, m_Land.size + new Vector3(1f, 1f, 0f)));
-
-        var obstacles = Prefab_Builder.Child(map, TiledNames.ObjectLayers.m_Obstacles, typeof(SuperObjectLayer));
-        var wall = Prefab_Builder.Child(obstacles, "Wall", typeof(BoxCollider2D));
-        wall.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
-        wall.transform.position = m_Wall.center;
-        wall.GetComponent<BoxCollider2D>().size = m_Wall.size;
+        Inspector.Set(bounds, "m_Bounds_Land", land);
+        Inspector.Set(bounds, "m_Bounds_Land_Or_Water", land);
+        Inspector.Set(bounds, "m_Bounds_Flight", new Bounds(land.center, land.size + new Vector3(1f, 1f, 0f)));
         return map;
     }
 
@@ -153,10 +164,17 @@ public static partial class Scenes
 
     static void Add_Wall(GameObject layer, Vector2 position)
     {
+        Add_Wall(layer, new Bounds(position, new Vector2(0.2f, 0.8f)));
+    }
+
+    /// <summary>A wall of the obstacle layer: the ground graphs go round it.</summary>
+    public static GameObject Add_Wall(GameObject layer, Bounds bounds)
+    {
         var wall = Prefab_Builder.Child(layer, "Wall", typeof(BoxCollider2D));
         wall.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
-        wall.transform.position = position;
-        wall.GetComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.8f);
+        wall.transform.position = bounds.center;
+        wall.GetComponent<BoxCollider2D>().size = bounds.size;
+        return wall;
     }
 
     /// <summary>

@@ -27,6 +27,7 @@ public static partial class Scenes
         Engine.Register_Scene(m_LoadingScreen, Build_LoadingScreen);
         Engine.Register_Scene(Assets.m_First_Level_Scene, Build_Level_1);
         Engine.Register_Scene(m_Economy_Level, Build_Level_2);
+        Engine.Register_Scene(m_Living_Level, Build_Level_3);
         Engine.Register_Scene(m_Outro, Build_Outro);
         Engine.Register_Scene(m_Victory, Build_Victory);
     }
