@@ -19,6 +19,8 @@ public static class Assets
     public static VideoClip m_Intro_Video, m_Outro_Video;
     public static AudioClip m_Victory_Clip, m_Defeat_Clip, m_Level_Music;
     public static RuntimeAnimatorController m_Unit_Animations, m_Computer_Animations;
+    /// <summary>An entry of the savegame lists.</summary>
+    public static GameObject m_Savegame_List_Item;
     public static AudioClip m_Hack_Clip;
 
     public static void Create()
@@ -38,6 +40,7 @@ public static class Assets
         m_Computer_Animations.m_Transitions.Add((null, "Hack", "Hacked"));
         m_Hack_Clip = AudioClip.Create("Hack", 44100, 2, 44100, false);
         Unit_Prefabs.Create();
+        m_Savegame_List_Item = Engine.Make_Asset(() => Prefab_Builder.UI_Root("Savegame_List_Item", typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Button)));
     }
 
     /// <summary>The cursor textures: a blank placeholder for each slot, named after it.</summary>

@@ -10,7 +10,18 @@ public static class Prefab_Builder
     /// <summary>A prefab root; Resources.Load finds it under Prefabs/name, its asset path.</summary>
     public static GameObject Root(string name, params Type[] components)
     {
-        var root = new GameObject(name);
+        return Root(new GameObject(name), components);
+    }
+
+    /// <summary>A prefab root of the user interface, with a RectTransform.</summary>
+    public static GameObject UI_Root(string name, params Type[] components)
+    {
+        return Root(new GameObject(name, typeof(RectTransform)), components);
+    }
+
+    static GameObject Root(GameObject root, Type[] components)
+    {
+        string name = root.name;
         string asset_path = "Prefabs/" + name;
         Inspector.Set(root.AddComponent<SerializedPrefabInstance>(), "m_Asset_Path", asset_path);
         Engine.Register_Resource(asset_path, root);

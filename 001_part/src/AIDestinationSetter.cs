@@ -10,7 +10,17 @@ namespace Pathfinding
     public class AIDestinationSetter : JsonSerializedMonoBehaviour
     {
         [Tooltip("The object the unit moves to; it is followed when it moves.")]
-        public Transform target;
+        [SerializeField, ReadOnly] protected Serialized_Transform_Reference m_Target = new Serialized_Transform_Reference();
+
+        /// <summary>
+        /// The object the unit moves to. It is kept as a reference that a savegame restores, so it
+        /// must be a serialized object.
+        /// </summary>
+        public Transform target
+        {
+            get { return m_Target.Get(); }
+            set { m_Target.Set(value); }
+        }
 
         [Tooltip("This is true while the agent stays at the end of its path, so arriving is reported once a path.")]
         [SerializeField, ReadOnly] protected bool m_Reached_Destination;

@@ -27,7 +27,8 @@ public class Camera_Confiner : JsonSerializedMonoBehaviour
     public override void OnDeserialized()
     {
         base.OnDeserialized();
-        BroadcastMessage(nameof(On_Bounds_Changed), m_Bounds, SendMessageOptions.DontRequireReceiver);
+        // The polygon is not saved, so it is rebuilt from the stored bounds.
+        Set_Bounds(m_Bounds);
     }
 
     /// <summary>

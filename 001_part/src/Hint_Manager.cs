@@ -12,11 +12,17 @@ public class Hint_Manager : JsonSerializedMonoBehaviour
     [SerializeField, ReadOnly]
     protected Serialized_Trigger_Action_Hint_List m_Hints = new Serialized_Trigger_Action_Hint_List();
 
-    [Tooltip("This text shows the hints.")]
-    [SerializeField]
-    protected Text m_Text = null;
+    /// <summary>
+    /// The text on this object that shows the hints.
+    /// </summary>
+    protected Text m_Text;
 
     //--------------------------------------------------------------------------------------------
+
+    protected virtual void Awake()
+    {
+        m_Text = GetComponent<Text>();
+    }
 
     public virtual void Add_Hint(Trigger_Action_Hint hint)
     {

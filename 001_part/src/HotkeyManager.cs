@@ -42,6 +42,8 @@ public class HotkeyManager : MonoBehaviour
         m_Hotkeys.Add(new GameSpeedHotkey(keys.m_KeyCode_GameSpeed));
         m_Hotkeys.Add(new PauseHotkey(m_KeyCode_Pause));
         m_Hotkeys.Add(new QuickRestart(keys.m_KeyCode_QuickRestart));
+        m_Hotkeys.Add(new QuicksaveHotkey(keys.m_KeyCode_Quicksave));
+        m_Hotkeys.Add(new QuickloadHotkey(keys.m_KeyCode_Quickload));
         m_Hotkeys.Add(new ScreenshotMap_Hotkey(this, keys.m_KeyCode_Screenshot_Map));
         m_Hotkeys.Add(new ScreenshotHotkey(keys.m_KeyCode_Screenshot));
         m_Hotkeys.Add(new VictoryHotkey(keys.m_KeyCode_Victory, true));

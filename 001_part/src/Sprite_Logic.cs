@@ -12,6 +12,10 @@ public class Sprite_Logic : JsonSerializedMonoBehaviour
     [SerializeField]
     protected List<EntitySpawn.Spawn_Prefab> m_Death_Prefabs = new List<EntitySpawn.Spawn_Prefab>();
 
+    /// <summary>
+    /// Found in Awake, so it is not saved.
+    /// </summary>
+    [System.NonSerialized]
     public Identity m_Identity;
 
     protected Animator m_Animator;

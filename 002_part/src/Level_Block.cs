@@ -73,7 +73,7 @@ public class Level_Block : MonoBehaviour {
   }
 
 
-  protected virtual void PlayLevel () {
+  public virtual void PlayLevel () {
     // The selection must be recorded before loading the briefing, since the briefing and loading
     // screens read it back.
     Level_State.Get_Level_State ().Select_Level (m_Level_Scene_Name, m_Briefing_Scene_Name);

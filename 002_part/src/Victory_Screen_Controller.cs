@@ -48,8 +48,9 @@ public class Victory_Screen_Controller : MonoBehaviour {
 
 
   public virtual void Load () {
-    // Throws if there is no LoadSavegameMenuController in the scene.
-    GameObject.FindObjectOfType<LoadSavegameMenuController > ().gameObject.SetActive (true);
+    // Throws if there is no LoadSavegameMenuController in the scene. The panel is inactive until
+    // it is opened here.
+    GameObject.FindObjectOfType<LoadSavegameMenuController > (true).gameObject.SetActive (true);
   }
   
   

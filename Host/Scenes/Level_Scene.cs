@@ -66,7 +66,8 @@ public static partial class Scenes
     static GameObject[] Build_Level(params (string name, Vector3 origin, Bounds land)[] maps)
     {
         // The main camera is on before the managers wake (Sound3DController keeps Camera.main).
-        var main_camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
+        // A saved object, so a savegame brings the view back to where it was.
+        var main_camera = new GameObject("Main Camera", typeof(SerializedGameObject), typeof(Camera), typeof(CinemachineBrain), typeof(Camera_Blender));
         main_camera.tag = "MainCamera";
         main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
         main_camera.GetComponent<Camera>().cullingMask = ~LayerMask.GetMask(Settings.m_Minimap_Layer);

@@ -14,6 +14,8 @@ public static partial class Scenes
     public const string m_Difficulty = "Difficulty";
     public const string m_LoadingScreen = "LoadingScreen";
     public const string m_Victory = "Victory";
+    /// <summary>The briefing of the level the level-selection map offers next.</summary>
+    public const string m_Second_Briefing = "Briefing_2";
     /// <summary>The first level's outro video, shown after a victory or a defeat.</summary>
     public const string m_Outro = "Outro_1";
 
@@ -30,6 +32,8 @@ public static partial class Scenes
         Engine.Register_Scene(m_Living_Level, Build_Level_3);
         Engine.Register_Scene(m_Outro, Build_Outro);
         Engine.Register_Scene(m_Victory, Build_Victory);
+        Engine.Register_Scene(m_Level_Selection, Build_Level_Selection);
+        Engine.Register_Scene(m_Second_Briefing, Build_Briefing);
     }
 
     /// <summary>Puts Create_Variables_Save on creator, or on an object of its own.</summary>
@@ -107,11 +111,30 @@ public static partial class Scenes
         new GameObject("LoadingScreen").AddComponent<LoadingScreen_Controller>();
     }
 
+    /// <summary>
+    /// The result screen: the state and its description at the top, the statistics on the left, the
+    /// score board on the right, the buttons along the bottom (after a victory main menu and next, after
+    /// a defeat main menu, restart and load) and the load panel, closed.
+    /// </summary>
     static void Build_Victory()
     {
         Add_Create_Variables_Save();
         Add_Menu_Music_And_Cursor();
         var canvas = UI_Builder.Canvas("Canvas").transform;
+        var controller = canvas.gameObject.AddComponent<Victory_Screen_Controller>();
+        Inspector.Set(controller, "m_Victory_State_Label", UI_Builder.Text(canvas, "Victory_State_Label", new Vector2(960f, 1010f)));
+        Inspector.Set(controller, "m_Victory_State_Text", UI_Builder.Text(canvas, "Victory_State_Text", new Vector2(960f, 950f)));
+        var victory_buttons = UI_Builder.Element(canvas, "Victory_Buttons", new Vector2(960f, 150f), new Vector2(1920f, 100f));
+        UI_Builder.Button(victory_buttons.transform, "Main_Menu", new Vector2(400f, 150f), controller, nameof(controller.Menu));
+        UI_Builder.Button(victory_buttons.transform, "Next", new Vector2(1520f, 150f), controller, nameof(controller.Next));
+        var defeat_buttons = UI_Builder.Element(canvas, "Defeat_Buttons", new Vector2(960f, 150f), new Vector2(1920f, 100f));
+        UI_Builder.Button(defeat_buttons.transform, "Main_Menu", new Vector2(400f, 150f), controller, nameof(controller.Menu));
+        UI_Builder.Button(defeat_buttons.transform, "Restart", new Vector2(960f, 150f), controller, nameof(controller.Restart));
+        UI_Builder.Button(defeat_buttons.transform, "Load", new Vector2(1520f, 150f), controller, nameof(controller.Load));
+        Inspector.Set(controller, "m_Victory_Buttons", victory_buttons);
+        Inspector.Set(controller, "m_Defeat_Buttons", defeat_buttons);
+        Build_Savegame_Panel(canvas, "Load_Menu", false, false).SetActive(false);
+
         UI_Builder.Text(canvas, "Stat_GameTime", new Vector2(700f, 800f)).gameObject.AddComponent<Stat_GameTime>();
         UI_Builder.Text(canvas, "Stat_Units_Killed", new Vector2(700f, 740f)).gameObject.AddComponent<Stat_Units_Killed>();
         UI_Builder.Text(canvas, "Stat_Units_Lost", new Vector2(700f, 680f)).gameObject.AddComponent<Stat_Units_Lost>();
@@ -125,6 +148,37 @@ public static partial class Scenes
         Inspector.Set(board, "m_Color_Highlighted", Color.yellow);
         Inspector.Set(board, "m_Text_Dates", UI_Builder.Text(board.transform, "Dates", new Vector2(1150f, 500f)));
         Inspector.Set(board, "m_Text_Scores", UI_Builder.Text(board.transform, "Scores", new Vector2(1450f, 500f)));
+    }
+
+    /// <summary>
+    /// The level-selection map: a neutral country, one of each side and the active one, whose
+    /// button records its level and opens its briefing; the controller puts the owned countries
+    /// under the first foreground and the active one under the second.
+    /// </summary>
+    static void Build_Level_Selection()
+    {
+        Add_Create_Variables_Save();
+        Add_Menu_Music_And_Cursor();
+        var canvas = UI_Builder.Canvas("Canvas");
+        var controller = canvas.AddComponent<Level_Selection_Controller>();
+        Inspector.Set(controller, "m_Foreground1", UI_Builder.Element(canvas.transform, "Foreground_1", new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
+        Inspector.Set(controller, "m_Foreground2", UI_Builder.Element(canvas.transform, "Foreground_2", new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
+        Country(canvas.transform, "Neutral_Country", new Vector2(600f, 700f), Ownership.Faction.Neutral_Player, "", "");
+        Country(canvas.transform, "WWA_Country", new Vector2(960f, 700f), Ownership.Faction.West_World_Alliance, "", "");
+        Country(canvas.transform, "EAO_Country", new Vector2(1320f, 700f), Ownership.Faction.Empire_Ascending_Order, "", "");
+        Country(canvas.transform, "Next_Country", new Vector2(960f, 400f), Ownership.Faction.Neutral_Player, m_Economy_Level, m_Second_Briefing);
+    }
+
+    static void Country(Transform parent, string name, Vector2 center, Ownership.Faction owner, string level, string briefing)
+    {
+        var block = UI_Builder.Button<Level_Block>(parent, name, center, nameof(Level_Block.PlayLevel));
+        Inspector.Set(block, "m_Color_Neutral", new Color(0.5f, 0.5f, 0.5f, 1f));
+        Inspector.Set(block, "m_Color_WWA", Color.blue);
+        Inspector.Set(block, "m_Color_EAO", Color.red);
+        Inspector.Set(block, "m_Color_Active", Color.yellow);
+        Inspector.Set(block, "m_Owner", owner);
+        Inspector.Set(block, "m_Level_Scene_Name", level);
+        Inspector.Set(block, "m_Briefing_Scene_Name", briefing);
     }
 
     /// <summary>A percentage text with its bar to the right of it.</summary>

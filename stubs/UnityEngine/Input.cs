@@ -15,6 +15,25 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
 
+        /// <summary>The characters typed this frame: letters (capitals with a shift key held),
+        /// digits, spaces, and '\b' for backspace.</summary>
+        public static string inputString
+        {
+            get
+            {
+                var typed = new System.Text.StringBuilder();
+                bool shift = GetKey(KeyCode.LeftShift) || GetKey(KeyCode.RightShift);
+                foreach (var key in s_Down)
+                {
+                    if (key >= KeyCode.A && key <= KeyCode.Z) typed.Append((char)((shift ? 'A' : 'a') + (key - KeyCode.A)));
+                    else if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) typed.Append((char)('0' + (key - KeyCode.Alpha0)));
+                    else if (key == KeyCode.Space) typed.Append(' ');
+                    else if (key == KeyCode.Backspace) typed.Append('\b');
+                }
+                return typed.ToString();
+            }
+        }
+
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }

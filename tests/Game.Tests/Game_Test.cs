@@ -16,9 +16,14 @@ public abstract class Game_Test : IDisposable
     protected Game_Test()
     {
         Game_Host.Set_Up(m_Data_Directory);
-        // The game speed is kept for the whole run of the program, which here holds many games.
+        // The game speed and the savegame state are kept for the whole run of the program, which here
+        // holds many games.
         typeof(GameSpeedHotkey).GetField("m_GameSpeed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 2);
         typeof(GameSpeedHotkey).GetField("m_Paused", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(SavegameController).GetField("m_Is_Saving", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(SavegameController).GetField("m_Is_Loading", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        SerializedMonoBehaviour.m_IsDeserializing = false;
+        RandomRange.enabled = true;
     }
 
     public void Dispose()

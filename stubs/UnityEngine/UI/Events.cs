@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Events (Unity is not available here): UnityEvent with runtime listeners
-// and persistent calls (a target object and a method name, as the editor stores them; they are
-// copied by Instantiate). Written from Unity's documented behaviour for this project.
+// and persistent calls (a target object, a method name and an optional bool argument, as the editor
+// stores them; they are copied by Instantiate). Written from Unity's documented behaviour for this project.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,9 @@ namespace UnityEngine.Events
         {
             public Object m_Target;
             public string m_MethodName;
+            /// <summary>A bool the editor passes as the call's argument (as for GameObject.SetActive).</summary>
+            public bool m_Has_Bool_Argument;
+            public bool m_Bool_Argument;
         }
 
         [SerializeField] List<Persistent_Call> m_PersistentCalls = new List<Persistent_Call>();
@@ -26,11 +29,18 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new Persistent_Call { m_Target = target, m_MethodName = methodName });
         }
 
+        /// <summary>The same with the bool argument the editor stores with the call.</summary>
+        public void AddPersistentListener(Object target, string methodName, bool argument)
+        {
+            m_PersistentCalls.Add(new Persistent_Call { m_Target = target, m_MethodName = methodName, m_Has_Bool_Argument = true, m_Bool_Argument = argument });
+        }
+
         protected void Invoke_Persistent(object argument)
         {
             foreach (var call in m_PersistentCalls.ToArray())
             {
                 if (call.m_Target == null) continue;
+                if (call.m_Has_Bool_Argument) argument = call.m_Bool_Argument;
                 var method = Engine.Find_Method(call.m_Target.GetType(), call.m_MethodName, argument);
                 if (method == null) throw new MissingMethodException(call.m_Target.GetType().Name, call.m_MethodName);
                 method.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : new[] { argument });

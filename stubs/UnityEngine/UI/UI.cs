@@ -2,8 +2,9 @@
 // their fields and nothing is drawn. RectTransforms of a screen-space canvas have screen-pixel
 // rectangles. The event system: a left click (button down and up) over an active, interactable
 // Button's rectangle invokes its onClick; the topmost such button (the last one drawn) takes it,
-// after asking the ICanvasRaycastFilter components on it. No layout engine. Written from Unity's
-// documented behaviour for this project.
+// after asking the ICanvasRaycastFilter components on it; the input field clicked last takes the
+// typed characters. Of the layout engine only grid layout groups place their children. Written from
+// Unity's documented behaviour for this project.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -119,10 +120,44 @@ namespace UnityEngine.UI
         public float aspectRatio = 1f;
     }
 
-    /// <summary>The part of Unity's EventSystem that turns mouse clicks into Button clicks.</summary>
+    /// <summary>The part of Unity's EventSystem that turns mouse clicks into Button clicks, and
+    /// typed characters into the text of the input field last clicked; it also lays out the
+    /// children of grid layout groups.</summary>
     public static class EventSystem
     {
         static Button s_Pressed;
+        static InputField s_Focused;
+
+        /// <summary>The children in cells of cellSize, row by row from the group's top left corner.</summary>
+        static void Layout_Grids()
+        {
+            foreach (var grid in Engine.Active_Components<GridLayoutGroup>())
+            {
+                if (!(grid.transform is RectTransform rect)) continue;
+                var area = rect.Screen_Rect();
+                int columns = Mathf.Max(1, Mathf.FloorToInt(area.width / grid.cellSize.x));
+                int index = 0;
+                foreach (Transform child in grid.transform)
+                {
+                    if (!child.gameObject.activeSelf || !(child is RectTransform cell)) continue;
+                    cell.sizeDelta = grid.cellSize;
+                    cell.position = new Vector3(area.xMin + grid.cellSize.x * (index % columns + 0.5f),
+                                                area.yMax - grid.cellSize.y * (index / columns + 0.5f), cell.position.z);
+                    index++;
+                }
+            }
+        }
+
+        static InputField Input_Field_At(Vector2 point)
+        {
+            InputField topmost = null;
+            foreach (var go in Engine.All_Loaded_GameObjects())
+            {
+                var field = go.activeInHierarchy ? go.GetComponent<InputField>() : null;
+                if (field != null && field.IsInteractable() && go.transform is RectTransform rect && rect.Screen_Rect().Contains(point)) topmost = field;
+            }
+            return topmost;
+        }
 
         internal static Button Button_At(Vector2 point)
         {
@@ -143,8 +178,22 @@ namespace UnityEngine.UI
 
         internal static void Process()
         {
+            Layout_Grids();
             Vector2 point = Input.mousePosition;
-            if (Input.GetMouseButtonDown(0)) s_Pressed = Button_At(point);
+            if (Input.GetMouseButtonDown(0))
+            {
+                s_Pressed = Button_At(point);
+                s_Focused = Input_Field_At(point);
+            }
+            if (s_Focused != null && s_Focused.IsInteractable())
+            {
+                string text = s_Focused.text;
+                foreach (char typed in Input.inputString)
+                {
+                    text = typed == '\b' ? text.Substring(0, System.Math.Max(0, text.Length - 1)) : text + typed;
+                }
+                if (text != s_Focused.text) s_Focused.text = text;
+            }
             if (Input.GetMouseButtonUp(0))
             {
                 var pressed = s_Pressed;
