@@ -14,6 +14,7 @@ public class Sprite_SuperMap_Exit : Sprite_Logic
         base.Awake();
 
         m_Patrol_Point_SuperMap_Exit = transform.parent.GetComponentInChildren<Patrol_Point_SuperMap_Exit>();
+        Update_Sprite(); // The portal's flags are set in the scene; nothing changes them while the game runs.
     }
 
     protected virtual void Update_Sprite()
