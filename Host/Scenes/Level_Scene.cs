@@ -133,17 +133,19 @@ public static partial class Scenes
         virtual_camera.GetComponent<CinemachineConfiner>().m_BoundingShape2D = confiner.GetComponent<PolygonCollider2D>();
         camera_controller.GetComponent<Camera_Confiner>().Import_Bounds(world_land);
 
-        Prefab_Builder.Child(controller, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Cursor_Setter), typeof(Unit_Multi_Selection));
+        // The selection and the cursor belong to the map's interface, off while the map is not shown.
+        Prefab_Builder.Child(user_interface, "UnitSelection", typeof(UnitSelection), typeof(UnitCommands), typeof(Cursor_Setter), typeof(Unit_Multi_Selection));
         Inspector.Set(Prefab_Builder.Child(controller, "FormationManager", typeof(FormationManager)).GetComponent<FormationManager>(),
                       "m_Formation_Prefab", Unit_Prefabs.m_Formation);
-        Add_Fog_Of_War(controller);
-        Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager));
-        Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
-        Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
+        // The bounds wake before the fog, which is sized from them.
         var bounds = Prefab_Builder.Child(controller, "TileLayerBounds", typeof(TileLayerBounds)).GetComponent<TileLayerBounds>();
         Inspector.Set(bounds, "m_Bounds_Land", land);
         Inspector.Set(bounds, "m_Bounds_Land_Or_Water", land);
         Inspector.Set(bounds, "m_Bounds_Flight", new Bounds(land.center, land.size + new Vector3(1f, 1f, 0f)));
+        Add_Fog_Of_War(controller);
+        Prefab_Builder.Child(controller, "Trigger_Manager", typeof(Trigger_Manager));
+        Prefab_Builder.Child(controller, "Difficulty_Controller", typeof(Difficulty_Controller));
+        Prefab_Builder.Child(controller, "EntitySpawn", typeof(EntitySpawn));
         return map;
     }
 
