@@ -35,6 +35,9 @@ namespace Pathfinding
         protected virtual void On_Search_Path()
         {
             m_Reached_Destination = false;
+            // The destination is brought up to date before the search too, so a new target is not
+            // taken as reached where the old one was.
+            if (target != null) m_AI.destination = target.position;
         }
 
         protected virtual void Update()

@@ -252,7 +252,7 @@ public class Chinook_Logic : JsonSerializedMonoBehaviour
     m_AIPath.enableRotation = false;
     // The craft snaps to whichever of the landing angle or its opposite is within 90 degrees of
     // its current heading, so it turns at most a quarter circle.
-    transform.rotation = Quaternion.Euler(0f, 0f, Mathf.DeltaAngle(transform.eulerAngles.z, m_Landing_Angle) < 90.0f ? m_Landing_Angle : m_Landing_Angle + 180.0f);
+    transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, m_Landing_Angle)) < 90.0f ? m_Landing_Angle : m_Landing_Angle + 180.0f);
   }
 
   /// <summary>
@@ -357,8 +357,8 @@ public class Chinook_Logic : JsonSerializedMonoBehaviour
   protected virtual void Place_Flare(Vector3 position)
   {
     // The flare lands on the ground level, at m_Flare_Distance from the spot in a random direction
-    // within 90 degrees of +x.
-    GUID_Manager.Instantiate_Serialized(m_Flare_Prefab, position - m_Flying_Offset +
+    // within 90 degrees of +x; the spot is a ground position already, so no flying offset is taken off.
+    GUID_Manager.Instantiate_Serialized(m_Flare_Prefab, position +
       Quaternion.AngleAxis(RandomRange.GetRandom(-90f, 90f), Vector3.forward) * Vector3.right * m_Flare_Distance,
       Quaternion.identity,
       m_Identity.Get_SuperMap_Controller().Get_EntitySpawn().transform);

@@ -44,6 +44,8 @@ public class Parachute : JsonSerializedMonoBehaviour
     public virtual void Start_Parachuting(Vector3 landing_offset, float landing_time, Patrol_Point patrol_point_landed)
     {
         m_Is_Parachuting = true;
+        // The fall is timed anew for every drop, so a unit dropped a second time falls again.
+        m_Time_Passed = 0f;
 
         m_Unboard_Position = transform.position;
         // The landing point is fixed at the start, so the shadow stays on the ground target
