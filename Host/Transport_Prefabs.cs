@@ -35,7 +35,7 @@ public static partial class Unit_Prefabs
         Logic(m_Paratrooper).GetComponent<Parachute>().enabled = false;
         var paratrooper_sprite = m_Paratrooper.transform.Find("Sprite").gameObject;
         paratrooper_sprite.GetComponent<Animator>().runtimeAnimatorController = Paratrooper_Animations();
-        Shadow(paratrooper_sprite);
+        Add_Shadow(paratrooper_sprite);
 
         m_Hovercraft = Unit("Hovercraft", Identity.EntityType.Hovercraft, null, typeof(Sprite_Logic), 1.5f, 0f, 0.3f,
                             typeof(RVOController), typeof(Transporter_Hovercraft), typeof(Patrol_Point_Processor));
@@ -58,7 +58,7 @@ public static partial class Unit_Prefabs
         var chinook_sprite = m_Chinook.transform.Find("Sprite").gameObject;
         chinook_sprite.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.6f);
         chinook_sprite.GetComponent<Animator>().runtimeAnimatorController = Rotor_Animations("Chinook");
-        Shadow(chinook_sprite);
+        Add_Shadow(chinook_sprite);
         // The shape the landed chinook blocks on the ground graphs: off until it lands.
         var obstruction = Prefab_Builder.Child(m_Chinook, "Obstruction", typeof(BoxCollider2D), typeof(Rigidbody2D));
         obstruction.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);
@@ -77,7 +77,7 @@ public static partial class Unit_Prefabs
     }
 
     /// <summary>The shadow under a sprite, on the sorting layer where the sprites look for it.</summary>
-    static void Shadow(GameObject sprite)
+    static void Add_Shadow(GameObject sprite)
     {
         Prefab_Builder.Child(sprite, "Shadow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sortingLayerName = "Shadows";
     }

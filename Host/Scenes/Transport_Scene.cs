@@ -61,53 +61,53 @@ public static partial class Scenes
 
         // The hovercraft lands its marines at the shore.
         var hovercraft = Place(spawn, Unit_Prefabs.m_Hovercraft, WWA, m_Hovercraft_Start);
-        var hovercraft_landing = Point<Patrol_Point_Unboard_All>(points, "Hovercraft_Landing", m_Hovercraft_Landing, 0.5f);
-        Start_Patrol(hovercraft, Point<Patrol_Point_Move>(points, "Hovercraft_Start", m_Hovercraft_Start, 0f, hovercraft_landing));
-        var marines_board = Point<Patrol_Point_Board>(points, "Marines_Board", m_Hovercraft_Start + new Vector2(0f, 0.8f), 0f);
+        var hovercraft_landing = Place_Patrol_Point<Patrol_Point_Unboard_All>(points, "Hovercraft_Landing", m_Hovercraft_Landing, 0.5f);
+        Start_Patrol_At(hovercraft, Place_Patrol_Point<Patrol_Point_Move>(points, "Hovercraft_Start", m_Hovercraft_Start, 0f, hovercraft_landing));
+        var marines_board = Place_Patrol_Point<Patrol_Point_Board>(points, "Marines_Board", m_Hovercraft_Start + new Vector2(0f, 0.8f), 0f);
         Inspector.Link(marines_board, "m_Transporter", Unit_Prefabs.Logic(hovercraft));
         Inspector.Set(marines_board, "m_Teleport", true);
-        Start_Patrol(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(0.8f, 1.6f)), marines_board).name = "Marine_1";
-        Start_Patrol(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(1.2f, 1.6f)), marines_board).name = "Marine_2";
+        Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(0.8f, 1.6f)), marines_board).name = "Marine_1";
+        Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(1.2f, 1.6f)), marines_board).name = "Marine_2";
         Place(spawn, Unit_Prefabs.m_Humvee, WWA, new Vector2(3.3f, 1.8f));
 
         // The chinook: it waits for its riflemen, flies to the landing zone, unloads them and leaves.
         var chinook = Place(spawn, Unit_Prefabs.m_Chinook, WWA, m_Helipad);
         Inspector.Set(Unit_Prefabs.Logic(chinook).GetComponent<Chinook_Logic>(), "m_State", Chinook_Logic.States_Chinook.Landed);
         Inspector.Set(Unit_Prefabs.Logic(chinook).GetComponent<Chinook_Logic>(), "m_Landing_Angle", m_Landing_Angle);
-        var chinook_exit = Point<Patrol_Point_Autodestroy>(points, "Chinook_Exit", m_Chinook_Exit, 0f);
+        var chinook_exit = Place_Patrol_Point<Patrol_Point_Autodestroy>(points, "Chinook_Exit", m_Chinook_Exit, 0f);
         Inspector.Set(chinook_exit, "m_Silent", true);
-        var chinook_leave = Point<Patrol_Point_Fly>(points, "Chinook_Leave", m_Landing_Zone, 1f, chinook_exit);
-        var landing_zone = Point<Patrol_Point_Unboard_All>(points, "Landing_Zone", m_Landing_Zone, 3f, chinook_leave);
-        var chinook_fly = Point<Patrol_Point_Fly>(points, "Chinook_Fly", m_Helipad, 5f, landing_zone);
+        var chinook_leave = Place_Patrol_Point<Patrol_Point_Fly>(points, "Chinook_Leave", m_Landing_Zone, 1f, chinook_exit);
+        var landing_zone = Place_Patrol_Point<Patrol_Point_Unboard_All>(points, "Landing_Zone", m_Landing_Zone, 3f, chinook_leave);
+        var chinook_fly = Place_Patrol_Point<Patrol_Point_Fly>(points, "Chinook_Fly", m_Helipad, 5f, landing_zone);
         Inspector.Set(chinook_fly, "m_Land", true);
         Inspector.Set(chinook_fly, "m_Flare", true);
         // Nothing is aboard at the start, so the first point only starts the wait for the riflemen.
-        Start_Patrol(chinook, Point<Patrol_Point_Unboard_All>(points, "Chinook_Wait", m_Helipad, 0f, chinook_fly));
-        var riflemen_board = Point<Patrol_Point_Board>(points, "Riflemen_Board", m_Helipad + new Vector2(0f, -0.4f), 0f);
+        Start_Patrol_At(chinook, Place_Patrol_Point<Patrol_Point_Unboard_All>(points, "Chinook_Wait", m_Helipad, 0f, chinook_fly));
+        var riflemen_board = Place_Patrol_Point<Patrol_Point_Board>(points, "Riflemen_Board", m_Helipad + new Vector2(0f, -0.4f), 0f);
         Inspector.Link(riflemen_board, "m_Transporter", Unit_Prefabs.Logic(chinook));
-        Start_Patrol(Place(spawn, Unit_Prefabs.m_Marine, WWA, m_Helipad + new Vector2(-0.4f, -0.4f)), riflemen_board).name = "Rifleman_1";
-        Start_Patrol(Place(spawn, Unit_Prefabs.m_Marine, WWA, m_Helipad + new Vector2(0.4f, -0.4f)), riflemen_board).name = "Rifleman_2";
+        Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, m_Helipad + new Vector2(-0.4f, -0.4f)), riflemen_board).name = "Rifleman_1";
+        Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, m_Helipad + new Vector2(0.4f, -0.4f)), riflemen_board).name = "Rifleman_2";
 
         // The airplane: in from the west edge, the paradrop, and back out.
         var airplane = Place(spawn, Unit_Prefabs.m_Airplane, WWA, m_Airplane_Start);
-        var airplane_exit = Point<Patrol_Point_Autodestroy>(points, "Airplane_Exit", m_Airplane_Start, 0f);
+        var airplane_exit = Place_Patrol_Point<Patrol_Point_Autodestroy>(points, "Airplane_Exit", m_Airplane_Start, 0f);
         Inspector.Set(airplane_exit, "m_Silent", true);
-        var airplane_return = Point<Patrol_Point_Move>(points, "Airplane_Return", m_Drop_Zone, 0.2f, airplane_exit);
-        var paradrop = Point<Patrol_Point_Paradrop>(points, "Paradrop", m_Drop_Zone, 0.5f, airplane_return);
-        var rally = Point<Patrol_Point_Move>(points, "Rally", m_Rally_Point, 0f);
-        var landed = Point<Patrol_Point_Move>(points, "Paratroopers_Landed", m_Drop_Zone + (Vector2)m_Landing_Offset, 0f, rally);
+        var airplane_return = Place_Patrol_Point<Patrol_Point_Move>(points, "Airplane_Return", m_Drop_Zone, 0.2f, airplane_exit);
+        var paradrop = Place_Patrol_Point<Patrol_Point_Paradrop>(points, "Paradrop", m_Drop_Zone, 0.5f, airplane_return);
+        var rally = Place_Patrol_Point<Patrol_Point_Move>(points, "Rally", m_Rally_Point, 0f);
+        var landed = Place_Patrol_Point<Patrol_Point_Move>(points, "Paratroopers_Landed", m_Drop_Zone + (Vector2)m_Landing_Offset, 0f, rally);
         var order = (Transporter_Airplane.Parachute_Unboard_Order)Inspector.Get(paradrop, "m_Parachute_Unboard_Order");
         order.m_Unboarding_Time = m_Unboarding_Time;
         order.m_Landing_Time = m_Parachute_Time;
         order.m_Landing_Offset = m_Landing_Offset;
-        order.m_Patrol_Point_Landed = Reference(new Serialized_Patrol_Point_Reference(), landed.gameObject);
-        Start_Patrol(airplane, Point<Patrol_Point_Move>(points, "Airplane_Approach", m_Airplane_Start, 0f, paradrop));
-        var airplane_board = Point<Patrol_Point_Board>(points, "Airplane_Board", m_Airplane_Start, 0f);
+        order.m_Patrol_Point_Landed = Reference_To(new Serialized_Patrol_Point_Reference(), landed.gameObject);
+        Start_Patrol_At(airplane, Place_Patrol_Point<Patrol_Point_Move>(points, "Airplane_Approach", m_Airplane_Start, 0f, paradrop));
+        var airplane_board = Place_Patrol_Point<Patrol_Point_Board>(points, "Airplane_Board", m_Airplane_Start, 0f);
         Inspector.Link(airplane_board, "m_Transporter", Unit_Prefabs.Logic(airplane));
         Inspector.Set(airplane_board, "m_Teleport", true);
         for (int i = 1; i <= m_Paratroopers; i++)
         {
-            Start_Patrol(Place(spawn, Unit_Prefabs.m_Paratrooper, WWA, m_Airplane_Start), airplane_board).name = "Paratrooper_" + i;
+            Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Paratrooper, WWA, m_Airplane_Start), airplane_board).name = "Paratrooper_" + i;
         }
 
         // The enemy patrol and the engineers it meets.
@@ -115,21 +115,21 @@ public static partial class Scenes
         surveyor.name = "Surveyor";
         var sentry = Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(8.5f, 1.5f));
         sentry.name = "Sentry";
-        var patrol_c = Point<Patrol_Point_Attack>(points, "Patrol_C", m_Patrol_Points[2], m_Patrol_Delay_C);
+        var patrol_c = Place_Patrol_Point<Patrol_Point_Attack>(points, "Patrol_C", m_Patrol_Points[2], m_Patrol_Delay_C);
         // Inspector.Link makes a reference with its parameterless constructor, which this one lacks.
-        Inspector.Set(patrol_c, "m_Attack_Target", Reference(new Serialized_Identity_Reference(null), Unit_Prefabs.Logic(sentry)));
-        var patrol_b = Point<Patrol_Point_Move>(points, "Patrol_B", m_Patrol_Points[1], m_Patrol_Delay_B, patrol_c);
+        Inspector.Set(patrol_c, "m_Attack_Target", Reference_To(new Serialized_Identity_Reference(null), Unit_Prefabs.Logic(sentry)));
+        var patrol_b = Place_Patrol_Point<Patrol_Point_Move>(points, "Patrol_B", m_Patrol_Points[1], m_Patrol_Delay_B, patrol_c);
         Inspector.Set(patrol_b, "m_Forced", true);
-        var patrol_a = Point<Patrol_Point_Move>(points, "Patrol_A", m_Patrol_Points[0], 1f, patrol_b);
+        var patrol_a = Place_Patrol_Point<Patrol_Point_Move>(points, "Patrol_A", m_Patrol_Points[0], 1f, patrol_b);
         Inspector.Link(patrol_c, "m_Successor", patrol_a.gameObject);
-        Start_Patrol(Place(spawn, Unit_Prefabs.m_Marine, EAO, m_Patrol_Points[0]), patrol_a).name = "Patrol";
+        Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, EAO, m_Patrol_Points[0]), patrol_a).name = "Patrol";
     }
 
     /// <summary>
     /// A patrol point as the level designer places it: its position, the wait before a unit takes
     /// it up after the point before (always the same here), and the point after it.
     /// </summary>
-    static T Point<T>(GameObject parent, string name, Vector2 position, float delay, Component successor = null) where T : Patrol_Point
+    static T Place_Patrol_Point<T>(GameObject parent, string name, Vector2 position, float delay, Component successor = null) where T : Patrol_Point
     {
         var point = Prefab_Builder.Child(parent, name, typeof(T));
         point.transform.position = position;
@@ -140,7 +140,7 @@ public static partial class Scenes
     }
 
     /// <summary>The unit takes up its patrol at the point when the level starts.</summary>
-    static GameObject Start_Patrol(GameObject unit, Patrol_Point point)
+    static GameObject Start_Patrol_At(GameObject unit, Patrol_Point point)
     {
         Inspector.Link(Unit_Prefabs.Logic(unit).GetComponentInChildren<Patrol_Point_Processor>(), "m_Patrol_Point", point.gameObject);
         return unit;
@@ -150,7 +150,7 @@ public static partial class Scenes
     /// The serialized reference linked to the target, as a scene file holds it: by
     /// the GUID of the target's SerializedGameObject (given as Inspector.Link gives it).
     /// </summary>
-    static R Reference<R>(R reference, GameObject target) where R : class
+    static R Reference_To<R>(R reference, GameObject target) where R : class
     {
         var serialized = target.GetComponent<SerializedGameObject>();
         if (string.IsNullOrEmpty(serialized.Get_GUID())) Inspector.Set(serialized, "m_GameObject_GUID", "00000000-" + Guid.NewGuid());
