@@ -96,6 +96,7 @@ public abstract class Attack : JsonSerializedMonoBehaviour, Health.IDeathSubscri
         m_Ownership = GetComponent<Ownership>();
         m_Patrol_Point_Processor = GetComponent<Patrol_Point_Processor>();
         m_Roaming = GetComponent<Base_Roaming>();
+        m_Corpse_Detector = GetComponent<Corpse_Detector>();
         // Left null when movement is not controlled, so every movement call must go through
         // Can_Move.
         m_Movement = m_Control_Movement ? GetComponent<Movement>() : default(Movement);

@@ -40,7 +40,7 @@ public class Auto_Destroy : JsonSerializedMonoBehaviour {
     m_Delay_Remaining -= Time.fixedDeltaTime;
     if (m_Delay_Remaining <= 0) {
       GUID_Manager.Destroy_Serialized (this);
-    } else if (m_Delay_Remaining <= m_Fade_Delay) {
+    } else if (m_Delay_Remaining <= m_Destroy_Delay - m_Fade_Delay) {
       m_SpriteRenderer.color = new Color (m_SpriteRenderer.color.r, m_SpriteRenderer.color.g, m_SpriteRenderer.color.b, m_Delay_Remaining / (m_Destroy_Delay - m_Fade_Delay));
     }
   }

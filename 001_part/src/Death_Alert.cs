@@ -49,6 +49,8 @@ public class Death_Alert : MonoBehaviour
           if (collider_target.OverlapPoint(transform.position))
           {
             radar.On_Death_Alert(attacker);
+            // Civilians are told of the death too, and may fear it (Civil_Logic.On_Nearby_Death).
+            sprite_logic_target.m_Identity.gameObject.SendMessage("On_Nearby_Death", m_Identity, SendMessageOptions.DontRequireReceiver);
 
             // Only process one detector.
             break;

@@ -170,6 +170,11 @@ public class Enemy_Detector : JsonSerializedMonoBehaviour, Health.IDeathSubscrib
             return;
 
         Add_Target(m_Targets, sprite_logic.m_Identity);
+
+        // The unit is told of each unit it sees: civilians follow commandos and board chinooks
+        // (Civil_Logic.On_Seen_Unit).
+        if (Is_Entity_Visible(sprite_logic.m_Identity))
+            transform.parent.gameObject.SendMessage("On_Seen_Unit", sprite_logic.m_Identity, SendMessageOptions.DontRequireReceiver);
     }
 
     protected virtual void OnTriggerExit2D(Collider2D collider)
