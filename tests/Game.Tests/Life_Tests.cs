@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Pathfinding;
-using SuperTiled2Unity;
 using UnityEngine;
 using Xunit;
 
@@ -218,6 +217,42 @@ public class Life_Tests : Game_Test
             Assert.NotEqual(points[i], Destination(guards[i]).position);
             Assert.InRange(Vector2.Distance(Destination(guards[i]).position, corpse.position), 0.6f, 0.7f);
         }
+    }
+
+    [Fact]
+    public void A_Guard_On_Its_Way_To_A_Corpse_Takes_Up_An_Enemy_It_Sees()
+    {
+        var sentry = GameObject.Find("Sentry");
+        var guards = new[] { Unit("Guard_1"), Unit("Guard_2") };
+        // The commando waits beyond the guards' sight, west of the sentry.
+        View_East(new Vector2(24.6f, 1.2f));
+        Order_Commando_To(new Vector2(25.2f, 0.8f));
+        Assert.True(Run_Until(() => sentry.GetComponentInChildren<Identity>() == null, 15 * 60));
+        Assert.True(Run_Until(() => guards.All(guard => guard.GetComponent<Corpse_Detector>().Is_Moving_To_Corpse()), 2 * 60));
+        var corpse = sentry.transform.Find("Sprite").position;
+
+        // When a guard sets out on a long way to the corpse's west side, the commando steps forward:
+        // wherever the guard is on its way, it sees the commando before it arrives.
+        Identity walker = null;
+        Vector3 point = default;
+        var points = guards.Select(guard => Destination(guard).position).ToArray();
+        Assert.True(Run_Until(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                if (Destination(guards[i]).position == points[i]) continue;
+                points[i] = Destination(guards[i]).position;
+                if (points[i].x < corpse.x - 0.1f && Vector2.Distance(guards[i].transform.position, points[i]) > 0.9f) { walker = guards[i]; point = points[i]; }
+            }
+            return walker != null;
+        }, 80 * 60));
+        Assert.False(walker.GetComponent<Attack>().Has_Attack_Target());
+        Order_Commando_To(new Vector2(26.3f, 0.9f));
+        var sight = walker.GetComponentInChildren<Enemy_Detector>();
+        Assert.True(Run_Until(() => sight.Get_Targets().Contains(Commando), 6 * 60));
+        Assert.InRange(Vector2.Distance(walker.transform.position, point), 0.06f, 2f);
+        Assert.True(Run_Until(() => walker.GetComponent<Attack>().Has_Attack_Target(), 3));
+        Assert.Same(Commando, Target_Of(walker));
     }
 
     [Fact]
