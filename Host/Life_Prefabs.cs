@@ -11,8 +11,9 @@ public static partial class Unit_Prefabs
     public static GameObject m_Civil, m_Commando, m_Worm, m_Mutant, m_Soldier_Hidden, m_Guard;
     public static RuntimeAnimatorController m_Civil_Animations, m_Worm_Animations, m_Soldier_Hidden_Animations;
 
-    /// <summary>How long the sprites' animations play: an idle civilian's pause, a worm's digging, a hidden soldier's popping up and ducking.</summary>
+    /// <summary>How far from where it stands a mutant sets out to roam at most.</summary>
     public const float m_Mutant_Roaming_Radius = 0.8f;
+    /// <summary>How long the sprites' animations play: a civilian's walk and idle pause, a worm's digging, a hidden soldier's popping up and ducking.</summary>
     public const float m_Civil_Walk_Time = 5f, m_Civil_Idle_Time = 2f, m_Dig_Time = 0.8f, m_Pop_Up_Time = 0.5f;
 
     static partial void Create_Life()
@@ -21,7 +22,7 @@ public static partial class Unit_Prefabs
 
         m_Civil = Unit("Civil", Identity.EntityType.Civil, null, typeof(Sprite_Civil), 1f, 0f, 0.12f,
                        typeof(Civil_Logic), typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
-        Sprite_Of(m_Civil).GetComponent<Animator>().runtimeAnimatorController = m_Civil_Animations;
+        Animator_Of(m_Civil).runtimeAnimatorController = m_Civil_Animations;
 
         // The commando sees and shoots farther than the others: it can fire from beyond their sight.
         m_Commando = Unit("Commando", Identity.EntityType.Commando, typeof(Attack_Range_Commando), typeof(Sprite_Commando), 2.2f, 2f, 0.1f,
@@ -33,7 +34,7 @@ public static partial class Unit_Prefabs
                       typeof(Worm_Roaming), typeof(Patrol_Point_Processor));
         Object.DestroyImmediate(Logic(m_Worm).GetComponent<Health>());
         Logic(m_Worm).AddComponent<Health_Worm>();
-        Sprite_Of(m_Worm).GetComponent<Animator>().runtimeAnimatorController = m_Worm_Animations;
+        Animator_Of(m_Worm).runtimeAnimatorController = m_Worm_Animations;
         var worm_roaming = Logic(m_Worm).GetComponent<Worm_Roaming>();
         Inspector.Set(worm_roaming, "m_Roaming_Time_Min", 1f);
         Inspector.Set(worm_roaming, "m_Roaming_Time_Max", 3f);
@@ -56,14 +57,14 @@ public static partial class Unit_Prefabs
                                 1.5f, 1.2f, 0.1f);
         Inspector.Set(Logic(m_Soldier_Hidden).GetComponent<Attack_Soldier_Hidden>(), "m_Bullet_Prefab", m_Bullet);
         Inspector.Set(Logic(m_Soldier_Hidden).GetComponent<Attack_Soldier_Hidden>(), "m_Control_Movement", false);
-        Sprite_Of(m_Soldier_Hidden).GetComponent<Animator>().runtimeAnimatorController = m_Soldier_Hidden_Animations;
+        Animator_Of(m_Soldier_Hidden).runtimeAnimatorController = m_Soldier_Hidden_Animations;
 
         m_Guard = Unit("Guard", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f,
                        typeof(Corpse_Detector), typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Guard).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
     }
 
-    public static GameObject Sprite_Of(GameObject unit) { return unit.transform.Find("Sprite").gameObject; }
+    static Animator Animator_Of(GameObject unit) { return unit.transform.Find("Sprite").GetComponent<Animator>(); }
 
     /// <summary>
     /// The sprites' animations. A civilian walks a while, then plays its idle animation ("IDLES",

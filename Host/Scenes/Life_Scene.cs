@@ -3,11 +3,12 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>The east map's south, where the idle life of the living level is.</summary>
-    public static readonly Bounds m_Life_Region = new Bounds(new Vector3(26f, 2f, 0f), new Vector3(12f, 4f, 0f));
-    /// <summary>Where the mutants and the worm roam: they wander only inside these areas.</summary>
-    public static readonly Bounds m_Mutant_Area = new Bounds(new Vector3(30.55f, 0.7f, 0f), new Vector3(2.5f, 1f, 0f));
-    public static readonly Bounds m_Worm_Area = new Bounds(new Vector3(30.7f, 3.35f, 0f), new Vector3(2.2f, 0.9f, 0f));
+    /// <summary>
+    /// Where the mutants and the worm roam: they wander only inside these areas, out of each other's
+    /// sight, and the fighters of this part keep 1.5 units (their sight) off the maps' north (y 5).
+    /// </summary>
+    public static readonly Bounds m_Mutant_Area = new Bounds(new Vector3(30.55f, 0.5f, 0f), new Vector3(2.5f, 0.6f, 0f));
+    public static readonly Bounds m_Worm_Area = new Bounds(new Vector3(30.7f, 2.9f, 0f), new Vector3(2.2f, 0.8f, 0f));
     /// <summary>The pool of Substance D the sentry stands in, and the place of the sentry's guards.</summary>
     public static readonly Vector2 m_Sentry_Position = new Vector2(27.5f, 1.0f);
     /// <summary>Where the wrecks lie, and when the older one (its delays set here) fades and is removed.</summary>
@@ -34,7 +35,7 @@ public static partial class Scenes
         Place(spawn, Unit_Prefabs.m_Civil, Neutral, new Vector2(21.0f, 1.7f)).name = "Civil_3";
         Place(spawn, Unit_Prefabs.m_Commando, WWA, new Vector2(23.4f, 1.4f)).name = "Commando_East";
 
-        Place(spawn, Unit_Prefabs.m_Soldier_Hidden, EAO, new Vector2(25.6f, 3.4f));
+        Place(spawn, Unit_Prefabs.m_Soldier_Hidden, EAO, new Vector2(25.6f, 2.9f));
 
         var resources = Prefab_Builder.Child(east, "Resources", typeof(SuperGroupLayer));
         Add_Field(Prefab_Builder.Child(resources, "Pool", typeof(SuperGroupLayer)), m_Sentry_Position);
@@ -44,8 +45,8 @@ public static partial class Scenes
 
         // The roaming areas, as the map's object layer holds them.
         var areas = Prefab_Builder.Child(east, "Roaming_Areas", typeof(SuperObjectLayer));
-        var mutant_area = Area(areas, "Mutant_Area", m_Mutant_Area);
-        var worm_area = Area(areas, "Worm_Area", m_Worm_Area);
+        var mutant_area = Add_Roaming_Area(areas, "Mutant_Area", m_Mutant_Area);
+        var worm_area = Add_Roaming_Area(areas, "Worm_Area", m_Worm_Area);
         foreach (var (name, x) in new[] { ("Mutant_1", 29.8f), ("Mutant_2", 31.2f) })
         {
             var mutant = Place(spawn, Unit_Prefabs.m_Mutant, EAO, new Vector2(x, m_Mutant_Area.center.y));
@@ -63,7 +64,7 @@ public static partial class Scenes
     }
 
     /// <summary>An area of the map: a trigger collider on the default layer, which no unit bumps into or sees.</summary>
-    static GameObject Area(GameObject layer, string name, Bounds bounds)
+    static GameObject Add_Roaming_Area(GameObject layer, string name, Bounds bounds)
     {
         var area = Prefab_Builder.Child(layer, name, typeof(BoxCollider2D));
         area.transform.position = bounds.center;
