@@ -114,7 +114,7 @@ public static partial class Scenes
         var surveyor = Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(10.3f, 2.6f));
         surveyor.name = "Surveyor";
         var sentry = Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(8.5f, 1.5f));
-        sentry.name = "Sentry";
+        sentry.name = "Watchman";
         var patrol_c = Place_Patrol_Point<Patrol_Point_Attack>(points, "Patrol_C", m_Patrol_Points[2], m_Patrol_Delay_C);
         // Inspector.Link makes a reference with its parameterless constructor, which this one lacks.
         Inspector.Set(patrol_c, "m_Attack_Target", Reference_To(new Serialized_Identity_Reference(null), Unit_Prefabs.Logic(sentry)));

@@ -33,7 +33,7 @@ public class Transport_Tests : Game_Test
         m_Humvee = Unit("Humvee");
         m_Patrol = Unit("Patrol");
         m_Surveyor = Unit("Surveyor");
-        m_Sentry = Unit("Sentry");
+        m_Sentry = Unit("Watchman");
         m_Paratroopers = Enumerable.Range(1, Scenes.m_Paratroopers).Select(i => Unit("Paratrooper_" + i)).ToArray();
         Frames(2);
     }
