@@ -17,7 +17,10 @@ public static class Assets
     public static GameObject m_Variables_Save;
     public static AudioClip m_Menu_Music;
     public static VideoClip m_Intro_Video, m_Outro_Video;
-    public static AudioClip m_Victory_Clip, m_Defeat_Clip, m_Level_Music;
+    public static AudioClip m_Victory_Clip, m_Defeat_Clip;
+    /// <summary>The levels' playlist: three tracks of a few seconds.</summary>
+    public static System.Collections.Generic.List<AudioClip> m_Level_Music;
+    public const float m_Level_Music_Length = 3f;
     public static RuntimeAnimatorController m_Unit_Animations, m_Computer_Animations;
     /// <summary>An entry of the savegame lists.</summary>
     public static GameObject m_Savegame_List_Item;
@@ -30,7 +33,11 @@ public static class Assets
         m_Outro_Video = VideoClip.Create("Assets/Videos/Outro_1.mp4", m_Outro_Video_Length);
         m_Victory_Clip = AudioClip.Create("Victory", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
         m_Defeat_Clip = AudioClip.Create("Defeat", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
-        m_Level_Music = AudioClip.Create("Level_Music", (int)(m_Menu_Music_Length * 44100), 2, 44100, false);
+        m_Level_Music = new System.Collections.Generic.List<AudioClip>();
+        for (int track = 1; track <= 3; track++)
+        {
+            m_Level_Music.Add(AudioClip.Create("Level_Music_" + track, (int)(m_Level_Music_Length * 44100), 2, 44100, false));
+        }
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
         m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
         m_Unit_Animations.Add_State("Idle", 1f);
@@ -41,6 +48,20 @@ public static class Assets
         m_Hack_Clip = AudioClip.Create("Hack", 44100, 2, 44100, false);
         Unit_Prefabs.Create();
         m_Savegame_List_Item = Engine.Make_Asset(() => Prefab_Builder.UI_Root("Savegame_List_Item", typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Button)));
+    }
+
+    /// <summary>The length of the placeholder clips of sounds.</summary>
+    public const float m_Sound_Length = 0.5f;
+    static readonly System.Collections.Generic.Dictionary<string, AudioClip> s_Sound_Clips = new System.Collections.Generic.Dictionary<string, AudioClip>();
+
+    /// <summary>A sound's placeholder clip, one for each name.</summary>
+    public static AudioClip Sound_Clip(string name)
+    {
+        if (!s_Sound_Clips.TryGetValue(name, out var clip) || clip == null)
+        {
+            clip = s_Sound_Clips[name] = AudioClip.Create(name, (int)(m_Sound_Length * 44100), 2, 44100, false);
+        }
+        return clip;
     }
 
     /// <summary>The cursor textures: a blank placeholder for each slot, named after it.</summary>

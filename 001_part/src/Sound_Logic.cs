@@ -164,10 +164,10 @@ public class Sound_Logic : JsonSerializedMonoBehaviour
     #region Sound_Special_Events
     protected virtual void On_Health_Change()
     {
-        // The sound is skipped when the roll is at or below Probability, so a higher Probability
-        // makes it rarer; the Kill sound uses the opposite comparison.
+        // The sound is skipped when the roll is above Probability, so 1 always speaks, as for the
+        // Kill sound.
         if (m_Assigned_Sounds == null ||
-            RandomRange.GetRandom(0, 1) <= m_Assigned_Sounds.m_UnderAttack.Probability ||
+            RandomRange.GetRandom(0, 1) > m_Assigned_Sounds.m_UnderAttack.Probability ||
             m_Timer_UnderAttack.Is_Active())
         {
             return;

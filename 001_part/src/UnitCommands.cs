@@ -173,8 +173,7 @@ public class UnitCommands : MonoBehaviour
             return;
         }
 
-        // The repair order acknowledges with the convert sound.
-        Sound_Engineer.Play_Sound_Order_Convert(hash_yes);
+        Sound_Engineer.Play_Sound_Order_Repair(hash_yes);
 
         MoveUnits(hash_no, identity_target.transform.position, false, true);
     }

@@ -94,7 +94,7 @@ public static partial class Scenes
         Assets.Set_Cursor_Textures(game.AddComponent<Cursor_Textures>());
         var music = Prefab_Builder.Child(game, "Music_Player", typeof(AudioSource), typeof(Music_Player));
         music.GetComponent<AudioSource>().playOnAwake = false;
-        Inspector.Set(music.GetComponent<Music_Player>(), "m_Clips", new List<AudioClip> { Assets.m_Level_Music });
+        Inspector.Set(music.GetComponent<Music_Player>(), "m_Clips", new List<AudioClip>(Assets.m_Level_Music));
         Build_Interface(game);
 
         var built = maps.Select(map => Build_Map(map.name, map.origin, map.land)).ToArray();
