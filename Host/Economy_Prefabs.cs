@@ -38,7 +38,6 @@ public static partial class Unit_Prefabs
         Inspector.Set(Logic(m_Engineer).GetComponent<Repair>(), "m_Repair_Target_Types",
                       new List<Identity.EntityType>(m_Buildings) { Identity.EntityType.Humvee, Identity.EntityType.Harvester });
 
-        m_Explosion = Prefab_Builder.Root("Explosion", typeof(SpriteRenderer), typeof(Auto_Destroy));
         m_Bomb = Prefab_Builder.Root("Bomb", typeof(SpriteRenderer), typeof(Bomb));
         var explosion = new EntitySpawn.Spawn_Prefab();
         explosion.m_Prefabs.Add(m_Explosion);

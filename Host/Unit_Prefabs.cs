@@ -25,6 +25,10 @@ public static partial class Unit_Prefabs
             m_Bullet = Projectile("Bullet");
             m_Grenade = Projectile("Grenade");
             m_Humvee_Wreck = Prefab_Builder.Root("Humvee_Wreck", typeof(SpriteRenderer), typeof(Auto_Destroy));
+            // A blast (the humvee's end, the spy's bomb): its sound plays a moment later, lowered.
+            m_Explosion = Prefab_Builder.Root("Explosion", typeof(SpriteRenderer), typeof(Auto_Destroy), typeof(AudioSource), typeof(Delayed_Audio));
+            m_Explosion.GetComponent<AudioSource>().playOnAwake = false;
+            m_Explosion.GetComponent<AudioSource>().clip = Assets.Sound_Clip("Explosion");
             m_Formation = Prefab_Builder.Root("Formation", typeof(Seeker), typeof(AIPath), typeof(AIDestinationQueueSetter));
             Inspector.Set(m_Formation.GetComponent<AIDestinationQueueSetter>(), "m_Destination_Prefab", m_Destination);
             m_Formation.GetComponent<AIPath>().endReachedDistance = 0.05f;
@@ -47,7 +51,9 @@ public static partial class Unit_Prefabs
             Trigger_Zone(bumper, 0.15f);
             var wreck = new EntitySpawn.Spawn_Prefab();
             wreck.m_Prefabs.Add(m_Humvee_Wreck);
-            Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck });
+            var explosion = new EntitySpawn.Spawn_Prefab();
+            explosion.m_Prefabs.Add(m_Explosion);
+            Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck, explosion });
             Create_Economy();
             Create_Transport();
             Create_Life();
@@ -93,6 +99,7 @@ public static partial class Unit_Prefabs
         var sprite = Prefab_Builder.Child(root, "Sprite", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), sprite_logic);
         sprite.GetComponent<BoxCollider2D>().size = new Vector2(size, size);
         sprite.GetComponent<Animator>().runtimeAnimatorController = Assets.m_Unit_Animations;
+        Add_Sound(sprite, name, type);
         return root;
     }
 

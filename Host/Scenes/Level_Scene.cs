@@ -184,7 +184,7 @@ public static partial class Scenes
     /// The level's scripting, as a level designer places it under the map's Trigger_Manager. At game
     /// start the objective hint shows, the fog over the enemy patrol lifts, the camera is confined to
     /// the battlefield, a trigger camera shows the patrol for half a second before the view returns,
-    /// and the victory timer starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
+    /// the patrol's alarm sounds and the victory timer starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
     /// removes the objective hint, and the level is won. The defeat action waits for a caller.
     /// </summary>
     static void Add_Triggers(GameObject trigger_manager)
@@ -251,9 +251,15 @@ public static partial class Scenes
         Inspector.Set(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Preview_Time);
         Inspector.Link(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", preview_end);
 
+        // The patrol's alarm sounds where the patrol stands.
+        var alarm = Prefab_Builder.Child(actions, "Alarm", typeof(AudioSource), typeof(Trigger_Action_Sound));
+        alarm.transform.position = m_Patrol_Area.center;
+        alarm.GetComponent<AudioSource>().playOnAwake = false;
+        alarm.GetComponent<AudioSource>().clip = Assets.Sound_Clip("Alarm");
+
         var start = Prefab_Builder.Child(actions, "Start_Actions", typeof(Trigger_Action_Multiple));
         Inspector.Link(start.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", objective, medium_hint, hard_hint, timer, reveal,
-                       confine, preview, preview_timer);
+                       confine, preview, preview_timer, alarm);
         var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
     }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip (Unity is not available here). Nothing is heard:
 // Play makes a source "playing" for its clip's length in game time (forever when looping), and prints
-// a line for each clip it starts (the object, the clip, its pitch and the falloff's min and max
-// distance), the text stand-in for the speakers.
+// a line for each clip it starts (the object's path, the clip, its pitch, the falloff's min and max
+// distance, and whether it is muted), the text stand-in for the speakers.
 // Written from Unity's documented behaviour for this project.
 using System;
 
@@ -51,9 +51,10 @@ namespace UnityEngine
             if (!isActiveAndEnabled || clip == null) return;
             if (m_Time >= clip.length) m_Time = 0f;
             m_Playing = true;
-            var root = transform.root;
-            Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Frame {0}: sound {1}{2}: {3} (pitch {4:0.##}, min {5:0.##}, max {6:0.##})",
-                Time.frameCount, root != transform ? root.name + "/" : "", name, clip.name, pitch, minDistance, maxDistance));
+            string path = name;
+            for (var parent = transform.parent; parent != null; parent = parent.parent) path = parent.name + "/" + path;
+            Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Frame {0}: sound {1}: {2} (pitch {3:0.##}, min {4:0.##}, max {5:0.##}{6})",
+                Time.frameCount, path, clip.name, pitch, minDistance, maxDistance, mute ? ", muted" : ""));
         }
         public void Pause() { m_Playing = false; }
         public void Stop() { m_Playing = false; m_Time = 0f; }

@@ -33,7 +33,7 @@ public class Cursor_Tests : Level_Test
         Frames(1);
     }
 
-    static void Drag(Vector3 from, Vector3 to)
+    internal static void Drag(Vector3 from, Vector3 to)
     {
         var start = Camera.main.WorldToScreenPoint(from);
         var end = Camera.main.WorldToScreenPoint(to);

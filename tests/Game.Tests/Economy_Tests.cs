@@ -192,30 +192,36 @@ public class Economy_Tests : Game_Test
     static Camera_Controller Map_Camera { get { return Object.FindObjectOfType<Camera_Controller>(); } }
 
     [Fact]
-    public void Each_Special_Units_Cursor_Gives_Its_Order()
+    public void Each_Special_Units_Cursor_Gives_Its_Order_With_Its_Own_Voice()
     {
         // Time for the fog to show what the units can see.
         Frames(20);
         var engineer = Unit(Identity.EntityType.Engineer);
         Assert.Equal("Convert", Order_By_Cursor(engineer, Unit("Silo_Outpost")));
+        Assert.Equal(new[] { "Engineer_Convert" }, Heard("_Convert"));
         Assert.Same(Unit("Silo_Outpost").GetComponent<Ownership>(), ((Serialized_Ownership_Reference)Inspector.Get(engineer.GetComponent<Conversion>(), "m_Conversion_Target")).Get());
         Assert.Equal("Hack_Computer", Order_By_Cursor(engineer, Unit(Identity.EntityType.Computer22)));
+        Assert.Equal(new[] { "Engineer_Hack" }, Heard("_Hack"));
         Assert.True(((Serialized_Identity_Reference)Inspector.Get(engineer.GetComponent<Hacker>(), "m_Hack_Target")).Has());
         var humvee = Unit(Identity.EntityType.Humvee);
         Assert.True(Run_Until(() => Unit("Raider") == null, 600));
         Assert.Equal("Repair", Order_By_Cursor(engineer, humvee));
+        Assert.Equal(new[] { "Engineer_Repair" }, Heard("_Repair"));
         Assert.True(((Serialized_Health_Reference)Inspector.Get(engineer.GetComponent<Repair>(), "m_Repair_Target")).Has());
 
         var harvester = Unit("Harvester_WWA");
         Assert.Equal("Harvest", Order_By_Cursor(harvester, Fields("Fields_West")[1]));
+        Assert.Equal(new[] { "Harvester_Harvest" }, Heard("_Harvest"));
         Assert.Equal(Harvester_Logic.HarvesterState.Moving_To_Resource, harvester.GetComponent<Harvester_Logic>().Get_State());
         Inspector.Set(harvester.GetComponent<Harvester_Logic>(), "m_Resource_Collected", 10);
         Assert.Equal("Deliver", Order_By_Cursor(harvester, Unit("Refinery_WWA")));
+        Assert.Equal(new[] { "Harvester_Deliver" }, Heard("_Deliver"));
         Assert.Equal(Harvester_Logic.HarvesterState.Moving_To_Refinery, harvester.GetComponent<Harvester_Logic>().Get_State());
 
         var spy = Unit(Identity.EntityType.Spy);
         var plant = Unit(Identity.EntityType.PowerPlant);
         Assert.Equal("Bomb", Order_By_Cursor(spy, plant));
+        Assert.Equal(new[] { "Spy_Bomb" }, Heard("_Bomb"));
         Assert.Same(plant, ((Serialized_Identity_Reference)Inspector.Get(spy.GetComponent<Bomb_Placer>(), "m_Bomb_Target")).Get());
     }
 

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,12 +27,52 @@ public abstract class Game_Test : IDisposable
         typeof(SavegameController).GetField("m_Is_Loading", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         SerializedMonoBehaviour.m_IsDeserializing = false;
         RandomRange.enabled = true;
+        Application.logMessageReceived += Hear;
     }
 
     public void Dispose()
     {
+        Application.logMessageReceived -= Hear;
         Engine.Reset();
         if (Directory.Exists(m_Data_Directory)) Directory.Delete(m_Data_Directory, true);
+    }
+
+    /// <summary>The lines of the sounds played (the AudioSource stand-in's), each with the main camera's orthographic size then.</summary>
+    protected readonly List<(string line, float size)> m_Sounds = new List<(string, float)>();
+
+    void Hear(string message, string stack_trace, LogType type)
+    {
+        if (message.Contains(": sound ")) m_Sounds.Add((message, Camera.main != null ? Camera.main.orthographicSize : 0f));
+    }
+
+    /// <summary>A sound line's clip: "Frame 5: sound Map/Unit/Sprite/Sound/AudioSourceVoices: Dog_WWA_Move (pitch 1, ...)".</summary>
+    protected static string Clip(string line) { return line.Substring(line.LastIndexOf(": ") + 2).Split(" (")[0]; }
+
+    /// <summary>A number of a sound line: its frame, pitch, min or max.</summary>
+    protected static float Value(string line, string name)
+    {
+        int start = line.IndexOf(name + " ") + name.Length + 1;
+        return float.Parse(new string(line.Skip(start).TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The clips heard since the last call that end so.</summary>
+    protected string[] Heard(string ending)
+    {
+        var heard = m_Sounds.Select(sound => Clip(sound.line)).Where(clip => clip.EndsWith(ending)).ToArray();
+        m_Sounds.Clear();
+        return heard;
+    }
+
+    /// <summary>Each time the clip played, its falloff was 1.25 and 2 times the orthographic size.</summary>
+    protected void Assert_Falloff_Follows_The_Zoom(string clip)
+    {
+        var played = m_Sounds.Where(sound => Clip(sound.line) == clip).ToArray();
+        Assert.NotEmpty(played);
+        foreach (var (line, size) in played)
+        {
+            Assert.Equal(1.25f * size, Value(line, "min"), 2);
+            Assert.Equal(2f * size, Value(line, "max"), 2);
+        }
     }
 
     protected static string Scene_Name { get { return SceneManager.GetActiveScene().name; } }

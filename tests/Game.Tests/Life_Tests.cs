@@ -51,6 +51,16 @@ public class Life_Tests : Game_Test
     }
 
     [Fact]
+    public void A_Unit_Is_Heard_Only_While_Its_Map_Is_Viewed()
+    {
+        Sound_Logic.Play_Selection_Sound(Commando);
+        Assert.Empty(Heard("_Select"));
+        View_East(Commando.transform.position);
+        Sound_Logic.Play_Selection_Sound(Commando);
+        Assert.Equal(new[] { "Commando_WWA_Select" }, Heard("_Select"));
+    }
+
+    [Fact]
     public void Roaming_Mutants_Wander_Within_Their_Radius_And_Area()
     {
         var mutants = new[] { Unit("Mutant_1"), Unit("Mutant_2") };

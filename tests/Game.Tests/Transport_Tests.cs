@@ -271,6 +271,9 @@ public class Transport_Tests : Game_Test
 
         // Every one of them gets to the rally point.
         Assert.True(Run_Until(() => m_Paratroopers.All(paratrooper => Vector2.Distance(paratrooper.transform.position, Scenes.m_Rally_Point) < 0.1f), 900));
+
+        // The engine's sound, from the airplane's first move point, fell off with the zoom.
+        Assert_Falloff_Follows_The_Zoom("Airplane_Engine");
     }
 
     [Fact]
