@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Pathfinding.RVO;
 using UnityEngine;
 
 /// <summary>
@@ -25,7 +24,7 @@ public static partial class Unit_Prefabs
     static void Create_Economy()
     {
         m_Harvester = Unit("Harvester", Identity.EntityType.Harvester, null, typeof(Sprite_Harvester), 1.5f, 0f, 0.2f,
-                           typeof(RVOController), typeof(Harvester_Logic), typeof(Harvester_AI));
+                           typeof(Harvester_Logic), typeof(Harvester_AI));
         Inspector.Set(Logic(m_Harvester).GetComponent<Harvester_Logic>(), "m_Max_Amount_Resource", 30);
         Inspector.Set(Logic(m_Harvester).GetComponent<Harvester_Logic>(), "m_Max_Amount_Harvest", 10);
         var harvester_sprite = m_Harvester.transform.Find("Sprite").GetComponent<Sprite_Harvester>();

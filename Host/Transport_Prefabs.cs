@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pathfinding.RVO;
 using UnityEngine;
 
 /// <summary>
@@ -22,15 +21,13 @@ public static partial class Unit_Prefabs
 
     static partial void Create_Transport()
     {
-        // Passengers of a hovercraft have their avoidance turned off while seated, so the infantry
-        // that rides the transporters has an RVOController.
         m_Marine = Unit("Marine", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f,
-                        typeof(RVOController), typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
+                        typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Marine).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
 
         // The parachute falls only once a drop starts it.
         m_Paratrooper = Unit("Paratrooper", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Parachute), 1.5f, 1f, 0.1f,
-                             typeof(RVOController), typeof(Patrol_Point_Processor), typeof(Parachute), typeof(SubstanceD_Harm_Receiver));
+                             typeof(Patrol_Point_Processor), typeof(Parachute), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Paratrooper).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
         Logic(m_Paratrooper).GetComponent<Parachute>().enabled = false;
         var paratrooper_sprite = m_Paratrooper.transform.Find("Sprite").gameObject;
@@ -38,7 +35,7 @@ public static partial class Unit_Prefabs
         Add_Shadow(paratrooper_sprite);
 
         m_Hovercraft = Unit("Hovercraft", Identity.EntityType.Hovercraft, null, typeof(Sprite_Logic), 1.5f, 0f, 0.3f,
-                            typeof(RVOController), typeof(Transporter_Hovercraft), typeof(Patrol_Point_Processor));
+                            typeof(Transporter_Hovercraft), typeof(Patrol_Point_Processor));
         Inspector.Set(Logic(m_Hovercraft).GetComponent<SeekerGraph>(), "m_Graph_Name", m_Graph_Water);
         // Two seats side by side; the exits lie ahead of the bow, where it touches the shore.
         var seats = Prefab_Builder.Child(Logic(m_Hovercraft), "Transport_Positions");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Pathfinding;
+using Pathfinding.RVO;
 using UnityEngine;
 
 /// <summary>
@@ -71,13 +72,14 @@ public static partial class Unit_Prefabs
 
     /// <summary>
     /// A unit of the type; vision and range are the radii of its detector and fire zone, size the
-    /// side of its sprite's collider.
+    /// side of its sprite's collider. Its avoidance (RVOController) is what a hovercraft turns off
+    /// while the unit rides it.
     /// </summary>
     static GameObject Unit(string name, Identity.EntityType type, Type attack, Type sprite_logic, float vision, float range, float size, params Type[] tasks)
     {
         var root = Prefab_Builder.Root(name);
         var logic = Prefab_Builder.Child(root, "Logic", typeof(Identity), typeof(Ownership), typeof(Health), typeof(Seeker), typeof(AIPath),
-                                         typeof(AIDestinationQueueSetter), typeof(Movement), typeof(SeekerGraph));
+                                         typeof(AIDestinationQueueSetter), typeof(Movement), typeof(SeekerGraph), typeof(RVOController));
         // A unit without an attack has no fire zone; its tasks (harvesting, conversion...) come after.
         if (attack != null) logic.AddComponent(attack);
         logic.AddComponent<Mind_Control_Receiver>();
