@@ -43,6 +43,15 @@ public class Music_Player : JsonSerializedMonoBehaviour
         Play(m_Clip_Index);
     }
 
+    /// <summary>
+    /// A loaded game skips Start_Serialized, so the saved track starts here.
+    /// </summary>
+    public override void OnDeserialized()
+    {
+        base.OnDeserialized();
+        Start_Serialized();
+    }
+
 
     protected virtual void LateUpdate()
     {

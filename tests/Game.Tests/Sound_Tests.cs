@@ -35,6 +35,19 @@ public class Music_Tests : Game_Test
         Assert.True(Object.FindObjectOfType<Music_Player>().GetComponent<AudioSource>().mute);
         Assert.Equal(new[] { "Level_Music_1" }, Heard("_1"));
     }
+
+    [Fact]
+    public void A_Loaded_Game_Plays_The_Saved_Track_From_Its_Start()
+    {
+        Game_Host.Load(Assets.m_First_Level_Scene);
+        Assert.True(Run_Until(() => Heard("_2").Length > 0, 5 * 60));
+        Press(KeyCode.F6);
+        Frames(5);
+        Press(KeyCode.F7);
+        Assert.True(Run_Until(() => !SavegameController.Is_Saving_Or_Loading(), 60));
+        Frames(2);
+        Assert.Equal(new[] { "Level_Music_2" }, Heard("").Where(clip => clip.StartsWith("Level_Music")));
+    }
 }
 
 /// <summary>
