@@ -28,15 +28,15 @@ public static class Assets
 
     public static void Create()
     {
-        m_Menu_Music = AudioClip.Create("Menu_Music", (int)(m_Menu_Music_Length * 44100), 2, 44100, false);
+        m_Menu_Music = Sound_Clip("Menu_Music", m_Menu_Music_Length);
         m_Intro_Video = VideoClip.Create("Assets/Videos/Intro.mp4", m_Intro_Video_Length);
         m_Outro_Video = VideoClip.Create("Assets/Videos/Outro_1.mp4", m_Outro_Video_Length);
-        m_Victory_Clip = AudioClip.Create("Victory", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
-        m_Defeat_Clip = AudioClip.Create("Defeat", (int)(m_Victory_Clip_Length * 44100), 2, 44100, false);
+        m_Victory_Clip = Sound_Clip("Victory", m_Victory_Clip_Length);
+        m_Defeat_Clip = Sound_Clip("Defeat", m_Victory_Clip_Length);
         m_Level_Music = new System.Collections.Generic.List<AudioClip>();
         for (int track = 1; track <= 3; track++)
         {
-            m_Level_Music.Add(AudioClip.Create("Level_Music_" + track, (int)(m_Level_Music_Length * 44100), 2, 44100, false));
+            m_Level_Music.Add(Sound_Clip("Level_Music_" + track, m_Level_Music_Length));
         }
         m_Variables_Save = Engine.Make_Asset(Create_Variables_Save_Prefab);
         m_Unit_Animations = new RuntimeAnimatorController { name = "Unit" };
@@ -45,23 +45,18 @@ public static class Assets
         m_Computer_Animations.Add_State("Idle", 1f);
         m_Computer_Animations.Add_State("Hacked", 1f);
         m_Computer_Animations.m_Transitions.Add((null, "Hack", "Hacked"));
-        m_Hack_Clip = AudioClip.Create("Hack", 44100, 2, 44100, false);
+        m_Hack_Clip = Sound_Clip("Hack", 1f);
         Unit_Prefabs.Create();
         m_Savegame_List_Item = Engine.Make_Asset(() => Prefab_Builder.UI_Root("Savegame_List_Item", typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Button)));
     }
 
-    /// <summary>The length of the placeholder clips of sounds.</summary>
+    /// <summary>The length of the placeholder clips of the units' and effects' sounds.</summary>
     public const float m_Sound_Length = 0.5f;
-    static readonly System.Collections.Generic.Dictionary<string, AudioClip> s_Sound_Clips = new System.Collections.Generic.Dictionary<string, AudioClip>();
 
-    /// <summary>A sound's placeholder clip, one for each name.</summary>
-    public static AudioClip Sound_Clip(string name)
+    /// <summary>A placeholder clip: silence of the given length, named after what it stands for.</summary>
+    public static AudioClip Sound_Clip(string name, float length = m_Sound_Length)
     {
-        if (!s_Sound_Clips.TryGetValue(name, out var clip) || clip == null)
-        {
-            clip = s_Sound_Clips[name] = AudioClip.Create(name, (int)(m_Sound_Length * 44100), 2, 44100, false);
-        }
-        return clip;
+        return AudioClip.Create(name, (int)(length * 44100), 2, 44100, false);
     }
 
     /// <summary>The cursor textures: a blank placeholder for each slot, named after it.</summary>

@@ -51,7 +51,7 @@ public static partial class Unit_Prefabs
         m_Door = Prefab_Builder.Root("Door");
         var logic = Prefab_Builder.Child(m_Door, "Logic", typeof(Door_Logic), typeof(AudioSource));
         logic.GetComponent<AudioSource>().playOnAwake = false;
-        logic.GetComponent<AudioSource>().clip = AudioClip.Create("Door", 44100, 2, 44100, false);
+        logic.GetComponent<AudioSource>().clip = Assets.Sound_Clip("Door", 1f);
         Prefab_Builder.Child(m_Door, "Sprite", typeof(SpriteRenderer), typeof(Animator)).GetComponent<Animator>().runtimeAnimatorController = m_Door_Animations;
         var obstacle = Prefab_Builder.Child(m_Door, "Obstacle", typeof(BoxCollider2D), typeof(Rigidbody2D));
         obstacle.layer = LayerMask.NameToLayer(LayerNames.m_Obstacles);

@@ -70,7 +70,7 @@ public static partial class Unit_Prefabs
         Inspector.Set(Logic(m_Airplane).GetComponent<Transporter_Airplane>(), "m_User_Controlled_Transporting", false);
         var engine = Prefab_Builder.Child(Logic(m_Airplane), "Engine_Sound", typeof(AudioSource)).GetComponent<AudioSource>();
         engine.playOnAwake = false;
-        engine.clip = AudioClip.Create("Airplane_Engine", 3 * 44100, 2, 44100, false);
+        engine.clip = Assets.Sound_Clip("Airplane_Engine", 3f);
     }
 
     /// <summary>The shadow under a sprite, on the sorting layer where the sprites look for it.</summary>

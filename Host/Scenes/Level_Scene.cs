@@ -214,9 +214,7 @@ public static partial class Scenes
 
         var end = Prefab_Builder.Child(actions, "End_Actions", typeof(Trigger_Action_Multiple));
         Inspector.Link(end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", remote, victory.gameObject);
-        var timer = Prefab_Builder.Child(actions, "Victory_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
-        Inspector.Set(timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Victory_Time);
-        Inspector.Link(timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", end);
+        var timer = Timer(actions, "Victory_Timer", m_Victory_Time, end);
 
         // The fog over the enemy patrol is lifted: the box of the area's collider, uncovered by its discoverer.
         var area = Prefab_Builder.Child(trigger_manager, "Patrol_Area", typeof(BoxCollider2D), typeof(Fog_Of_War_Discoverer_Box));
@@ -247,9 +245,7 @@ public static partial class Scenes
         Inspector.Link(confine.GetComponent<Trigger_Action_Camera_Confine>(), "m_Collider2D", battlefield);
         var preview_end = Prefab_Builder.Child(actions, "Preview_End", typeof(Trigger_Action_Multiple));
         Inspector.Link(preview_end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", preview_stop);
-        var preview_timer = Prefab_Builder.Child(actions, "Preview_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
-        Inspector.Set(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Preview_Time);
-        Inspector.Link(preview_timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", preview_end);
+        var preview_timer = Timer(actions, "Preview_Timer", m_Preview_Time, preview_end);
 
         // The patrol's alarm sounds where the patrol stands.
         var alarm = Prefab_Builder.Child(actions, "Alarm", typeof(AudioSource), typeof(Trigger_Action_Sound));
@@ -262,6 +258,15 @@ public static partial class Scenes
                        confine, preview, preview_timer, alarm);
         var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
+    }
+
+    /// <summary>A timer: its start action starts it, and when the seconds have passed it runs the action.</summary>
+    static GameObject Timer(GameObject parent, string name, float seconds, GameObject action)
+    {
+        var timer = Prefab_Builder.Child(parent, name, typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
+        Inspector.Set(timer.GetComponent<Trigger_Event_Time>(), "m_Time", seconds);
+        Inspector.Link(timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", action);
+        return timer;
     }
 
     static GameObject Hint(GameObject parent, string name, string text)

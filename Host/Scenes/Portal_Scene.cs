@@ -84,14 +84,10 @@ public static partial class Scenes
         Inspector.Link(open.GetComponent<Trigger_Action_Door>(), "m_Doors", door);
         var close = Prefab_Builder.Child(triggers, "Close_Door", typeof(Trigger_Action_Door));
         Inspector.Link(close.GetComponent<Trigger_Action_Door>(), "m_Doors", door);
-        var close_timer = Prefab_Builder.Child(triggers, "Door_Close_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
-        Inspector.Set(close_timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Door_Close_Delay);
-        Inspector.Link(close_timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", close);
+        var close_timer = Timer(triggers, "Door_Close_Timer", m_Door_Close_Delay, close);
         var opening = Prefab_Builder.Child(triggers, "Door_Opening", typeof(Trigger_Action_Multiple));
         Inspector.Link(opening.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", open, close_timer);
-        var open_timer = Prefab_Builder.Child(triggers, "Door_Open_Timer", typeof(Trigger_Action_StartTime), typeof(Trigger_Event_Time));
-        Inspector.Set(open_timer.GetComponent<Trigger_Event_Time>(), "m_Time", m_Door_Open_Time);
-        Inspector.Link(open_timer.GetComponent<Trigger_Event_Time>(), "m_Trigger_Action", opening);
+        var open_timer = Timer(triggers, "Door_Open_Timer", m_Door_Open_Time, opening);
         var start = Prefab_Builder.Child(triggers, "Door_Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", open_timer);
     }

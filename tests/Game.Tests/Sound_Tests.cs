@@ -73,7 +73,7 @@ public class Sound_Tests : Level_Test
     {
         Spawn(Unit_Prefabs.m_Soldier, WWA, 2.5f, 2f);
         Spawn(Unit_Prefabs.m_Dog, WWA, 2.9f, 2f);
-        var enemy = Spawn(Unit_Prefabs.m_Soldier, EAO, 4.2f, 2f);
+        var enemy = Spawn(Unit_Prefabs.m_Soldier, EAO, 3.8f, 2f);
         Frames(20);
         Heard("");
 
