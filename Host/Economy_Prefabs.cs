@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public static partial class Unit_Prefabs
 {
-    public static GameObject m_Harvester, m_Engineer, m_Spy, m_Bomb, m_Explosion;
+    public static GameObject m_Harvester, m_Engineer, m_Spy, m_Bomb;
     public static GameObject m_Refinery, m_Silo, m_House, m_Power_Plant, m_Computer, m_Radar;
 
     /// <summary>Building types an engineer captures and repairs, vehicles it repairs.</summary>

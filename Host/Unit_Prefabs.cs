@@ -13,7 +13,7 @@ using UnityEngine;
 public static partial class Unit_Prefabs
 {
     public static GameObject m_Soldier, m_Grenadier, m_Dog, m_Humvee, m_Noyi;
-    public static GameObject m_Destination, m_Bullet, m_Grenade, m_Humvee_Wreck, m_Formation;
+    public static GameObject m_Destination, m_Bullet, m_Grenade, m_Humvee_Wreck, m_Explosion, m_Formation;
 
     public const string m_Graph_Infantry = "Ground Small";
     public const string m_Graph_Vehicle = "Ground Big";
