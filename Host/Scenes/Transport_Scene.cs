@@ -1,4 +1,3 @@
-using System;
 using SuperTiled2Unity;
 using UnityEngine;
 
@@ -100,7 +99,7 @@ public static partial class Scenes
         order.m_Unboarding_Time = m_Unboarding_Time;
         order.m_Landing_Time = m_Parachute_Time;
         order.m_Landing_Offset = m_Landing_Offset;
-        order.m_Patrol_Point_Landed = Reference_To(new Serialized_Patrol_Point_Reference(), landed.gameObject);
+        Inspector.Link(order, "m_Patrol_Point_Landed", landed.gameObject);
         Start_Patrol_At(airplane, Place_Patrol_Point<Patrol_Point_Move>(points, "Airplane_Approach", m_Airplane_Start, 0f, paradrop));
         var airplane_board = Place_Patrol_Point<Patrol_Point_Board>(points, "Airplane_Board", m_Airplane_Start, 0f);
         Inspector.Link(airplane_board, "m_Transporter", Unit_Prefabs.Logic(airplane));
@@ -116,8 +115,7 @@ public static partial class Scenes
         var sentry = Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(8.5f, 1.5f));
         sentry.name = "Watchman";
         var patrol_c = Place_Patrol_Point<Patrol_Point_Attack>(points, "Patrol_C", m_Patrol_Points[2], m_Patrol_Delay_C);
-        // Inspector.Link makes a reference with its parameterless constructor, which this one lacks.
-        Inspector.Set(patrol_c, "m_Attack_Target", Reference_To(new Serialized_Identity_Reference(null), Unit_Prefabs.Logic(sentry)));
+        Inspector.Link(patrol_c, "m_Attack_Target", Unit_Prefabs.Logic(sentry));
         var patrol_b = Place_Patrol_Point<Patrol_Point_Move>(points, "Patrol_B", m_Patrol_Points[1], m_Patrol_Delay_B, patrol_c);
         Inspector.Set(patrol_b, "m_Forced", true);
         var patrol_a = Place_Patrol_Point<Patrol_Point_Move>(points, "Patrol_A", m_Patrol_Points[0], 1f, patrol_b);
@@ -144,16 +142,5 @@ public static partial class Scenes
     {
         Inspector.Link(Unit_Prefabs.Logic(unit).GetComponentInChildren<Patrol_Point_Processor>(), "m_Patrol_Point", point.gameObject);
         return unit;
-    }
-
-    /// <summary>
-    /// The serialized reference linked to the target, as a scene file holds it: by
-    /// the GUID of the target's SerializedGameObject (given as Inspector.Link gives it).
-    /// </summary>
-    static R Reference_To<R>(R reference, GameObject target) where R : class
-    {
-        var serialized = target.GetComponent<SerializedGameObject>();
-        if (string.IsNullOrEmpty(serialized.Get_GUID())) Inspector.Set(serialized, "m_GameObject_GUID", "00000000-" + Guid.NewGuid());
-        return Inspector.Set(reference, "m_GUID", serialized.Get_GUID());
     }
 }
