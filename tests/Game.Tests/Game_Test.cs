@@ -27,6 +27,8 @@ public abstract class Game_Test : IDisposable
         typeof(SavegameController).GetField("m_Is_Loading", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         SerializedMonoBehaviour.m_IsDeserializing = false;
         RandomRange.enabled = true;
+        // The same rolls every run, so a test's outcome does not hang on the clock's seed.
+        UnityEngine.Random.InitState(1);
         Application.logMessageReceived += Hear;
     }
 
