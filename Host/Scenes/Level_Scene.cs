@@ -13,7 +13,7 @@ public static partial class Scenes
     /// <summary>The time from the game's start to the victory: the two armies' fight is over by then.</summary>
     public const float m_Victory_Time = 6f;
     public const int m_Remote_Action_Id = 1;
-    /// <summary>The level-selection map that the victory leads on to (no scene of this name is built yet).</summary>
+    /// <summary>The level-selection map that the first level's victory leads on to.</summary>
     public const string m_Level_Selection = "Level_Selection";
     /// <summary>Where the enemy patrol stands, uncovered at the game's start.</summary>
     public static readonly Bounds m_Patrol_Area = new Bounds(new Vector3(4.8f, 2.65f, 0f), new Vector3(1.2f, 1.5f, 0f));
@@ -196,13 +196,7 @@ public static partial class Scenes
         var medium_hint = Hint(actions, "medium_Hint", "Their Noyi takes over minds: keep your soldiers apart.");
         var hard_hint = Hint(actions, "hard_Hint", "No reinforcements will come.");
 
-        var victory = Prefab_Builder.Child(actions, "Victory", typeof(Trigger_Action_Victory)).GetComponent<Trigger_Action_Victory>();
-        Inspector.Set(victory, "m_Scene_Name_Video", m_Outro);
-        Inspector.Set(victory, "m_Scene_Name_Level_Selection", m_Level_Selection);
-        Inspector.Set(victory, "m_Victory_Text", "The enemy patrol is beaten.");
-        var defeat = Prefab_Builder.Child(actions, "Defeat", typeof(Trigger_Action_Defeat)).GetComponent<Trigger_Action_Defeat>();
-        Inspector.Set(defeat, "m_Scene_Name_Video", m_Outro);
-        Inspector.Set(defeat, "m_Defeat_Text", "Your forces are beaten.");
+        var victory = Add_Victory_And_Defeat(actions, m_Level_Selection, "The enemy patrol is beaten.");
 
         var remote = Prefab_Builder.Child(actions, "Remote", typeof(Trigger_Action_Remote));
         Inspector.Set(remote.GetComponent<Trigger_Action_Remote>(), "m_Remote_Action_Id", m_Remote_Action_Id);
@@ -213,7 +207,7 @@ public static partial class Scenes
         Inspector.Link(remote_event.GetComponent<Trigger_Event_Remote>(), "m_Trigger_Action", remove_objective);
 
         var end = Prefab_Builder.Child(actions, "End_Actions", typeof(Trigger_Action_Multiple));
-        Inspector.Link(end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", remote, victory.gameObject);
+        Inspector.Link(end.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", remote, victory);
         var timer = Timer(actions, "Victory_Timer", m_Victory_Time, end);
 
         // The fog over the enemy patrol is lifted: the box of the area's collider, uncovered by its discoverer.
@@ -258,6 +252,23 @@ public static partial class Scenes
                        confine, preview, preview_timer, alarm);
         var game_start = Prefab_Builder.Child(events, "Game_Start", typeof(Trigger_Event_GameStart));
         Inspector.Link(game_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action", start);
+    }
+
+    /// <summary>
+    /// The level's victory and defeat actions, both shown after the outro video; the victory leads on
+    /// to the level-selection map (none: the result screen's Next ends the program). The defeat
+    /// action waits for a caller (the defeat hotkey).
+    /// </summary>
+    static GameObject Add_Victory_And_Defeat(GameObject actions, string level_selection, string victory_text)
+    {
+        var victory = Prefab_Builder.Child(actions, "Victory", typeof(Trigger_Action_Victory)).GetComponent<Trigger_Action_Victory>();
+        Inspector.Set(victory, "m_Scene_Name_Video", m_Outro);
+        Inspector.Set(victory, "m_Scene_Name_Level_Selection", level_selection);
+        Inspector.Set(victory, "m_Victory_Text", victory_text);
+        var defeat = Prefab_Builder.Child(actions, "Defeat", typeof(Trigger_Action_Defeat)).GetComponent<Trigger_Action_Defeat>();
+        Inspector.Set(defeat, "m_Scene_Name_Video", m_Outro);
+        Inspector.Set(defeat, "m_Defeat_Text", "Your forces are beaten.");
+        return victory.gameObject;
     }
 
     /// <summary>A timer: its start action starts it, and when the seconds have passed it runs the action.</summary>
