@@ -119,6 +119,8 @@ public static partial class Scenes
     static void Build_Victory()
     {
         Add_Create_Variables_Save();
+        // The load panel's list makes and removes its entries as saved objects.
+        new GameObject("GUID_Manager").AddComponent<GUID_Manager>();
         Add_Menu_Music_And_Cursor();
         var canvas = UI_Builder.Canvas("Canvas").transform;
         var controller = canvas.gameObject.AddComponent<Victory_Screen_Controller>();

@@ -201,4 +201,26 @@ public class Savegame_Tests : Game_Test
         humvee = Object.FindObjectsOfType<Identity>().First(identity => identity.Get_Unit_Type() == Identity.EntityType.Humvee);
         Assert.True(Vector2.Distance(position, humvee.transform.position) < 0.1f);
     }
+
+    [Fact]
+    public void After_A_Defeat_The_Result_Screen_Lists_The_Saves_And_Loads_The_Chosen_One()
+    {
+        var humvee = Object.FindObjectsOfType<Identity>().First(identity => identity.Get_Unit_Type() == Identity.EntityType.Humvee);
+        var position = humvee.transform.position;
+        Press(KeyCode.F6);
+        Frames(5);
+        Save_From_Menu("echo");
+        Press(KeyCode.F12);
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 600));
+        Frames(2);
+        Assert.Equal("DEFEAT", Text_Of("Victory_State_Label"));
+
+        Click("Load");
+        Assert.Equal(new[] { "echo", "Quicksave" }, List_Entries().Select(entry => entry.Split(" - ").Last()));
+        Click_List_Item(1);
+        Click("Canvas/Load_Menu/Buttons/Load");
+        Assert.True(Run_Until(() => Scene_Name == Assets.m_First_Level_Scene && !SavegameController.Is_Saving_Or_Loading(), 60));
+        humvee = Object.FindObjectsOfType<Identity>().First(identity => identity.Get_Unit_Type() == Identity.EntityType.Humvee);
+        Assert.True(Vector2.Distance(position, humvee.transform.position) < 0.1f);
+    }
 }
