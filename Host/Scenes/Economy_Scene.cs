@@ -5,6 +5,8 @@ public static partial class Scenes
 {
     public const string m_Economy_Level = "Level_2";
     public const string m_Economy_Map_Name = "Map_2";
+    /// <summary>The level-selection map that the economy level's victory leads on to.</summary>
+    public const string m_Second_Level_Selection = "Level_Selection_2";
     public const int m_Field_Amount = 20;
     public const int m_Outpost_Resources = 500;
 
@@ -12,8 +14,8 @@ public static partial class Scenes
     /// The economy level: on one map, each side harvests the Substance D fields of its half with its
     /// harvester (the computer's on its own) and delivers to its refinery, beside its silo. In the
     /// north the player's engineer finds a neutral house, an enemy outpost silo holding Substance D,
-    /// and a computer whose hack shows a hint; the player's humvee meets an enemy raider; the player's
-    /// spy has an enemy power plant to bomb.
+    /// and a computer whose hack shows a hint and wins the level; the player's humvee meets an enemy
+    /// raider; the player's spy has an enemy power plant to bomb.
     /// </summary>
     static void Build_Level_2()
     {
@@ -48,8 +50,10 @@ public static partial class Scenes
         Inspector.Set(Unit_Prefabs.Logic(outpost).GetComponent<Resource_Storage_Logic>(), "m_Gain_Resources_On_Conversion", true);
 
         var computer = Place(spawn, Unit_Prefabs.m_Computer, Ownership.Faction.Neutral_Player, new Vector2(2.6f, 2.8f));
-        var hacked = Prefab_Builder.Child(controller.transform.Find("Trigger_Manager").gameObject, "Hint_Hacked", typeof(Trigger_Action_Hint));
-        Inspector.Set(hacked.GetComponent<Trigger_Action_Hint>(), "m_Text", "The enemy's plans are ours.");
+        var trigger_manager = controller.transform.Find("Trigger_Manager").gameObject;
+        var hacked = Prefab_Builder.Child(trigger_manager, "Hacked_Actions", typeof(Trigger_Action_Multiple));
+        Inspector.Link(hacked.GetComponent<Trigger_Action_Multiple>(), "m_Trigger_Actions", Hint(trigger_manager, "Hint_Hacked", "The enemy's plans are ours."),
+                       Add_Victory_And_Defeat(trigger_manager, m_Second_Level_Selection, "The enemy's plans are stolen."));
         Inspector.Link(Unit_Prefabs.Logic(computer).GetComponent<Trigger_Event_Computer_Hacked>(), "m_Trigger_Action", hacked);
 
         Place(spawn, Unit_Prefabs.m_Humvee, WWA, new Vector2(0.6f, 4.4f));

@@ -16,6 +16,8 @@ public static partial class Scenes
     public const string m_Victory = "Victory";
     /// <summary>The briefing of the level the level-selection map offers next.</summary>
     public const string m_Second_Briefing = "Briefing_2";
+    /// <summary>The briefing of the level the second level-selection map offers.</summary>
+    public const string m_Third_Briefing = "Briefing_3";
     /// <summary>The first level's outro video, shown after a victory or a defeat.</summary>
     public const string m_Outro = "Outro_1";
 
@@ -32,8 +34,10 @@ public static partial class Scenes
         Engine.Register_Scene(m_Living_Level, Build_Level_3);
         Engine.Register_Scene(m_Outro, Build_Outro);
         Engine.Register_Scene(m_Victory, Build_Victory);
-        Engine.Register_Scene(m_Level_Selection, Build_Level_Selection);
+        Engine.Register_Scene(m_Level_Selection, () => Build_Level_Selection(false));
         Engine.Register_Scene(m_Second_Briefing, Build_Briefing);
+        Engine.Register_Scene(m_Second_Level_Selection, () => Build_Level_Selection(true));
+        Engine.Register_Scene(m_Third_Briefing, Build_Briefing);
     }
 
     /// <summary>Puts Create_Variables_Save on creator, or on an object of its own.</summary>
@@ -151,11 +155,13 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The level-selection map: a neutral country, one of each side and the active one, whose
-    /// button records its level and opens its briefing; the controller puts the owned countries
-    /// under the first foreground and the active one under the second.
+    /// The level-selection map: a neutral country, one of each side, the second level's and the
+    /// third level's; the active one's button records its level and opens its briefing. The first map
+    /// offers the second level (the third's country is the enemy's); on the second, after that level's
+    /// victory, its country is the player's and the third level's is the active one. The controller
+    /// puts the owned countries under the first foreground and the active one under the second.
     /// </summary>
-    static void Build_Level_Selection()
+    static void Build_Level_Selection(bool second)
     {
         Add_Create_Variables_Save();
         Add_Menu_Music_And_Cursor();
@@ -166,7 +172,9 @@ public static partial class Scenes
         Country(canvas.transform, "Neutral_Country", new Vector2(600f, 700f), Ownership.Faction.Neutral_Player, "", "");
         Country(canvas.transform, "WWA_Country", new Vector2(960f, 700f), Ownership.Faction.West_World_Alliance, "", "");
         Country(canvas.transform, "EAO_Country", new Vector2(1320f, 700f), Ownership.Faction.Empire_Ascending_Order, "", "");
-        Country(canvas.transform, "Next_Country", new Vector2(960f, 400f), Ownership.Faction.Neutral_Player, m_Economy_Level, m_Second_Briefing);
+        Country(canvas.transform, "Level_2_Country", new Vector2(960f, 400f), second ? Ownership.Faction.West_World_Alliance : Ownership.Faction.Neutral_Player,
+                second ? "" : m_Economy_Level, m_Second_Briefing);
+        Country(canvas.transform, "Level_3_Country", new Vector2(1320f, 400f), Ownership.Faction.Empire_Ascending_Order, second ? m_Living_Level : "", m_Third_Briefing);
     }
 
     static void Country(Transform parent, string name, Vector2 center, Ownership.Faction owner, string level, string briefing)

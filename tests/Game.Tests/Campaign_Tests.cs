@@ -59,13 +59,13 @@ public class Campaign_Tests : Game_Test
         Frames(2);
         Assert.Equal(Color.blue, GameObject.Find("WWA_Country").GetComponent<Image>().color);
         Assert.Equal(Color.red, GameObject.Find("EAO_Country").GetComponent<Image>().color);
-        Assert.Equal(Color.yellow, GameObject.Find("Next_Country").GetComponent<Image>().color);
-        Assert.Equal("Foreground_2", GameObject.Find("Next_Country").transform.parent.name);
+        Assert.Equal(Color.yellow, GameObject.Find("Level_2_Country").GetComponent<Image>().color);
+        Assert.Equal("Foreground_2", GameObject.Find("Level_2_Country").transform.parent.name);
         Assert.Equal("Foreground_1", GameObject.Find("WWA_Country").transform.parent.name);
 
         Click("WWA_Country");
         Assert.Equal(Scenes.m_Level_Selection, Scene_Name);
-        Click("Next_Country");
+        Click("Level_2_Country");
         Assert.Equal(Scenes.m_Second_Briefing, Scene_Name);
         Assert.Equal(Scenes.m_Economy_Level, Level_State.Get_Level_State().Get_Level_Scene_Name());
         Click("Start_Level");

@@ -175,6 +175,52 @@ public class Economy_Tests : Game_Test
         Assert.True(Run_Until(() => engineer == null, 60));
     }
 
+    static string Text_Of(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+
+    [Fact]
+    public void The_Hacked_Computer_Wins_The_Level_And_The_Second_Level_Map_Leads_To_The_Third_Level()
+    {
+        Frames(20);
+        Assert.Equal("Hack_Computer", Order_By_Cursor(Unit(Identity.EntityType.Engineer), Unit(Identity.EntityType.Computer22)));
+        Assert.True(Run_Until(() => Text_Of("Hints") != "", 900));
+        Assert.Equal("The enemy's plans are ours.", Text_Of("Hints"));
+        Assert.True(Level_State.Get_Level_State().Has_Won());
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Outro, 200));
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 60));
+        Frames(1);
+        Assert.Equal("VICTORY", Text_Of("Victory_State_Label"));
+        Assert.Equal("The enemy's plans are stolen.", Text_Of("Victory_State_Text"));
+        Assert.Equal("00:00:07", Text_Of("Stat_GameTime"));
+        Assert.Equal("1", Text_Of("Stat_Units_Killed"));
+
+        Click("Next");
+        Assert.Equal(Scenes.m_Second_Level_Selection, Scene_Name);
+        Assert.Equal(Color.blue, GameObject.Find("Level_2_Country").GetComponent<Image>().color);
+        Click("Level_2_Country");
+        Assert.Equal(Scenes.m_Second_Level_Selection, Scene_Name);
+        Click("Level_3_Country");
+        Assert.Equal(Scenes.m_Third_Briefing, Scene_Name);
+        Click("Start_Level");
+        Frames(2);
+        Assert.Equal(Scenes.m_Living_Level, Scene_Name);
+    }
+
+    [Fact]
+    public void The_Cheat_Keys_Win_Or_Lose_The_Level()
+    {
+        Press(KeyCode.F11);
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
+        Frames(1);
+        Assert.Equal("VICTORY", Text_Of("Victory_State_Label"));
+
+        Game_Host.Load(Scenes.m_Economy_Level);
+        Frames(2);
+        Press(KeyCode.F12);
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
+        Frames(1);
+        Assert.Equal("DEFEAT", Text_Of("Victory_State_Label"));
+    }
+
     /// <summary>Selects the unit by a click on it, then clicks the target; returns the cursor shown over it.</summary>
     static string Order_By_Cursor(Identity unit, Component target)
     {
