@@ -84,6 +84,19 @@ public static class Assets
     }
 
     /// <summary>
+    /// A humvee turret's animations of a side: idle, and a shot on the Attack trigger; its facing is the
+    /// Rotation parameter.
+    /// </summary>
+    public static RuntimeAnimatorController Turret_Animations(string name)
+    {
+        var controller = new RuntimeAnimatorController { name = name };
+        controller.Add_State("Idle", 1f);
+        controller.Add_State("Attack", 0.2f).m_Next_After_Length = "Idle";
+        controller.m_Transitions.Add((null, "Attack", "Attack"));
+        return controller;
+    }
+
+    /// <summary>
     /// Variables_Save and its children: the state that lives through the whole game. The children
     /// carry their child ids, as the editor numbers them in a prefab.
     /// </summary>

@@ -36,6 +36,7 @@ public static partial class Unit_Prefabs
 
             m_Soldier = Unit("Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f, typeof(SubstanceD_Harm_Receiver));
             Inspector.Set(Logic(m_Soldier).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+            Muzzle(m_Soldier, 0.06f);
 
             m_Grenadier = Unit("Grenadier", Identity.EntityType.Grenadier, typeof(Attack_Grenadier), typeof(Sprite_Logic), 1.5f, 0.7f, 0.1f, typeof(SubstanceD_Harm_Receiver));
             Inspector.Set(Logic(m_Grenadier).GetComponent<Attack_Grenadier>(), "m_Bullet_Prefab", m_Grenade);
@@ -55,6 +56,11 @@ public static partial class Unit_Prefabs
             var explosion = new EntitySpawn.Spawn_Prefab();
             explosion.m_Prefabs.Add(m_Explosion);
             Inspector.Set(Logic(m_Humvee).GetComponent<Health>(), "m_Death_Prefabs", new List<EntitySpawn.Spawn_Prefab> { wreck, explosion });
+            // The turret on the chassis turns to the target and fires; the humvee's shots start at its gun's muzzle.
+            var turret = Prefab_Builder.Child(m_Humvee.transform.Find("Sprite").gameObject, "Turret", typeof(SpriteRenderer), typeof(Animator), typeof(Sprite_Humvee_Turret));
+            Inspector.Set(turret.GetComponent<Sprite_Humvee_Turret>(), "m_AnimatorController_WWA", Assets.Turret_Animations("Humvee_Turret_WWA"));
+            Inspector.Set(turret.GetComponent<Sprite_Humvee_Turret>(), "m_AnimatorController_EAO", Assets.Turret_Animations("Humvee_Turret_EAO"));
+            Muzzle(m_Humvee, 0.15f);
             Create_Economy();
             Create_Transport();
             Create_Life();
@@ -119,6 +125,17 @@ public static partial class Unit_Prefabs
         circle.isTrigger = true;
         circle.radius = radius;
         zone.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+    }
+
+    /// <summary>
+    /// A gun's muzzle beside the logic object: where the shots start, at the distance from the unit's
+    /// centre toward each of its eight facings (north first, counter-clockwise).
+    /// </summary>
+    static void Muzzle(GameObject unit, float distance)
+    {
+        var positions = new Vector2[8];
+        for (int i = 0; i < positions.Length; i++) positions[i] = Quaternion.Euler(0f, 0f, i * 45f) * Vector2.up * distance;
+        Inspector.Set(Prefab_Builder.Child(unit, "Muzzle", typeof(Muzzle_Position)).GetComponent<Muzzle_Position>(), "m_Positions", positions);
     }
 
     static GameObject Projectile(string name)

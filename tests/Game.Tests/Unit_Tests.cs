@@ -86,6 +86,30 @@ public class Unit_Tests : Level_Test
     }
 
     [Fact]
+    public void A_Humvees_Turret_Turns_To_Its_Target_And_Its_Shots_Start_At_The_Muzzle_Of_Its_Facing()
+    {
+        var humvee = Spawn(Unit_Prefabs.m_Humvee, WWA, 6f, 1f);
+        var north_east = Spawn(Unit_Prefabs.m_Soldier, EAO, 6.5f, 1.5f);
+        var west = Spawn(Unit_Prefabs.m_Soldier, EAO, 5.1f, 1f);
+        north_east.GetComponent<Attack>().Set_Auto_Attack(false);
+        west.GetComponent<Attack>().Set_Auto_Attack(false);
+        var turret = humvee.transform.parent.GetComponentInChildren<Sprite_Humvee_Turret>().GetComponent<Animator>();
+        float Angle_To(Vector3 point) { return (Vector2.SignedAngle(Vector2.up, point - humvee.transform.position) + 360f) % 360f; }
+
+        // The first shot starts at the muzzle on the side of the nearer enemy, and the turret faces it.
+        Assert.True(Run_Until(() => Bullets_In_Flight() > 0, 120));
+        var start = Object.FindObjectOfType<Bullet_Logic>().transform.position;
+        Assert.InRange(Vector2.Distance(start, humvee.transform.position), 0.1f, 0.2f);
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(Angle_To(start), Angle_To(north_east.transform.position))), 0f, 22.5f);
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(turret.GetFloat("Rotation"), Angle_To(north_east.transform.position))), 0f, 22.5f);
+        Assert.True(turret.GetCurrentAnimatorStateInfo(0).IsName("Attack"));
+
+        // Once it is dead, the turret turns to the other one, in the west.
+        Assert.True(Run_Until(() => north_east == null, 600));
+        Assert.True(Run_Until(() => Mathf.Abs(Mathf.DeltaAngle(turret.GetFloat("Rotation"), 90f)) < 22.5f, 120));
+    }
+
+    [Fact]
     public void A_Grenade_Is_Thrown_After_The_Throw_Time_And_Hits_Everyone_Near_It()
     {
         var near = Spawn(Unit_Prefabs.m_Soldier, WWA, 6f, 1f);
