@@ -62,6 +62,7 @@ public static partial class Unit_Prefabs
         m_Guard = Unit("Guard", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f,
                        typeof(Corpse_Detector), typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Guard).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+        Muzzle(m_Guard, 0.06f);
     }
 
     static Animator Animator_Of(GameObject unit) { return unit.transform.Find("Sprite").GetComponent<Animator>(); }

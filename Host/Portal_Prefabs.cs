@@ -28,6 +28,7 @@ public static partial class Unit_Prefabs
         m_Portal_Soldier = Unit("Portal_Soldier", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f,
                                 typeof(SubstanceD_Harm_Receiver), typeof(Patrol_Point_Processor));
         Inspector.Set(Logic(m_Portal_Soldier).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+        Muzzle(m_Portal_Soldier, 0.06f);
 
         m_SuperMap_Exit = Building("SuperMap_Exit", Identity.EntityType.SuperMap_Exit, typeof(Sprite_SuperMap_Exit));
         var sprite = m_SuperMap_Exit.transform.Find("Sprite").GetComponent<Sprite_SuperMap_Exit>();

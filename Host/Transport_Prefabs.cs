@@ -24,11 +24,13 @@ public static partial class Unit_Prefabs
         m_Marine = Unit("Marine", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Logic), 1.5f, 1f, 0.1f,
                         typeof(Patrol_Point_Processor), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Marine).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+        Muzzle(m_Marine, 0.06f);
 
         // The parachute falls only once a drop starts it.
         m_Paratrooper = Unit("Paratrooper", Identity.EntityType.Soldier, typeof(Attack_Range), typeof(Sprite_Parachute), 1.5f, 1f, 0.1f,
                              typeof(Patrol_Point_Processor), typeof(Parachute), typeof(SubstanceD_Harm_Receiver));
         Inspector.Set(Logic(m_Paratrooper).GetComponent<Attack_Range>(), "m_Bullet_Prefab", m_Bullet);
+        Muzzle(m_Paratrooper, 0.06f);
         Logic(m_Paratrooper).GetComponent<Parachute>().enabled = false;
         var paratrooper_sprite = m_Paratrooper.transform.Find("Sprite").gameObject;
         paratrooper_sprite.GetComponent<Animator>().runtimeAnimatorController = Paratrooper_Animations();
