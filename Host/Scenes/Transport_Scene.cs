@@ -7,7 +7,9 @@ using UnityEngine;
 /// level designer's patrol points sit under the map's Trigger_Manager:
 /// - the player's hovercraft brings two marines (boarded by a board point) along the water and
 ///   lands them at the shore (unboard-all point); a humvee, which no transporter carries, waits on
-///   the beach;
+///   the beach; 25 s after the start a trigger action enables the reinforcements, a second
+///   hovercraft with a marine who boards it at once (by the board point on the action's object),
+///   and that hovercraft's own chain lands the marine;
 /// - the player's chinook waits on its helipad for two riflemen (board point), flies to the landing
 ///   zone, drops a flare and lands there facing the landing angle, unloads them (unboard-all point),
 ///   takes off again and flies out of the map, where it is removed (fly, autodestroy);
@@ -27,6 +29,9 @@ public static partial class Scenes
 
     public static readonly Vector2 m_Hovercraft_Start = new Vector2(1.0f, 0.5f);
     public static readonly Vector2 m_Hovercraft_Landing = new Vector2(2.5f, 0.5f);
+    /// <summary>When the reinforcements' hovercraft appears, where, and where it lands its marine.</summary>
+    public const float m_Reinforcement_Time = 25f;
+    public static readonly Vector2 m_Reinforcement_Start = new Vector2(7.0f, 0.4f), m_Reinforcement_Landing = new Vector2(5.5f, 0.5f);
     public static readonly Vector2 m_Helipad = new Vector2(4.2f, 2.4f);
     public static readonly Vector2 m_Landing_Zone = new Vector2(6.2f, 2.4f);
     /// <summary>The chinook lands facing this way or the opposite one, whichever is nearer its heading.</summary>
@@ -50,7 +55,8 @@ public static partial class Scenes
         const Ownership.Faction EAO = Ownership.Faction.Empire_Ascending_Order;
         var controller = SuperMap_Controller_Of(west);
         var spawn = controller.transform.Find("EntitySpawn").gameObject;
-        var points = Prefab_Builder.Child(controller.transform.Find("Trigger_Manager").gameObject, "Patrol_Points");
+        var trigger_manager = controller.transform.Find("Trigger_Manager").gameObject;
+        var points = Prefab_Builder.Child(trigger_manager, "Patrol_Points");
 
         // The water: its graph's bounds, and the open water that the ground graphs leave out.
         Inspector.Set(controller.transform.Find("TileLayerBounds").GetComponent<TileLayerBounds>(), "m_Bounds_Water", m_Water);
@@ -68,6 +74,25 @@ public static partial class Scenes
         Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(0.8f, 1.6f)), marines_board).name = "Marine_1";
         Start_Patrol_At(Place(spawn, Unit_Prefabs.m_Marine, WWA, new Vector2(1.2f, 1.6f)), marines_board).name = "Marine_2";
         Place(spawn, Unit_Prefabs.m_Humvee, WWA, new Vector2(3.3f, 1.8f));
+
+        // The reinforcements wait, inactive, for the action that enables them.
+        var reinforcement = Place(spawn, Unit_Prefabs.m_Hovercraft, WWA, m_Reinforcement_Start);
+        reinforcement.name = "Reinforcement_Hovercraft";
+        var reinforcement_landing = Place_Patrol_Point<Patrol_Point_Unboard_All>(points, "Reinforcement_Landing", m_Reinforcement_Landing, 0.5f);
+        Start_Patrol_At(reinforcement, Place_Patrol_Point<Patrol_Point_Move>(points, "Reinforcement_Start", m_Reinforcement_Start, 0f, reinforcement_landing));
+        var reinforcement_marine = Place(spawn, Unit_Prefabs.m_Marine, WWA, m_Reinforcement_Start);
+        reinforcement_marine.name = "Reinforcement_Marine";
+        var reinforcements = Place_Patrol_Point<Patrol_Point_Board>(points, "Reinforcements", m_Reinforcement_Start, 0f);
+        Inspector.Link(reinforcements, "m_Transporter", Unit_Prefabs.Logic(reinforcement));
+        Inspector.Set(reinforcements, "m_Teleport", true);
+        var spawn_transporter = reinforcements.gameObject.AddComponent<Trigger_Action_Spawn_Transporter>();
+        Inspector.Link(spawn_transporter, "m_Original_Transporter", Unit_Prefabs.Logic(reinforcement));
+        Inspector.Link(spawn_transporter, "m_Boarded_Unit", reinforcement_marine);
+        reinforcement.SetActive(false);
+        reinforcement_marine.SetActive(false);
+        var reinforcement_start = Prefab_Builder.Child(trigger_manager, "Reinforcement_Game_Start", typeof(Trigger_Event_GameStart));
+        Inspector.Link(reinforcement_start.GetComponent<Trigger_Event_GameStart>(), "m_Trigger_Action",
+                       Timer(trigger_manager, "Reinforcement_Timer", m_Reinforcement_Time, reinforcements.gameObject));
 
         // The chinook: it waits for its riflemen, flies to the landing zone, unloads them and leaves.
         var chinook = Place(spawn, Unit_Prefabs.m_Chinook, WWA, m_Helipad);

@@ -7,7 +7,8 @@ using Xunit;
 
 /// <summary>
 /// The living level's transport, as the level holds it in the west map's south: the hovercraft and
-/// its marines, the chinook and its riflemen, the airplane and its paratroopers, the enemy patrol.
+/// its marines, the chinook and its riflemen, the airplane and its paratroopers, the enemy patrol,
+/// the reinforcements and the level's end.
 /// Boarding, unboarding, the chinook's flight and landing, the paradrop and the patrol chains run
 /// from the patrol points the level places and from the player's clicks and keys.
 /// </summary>
@@ -336,5 +337,36 @@ public class Transport_Tests : Game_Test
         Frames(2);
         Assert.True(m_Rifleman_1 == null && m_Rifleman_2 == null);
         Assert.True(Alive(m_Humvee));
+    }
+
+    [Fact]
+    public void Reinforcements_Land_Their_Marine_And_The_End_Clears_The_East_Map_And_Wins_With_No_Map_After()
+    {
+        // The hovercraft and its marine wait, inactive, for the reinforcements' time.
+        var spawn = West.Get_EntitySpawn().transform;
+        var hovercraft = spawn.Find("Reinforcement_Hovercraft").GetComponentInChildren<Transporter_Hovercraft>(true);
+        var marine = spawn.Find("Reinforcement_Marine").GetComponentInChildren<Identity>(true);
+        var east_enemies = Object.FindObjectsOfType<Identity>().Where(unit => unit.GetComponent<Ownership>().Get_Owner() == Ownership.Faction.Empire_Ascending_Order && unit.Get_SuperMap().name == Scenes.m_East_Map_Name).ToArray();
+        Assert.False(hovercraft.gameObject.activeInHierarchy || marine.gameObject.activeInHierarchy);
+        Assert.True(Run_Until(() => hovercraft.gameObject.activeInHierarchy, 1600));
+        Assert.Equal(Scenes.m_Reinforcement_Time, Time.time, 1);
+        Frames(1);
+        Assert.True(hovercraft.Boards_Unit(marine) && Seated(hovercraft, marine));
+        Assert.True(Run_Until(() => !hovercraft.Has_Units_Boarded(), 600));
+        Assert.True(Vector2.Distance(hovercraft.transform.position, Scenes.m_Reinforcement_Landing) < 1f);
+        Assert.True(Run_Until(() => marine.transform.position.y > Scenes.m_Open_Water.max.y && marine.GetComponent<AIPath>().reachedDestination, 300));
+
+        // At the end the opponent's units on the east map die, its patrol on the west map stays, and the level is won.
+        Assert.True(Run_Until(() => Time.time >= Scenes.m_Living_End_Time - 0.1f, 1200));
+        Assert.Contains(east_enemies, Alive);
+        Assert.True(Run_Until(() => Level_State.Get_Level_State().Has_Won(), 30));
+        Frames(2);
+        Assert.DoesNotContain(east_enemies, Alive);
+        Assert.True(Alive(m_Patrol));
+        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 600));
+        Frames(2);
+        Assert.Equal("VICTORY", GameObject.Find("Victory_State_Label").GetComponent<UnityEngine.UI.Text>().text);
+        Click("Next");
+        Assert.True(Engine.Quit_Requested);
     }
 }

@@ -105,4 +105,18 @@ public class Victory_Tests : Game_Test
         Assert.Equal("100%", Text_Of("Stat_Military_Efficiency"));
         Assert.Equal("100%", Text_Of("Stat_Economic_Efficiency"));
     }
+
+    [Fact]
+    public void F11_And_F12_Win_And_Lose_The_Living_Level()
+    {
+        foreach (var (key, label) in new[] { (KeyCode.F11, "VICTORY"), (KeyCode.F12, "DEFEAT") })
+        {
+            Game_Host.Load(Scenes.m_Living_Level);
+            Frames(2);
+            Press(key);
+            Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
+            Frames(2);
+            Assert.Equal(label, Text_Of("Victory_State_Label"));
+        }
+    }
 }
