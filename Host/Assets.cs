@@ -59,6 +59,21 @@ public static class Assets
         return AudioClip.Create(name, (int)(length * 44100), 2, 44100, false);
     }
 
+    /// <summary>A placeholder sprite, named after what it stands for: a white disc on a transparent square.</summary>
+    public static Sprite Disc_Sprite(string name, int size = 64)
+    {
+        var texture = new Texture2D(size, size) { name = name };
+        var pixels = texture.GetRawTextureData<Color32>();
+        for (int i = 0; i < size * size; i++)
+        {
+            float x = i % size + 0.5f - size / 2f, y = i / size + 0.5f - size / 2f;
+            if (x * x + y * y <= size * size / 4f) pixels[i] = new Color32(255, 255, 255, 255);
+        }
+        var sprite = Sprite.Create(texture, new Rect(0f, 0f, size, size), new Vector2(0.5f, 0.5f));
+        sprite.name = name;
+        return sprite;
+    }
+
     /// <summary>The cursor textures: a blank placeholder for each slot, named after it.</summary>
     public static void Set_Cursor_Textures(Cursor_Textures cursor_textures)
     {

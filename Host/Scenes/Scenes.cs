@@ -179,6 +179,9 @@ public static partial class Scenes
         Inspector.Set(block, "m_Owner", owner);
         Inspector.Set(block, "m_Level_Scene_Name", level);
         Inspector.Set(block, "m_Briefing_Scene_Name", briefing);
+        // The country's shape: a click counts only on its visible pixels.
+        block.GetComponent<UnityEngine.UI.Image>().sprite = Assets.Disc_Sprite(name);
+        block.gameObject.AddComponent<RaycastMask>();
     }
 
     /// <summary>A percentage text with its bar to the right of it.</summary>

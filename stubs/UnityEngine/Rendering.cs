@@ -162,6 +162,9 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Rect textureRect { get { return rect; } }
         public Vector4 border { get; private set; }
+
+        /// <summary>A sprite of the rect of texture (pivot and the rest matter to drawing alone).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
     }
 
     public class Renderer : Component

@@ -65,6 +65,9 @@ public class Campaign_Tests : Game_Test
 
         Click("WWA_Country");
         Assert.Equal(Scenes.m_Level_Selection, Scene_Name);
+        // A click counts only on the country's shape, not on its rectangle's transparent corner.
+        Click("Next_Country", new Vector2(5f, 5f) - ((RectTransform)GameObject.Find("Next_Country").transform).sizeDelta / 2f);
+        Assert.Equal(Scenes.m_Level_Selection, Scene_Name);
         Click("Next_Country");
         Assert.Equal(Scenes.m_Second_Briefing, Scene_Name);
         Assert.Equal(Scenes.m_Economy_Level, Level_State.Get_Level_State().Get_Level_Scene_Name());

@@ -98,11 +98,11 @@ public abstract class Game_Test : IDisposable
         Frames(2);
     }
 
-    /// <summary>A left click on the middle of the named UI object.</summary>
-    protected static void Click(string name)
+    /// <summary>A left click on the middle of the named UI object, or offset from it.</summary>
+    protected static void Click(string name, Vector2 offset = default)
     {
         var rect = (RectTransform)GameObject.Find(name).transform;
-        Engine_Input.Mouse_Position(rect.position.x, rect.position.y);
+        Engine_Input.Mouse_Position(rect.position.x + offset.x, rect.position.y + offset.y);
         Engine_Input.Mouse_Button(0, true);
         Frames(1);
         Engine_Input.Mouse_Button(0, false);
