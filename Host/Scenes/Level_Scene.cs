@@ -17,8 +17,10 @@ public static partial class Scenes
     public const string m_Level_Selection = "Level_Selection";
     /// <summary>Where the enemy patrol stands, uncovered at the game's start.</summary>
     public static readonly Bounds m_Patrol_Area = new Bounds(new Vector3(4.8f, 2.65f, 0f), new Vector3(1.2f, 1.5f, 0f));
-    /// <summary>How long the trigger camera shows the patrol at the start.</summary>
-    public const float m_Preview_Time = 0.5f;
+    /// <summary>The main camera's blends between its virtual cameras (the brain's default blend).</summary>
+    public const float m_Blend_Time = 0.2f;
+    /// <summary>How long the trigger camera is on at the start: the blend to the patrol, then the patrol shown.</summary>
+    public const float m_Preview_Time = 0.4f;
     /// <summary>The camera's bounds from the game's start on.</summary>
     public static readonly Bounds m_Battlefield = new Bounds(new Vector3(4f, 2.5f, 0f), new Vector3(6f, 4f, 0f));
     /// <summary>A wall in the map's north-west, an obstacle for the ground graphs.</summary>
@@ -71,6 +73,7 @@ public static partial class Scenes
         main_camera.tag = "MainCamera";
         main_camera.GetComponent<Camera>().orthographicSize = 2.5f;
         main_camera.GetComponent<Camera>().cullingMask = ~LayerMask.GetMask(Settings.m_Minimap_Layer);
+        main_camera.GetComponent<CinemachineBrain>().m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, m_Blend_Time);
 
         var game = new GameObject("Game");
         game.AddComponent<SerializedGameObject>();
@@ -183,7 +186,7 @@ public static partial class Scenes
     /// <summary>
     /// The level's scripting, as a level designer places it under the map's Trigger_Manager. At game
     /// start the objective hint shows, the fog over the enemy patrol lifts, the camera is confined to
-    /// the battlefield, a trigger camera shows the patrol for half a second before the view returns,
+    /// the battlefield, a trigger camera shows the patrol (blended to and from) before the view returns,
     /// the patrol's alarm sounds and the victory timer starts (the hints named medium_ and hard_ only on those difficulties). When the time is up, a remote action fires the remote event that
     /// removes the objective hint, and the level is won. The defeat action waits for a caller.
     /// </summary>

@@ -1,6 +1,10 @@
 // Stand-in for the Cinemachine 2 package (not available here): virtual cameras hold the fields the
 // game sets, and the brain puts its Camera on the live virtual camera (the enabled one of highest
-// priority, of those on the layers its camera sees) every LateUpdate, as a cut. The framing transposer keeps the follow target at the
+// priority, of those on the layers its camera sees) every LateUpdate. When the live camera changes it
+// blends from the Camera's state then (position and lens: the cameras do not turn in this 2D game)
+// to the new camera's, over the blend's time along its style's curve: the custom blend for the pair
+// of names (the wildcard **ANY CAMERA** at one end or both, the exact names first), else the default
+// blend; Cut is at once, and Custom (the stand-in holds no curve) is linear. The framing transposer keeps the follow target at the
 // camera distance and moves the virtual camera only as far as keeps the target inside its dead
 // zone (no damping); the confiner moves the camera's view back inside its bounding shape, leaving
 // the virtual camera where it is. Written from the game's calls and Cinemachine's documented
@@ -38,6 +42,15 @@ namespace Cinemachine
         }
 
         public CustomBlend[] m_CustomBlends = new CustomBlend[0];
+        public const string kBlendFromAnyCameraLabel = "**ANY CAMERA**";
+
+        /// <summary>The blend for the pair of camera names, the most specific match first; else defaultBlend.</summary>
+        public CinemachineBlendDefinition GetBlendForVirtualCameras(string fromCameraName, string toCameraName, CinemachineBlendDefinition defaultBlend)
+        {
+            var matches = m_CustomBlends.Where(b => (b.m_From == fromCameraName || b.m_From == kBlendFromAnyCameraLabel) && (b.m_To == toCameraName || b.m_To == kBlendFromAnyCameraLabel))
+                          .OrderBy(b => (b.m_From == kBlendFromAnyCameraLabel ? 1 : 0) + (b.m_To == kBlendFromAnyCameraLabel ? 1 : 0));
+            return matches.Any() ? matches.First().m_Blend : defaultBlend;
+        }
     }
 
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
@@ -162,6 +175,48 @@ namespace Cinemachine
             transform.position = vcam.transform.position + displacement;
             transform.rotation = vcam.transform.rotation;
             camera.orthographicSize = vcam.Orthographic_Size;
+            Blend(vcam, camera);
+        }
+
+        CinemachineVirtualCameraBase m_Live;
+        CinemachineBlendDefinition m_Blend;
+        float m_Blend_Elapsed;
+        Vector3 m_From_Position, m_Position;
+        float m_From_Size, m_Size;
+
+        /// <summary>
+        /// On a change of live camera, starts the blend from the state the camera had to the new
+        /// camera's; while it runs, puts the camera between the two along the style's curve.
+        /// </summary>
+        void Blend(CinemachineVirtualCameraBase vcam, Camera camera)
+        {
+            m_Blend_Elapsed += Time.deltaTime;
+            if (vcam != m_Live)
+            {
+                m_Blend = m_Live == null ? default : m_CustomBlends != null ? m_CustomBlends.GetBlendForVirtualCameras(m_Live.name, vcam.name, m_DefaultBlend) : m_DefaultBlend;
+                (m_Live, m_Blend_Elapsed, m_From_Position, m_From_Size) = (vcam, 0f, m_Position, m_Size);
+            }
+            if (m_Blend.m_Style != CinemachineBlendDefinition.Style.Cut && m_Blend_Elapsed < m_Blend.m_Time)
+            {
+                float t = Curve(m_Blend.m_Style, m_Blend_Elapsed / m_Blend.m_Time);
+                transform.position = m_From_Position + (transform.position - m_From_Position) * t;
+                camera.orthographicSize = m_From_Size + (camera.orthographicSize - m_From_Size) * t;
+            }
+            (m_Position, m_Size) = (transform.position, camera.orthographicSize);
+        }
+
+        /// <summary>The share of the way from the outgoing camera to the incoming one at time t of 0..1.</summary>
+        static float Curve(CinemachineBlendDefinition.Style style, float t)
+        {
+            switch (style)
+            {
+                case CinemachineBlendDefinition.Style.EaseInOut: return t * t * (3f - 2f * t); // S-shaped
+                case CinemachineBlendDefinition.Style.EaseIn: return t + t * t - t * t * t;    // linear out, easy in
+                case CinemachineBlendDefinition.Style.EaseOut: return 2f * t * t - t * t * t;  // easy out, linear in
+                case CinemachineBlendDefinition.Style.HardIn: return t * t;                    // easy out, hard in
+                case CinemachineBlendDefinition.Style.HardOut: return t * (2f - t);            // hard out, easy in
+                default: return t;
+            }
         }
     }
 }

@@ -71,17 +71,32 @@ public class View_Tests : Game_Test
     }
 
     [Fact]
-    public void The_Trigger_Camera_Takes_The_View_And_Gives_It_Back()
+    public void The_Trigger_Camera_Blends_To_The_Patrol_And_Back_And_A_Map_Switch_Cuts()
     {
         var brain = Camera.main.GetComponent<CinemachineBrain>();
-        Frames(5);
+        int blend = Mathf.RoundToInt(Scenes.m_Blend_Time * 60f);
+        Frames(2);
         Assert.Equal("Patrol_Preview", brain.ActiveVirtualCamera.transform.parent.name);
-        Assert.Equal((Vector2)Scenes.m_Patrol_Area.center, (Vector2)Camera_Position);
         Assert.False(Object.FindObjectOfType<ZoomController>().enabled);
-        Frames(35);
-        Assert.Equal("Virtual_Camera", brain.ActiveVirtualCamera.name);
+        Assert_Eases(Camera_Position, Scenes.m_Patrol_Area.center, blend);
+        Assert.True(Run_Until(() => brain.ActiveVirtualCamera.name == "Virtual_Camera", 60));
         Assert.True(Object.FindObjectOfType<ZoomController>().enabled);
-        Assert.True(Camera_Position.x < 3.5f);
+        Assert_Eases(Camera_Position, new Vector2(Scenes.m_Battlefield.min.x + 1.5f * Camera.main.aspect, 2.5f), blend);
+
+        // In the living level the map key cuts to the east map (origin 20, 0).
+        Game_Host.Load(Scenes.m_Living_Level);
+        Frames(2);
+        Press(KeyCode.N);
+        Assert.True(Camera_Position.x > 20f);
+    }
+
+    /// <summary>The camera goes from one point to the other over the frames, easing in and out: a quarter of the time goes 3t² - 2t³ = 0.156 of the way.</summary>
+    static void Assert_Eases(Vector2 from, Vector2 to, int frames)
+    {
+        Frames(frames / 4);
+        Assert.Equal(0.156f, Vector2.Distance(from, Camera_Position) / Vector2.Distance(from, to), 2);
+        Frames(frames - frames / 4);
+        Assert.True(Vector2.Distance(to, Camera_Position) < 0.01f);
     }
 
     [Fact]
