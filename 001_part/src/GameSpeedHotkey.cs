@@ -25,11 +25,13 @@ public class GameSpeedHotkey : IngameHotkey
 
 
     /// <summary>
-    /// Creates the hotkey.
+    /// Creates the hotkey when a level starts, which runs: a pause is not carried into it.
     /// </summary>
     public GameSpeedHotkey( KeyCode keyName )
     {
         m_Key_Code = keyName;
+        m_Paused = false;
+        Update_GameSpeed();
     }
 
 

@@ -63,6 +63,18 @@ public class Hotkey_Tests : Game_Test
     }
 
     [Fact]
+    public void A_Pause_Is_Not_Carried_Into_The_Restarted_Level()
+    {
+        Press(KeyCode.Pause);
+        Press(KeyCode.Escape);
+        Click("Restart");
+        Frames(2);
+        Assert.Equal(1f, Time.timeScale);
+        Press(KeyCode.Pause);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
     public void Game_Speed_Cycles_And_Pause_Stops_The_Game_Behind_Its_Sign()
     {
         float[] speeds = { 2f, 4f, 6f, 0.25f, 0.5f, 1f };
