@@ -225,6 +225,12 @@ public class UnitCommands : MonoBehaviour
             {
                 if (!identity.TryGetComponent<Attack>(out Attack attack) || attack.Is_User_Controlled())
                 {
+                    // A formation stops where it stands, and its units take their grid points there.
+                    if (movement != null && movement.m_Formation.Has())
+                    {
+                        movement.m_Formation.Get().Move_To(movement.m_Formation.Get().transform.position, false);
+                    }
+
                     // The message goes to the parent so every component of the unit gets
                     // On_Stop_Task.
                     identity.transform.parent.BroadcastMessage("On_Stop_Task", SendMessageOptions.DontRequireReceiver);

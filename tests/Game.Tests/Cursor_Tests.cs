@@ -166,4 +166,21 @@ public class Cursor_Tests : Level_Test
         Frames(60);
         Assert.True(Vector2.Distance(before, m_A.transform.position) > 0.05f);
     }
+
+    [Fact]
+    public void X_Stops_A_Walking_Formation_Where_It_Is()
+    {
+        GUID_Manager.Destroy_Serialized(m_Enemy.transform.parent);
+        var units = new[] { m_A, m_B, Spawn(Unit_Prefabs.m_Soldier, WWA, 2.5f, 2.2f), Spawn(Unit_Prefabs.m_Soldier, WWA, 2.9f, 2.2f) };
+        Frames(2);
+        Drag(new Vector3(2.3f, 1.8f, 0f), new Vector3(3.1f, 2.4f, 0f));
+        Press(KeyCode.I);
+        Click_World(new Vector3(4.8f, 1f, 0f));
+        Frames(40);
+        Press(KeyCode.X);
+        var stopped = units.Select(unit => unit.transform.position).ToArray();
+        Frames(240);
+        // The units close up on the formation's grid where it stopped, short of the ordered point.
+        Assert.All(units.Zip(stopped), pair => Assert.True(Vector2.Distance(pair.First.transform.position, pair.Second) < 0.4f));
+    }
 }
