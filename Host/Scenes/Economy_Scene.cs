@@ -11,7 +11,7 @@ public static partial class Scenes
     /// <summary>
     /// The economy level: on one map, each side harvests the Substance D fields of its half with its
     /// harvester (the computer's on its own) and delivers to its refinery, beside its silo. In the
-    /// north the player's engineer finds a neutral house, an enemy outpost silo holding Substance D,
+    /// north the player's engineer finds an enemy house, an enemy outpost silo holding Substance D,
     /// and a computer whose hack shows a hint; the player's humvee meets an enemy raider; the player's
     /// spy has an enemy power plant to bomb.
     /// </summary>
@@ -41,7 +41,7 @@ public static partial class Scenes
         Place(spawn, Unit_Prefabs.m_Harvester, EAO, new Vector2(6.4f, 1.4f)).name = "Harvester_EAO";
 
         Place(spawn, Unit_Prefabs.m_Engineer, WWA, new Vector2(2.6f, 3.4f));
-        Place(spawn, Unit_Prefabs.m_House, Ownership.Faction.Neutral_Player, new Vector2(3.0f, 4.2f));
+        Place(spawn, Unit_Prefabs.m_House, EAO, new Vector2(3.0f, 4.2f));
         var outpost = Place(spawn, Unit_Prefabs.m_Silo, EAO, new Vector2(3.6f, 3.2f));
         outpost.name = "Silo_Outpost";
         Inspector.Set(Unit_Prefabs.Logic(outpost).GetComponent<Resource_Storage_Logic>(), "m_Amount", m_Outpost_Resources);

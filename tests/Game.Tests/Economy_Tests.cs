@@ -130,7 +130,7 @@ public class Economy_Tests : Game_Test
         Frames(30);
         Assert.Equal(new Vector3(2.6f, 3.4f, 0f), engineer.transform.position);
 
-        Commands.ConvertTarget(new[] { engineer }, house);
+        Assert.Equal("Convert", Order_By_Cursor(engineer, house));
         Assert.True(Run_Until(() => house.GetComponent<Ownership>().Get_Owner() == WWA, 900));
         Assert.True(engineer == null || engineer.GetComponent<Health>().Get_Health() == 0f);
         Assert.True(Run_Until(() => engineer == null, 60));
@@ -152,7 +152,7 @@ public class Economy_Tests : Game_Test
         Assert.True(computer.transform.parent.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hacked"));
         Assert.True(computer.transform.parent.GetComponentInChildren<AudioSource>().isPlaying);
         Frames(60);
-        Assert.Equal(Ownership.Faction.Neutral_Player, house.Get_Owner());
+        Assert.Equal(Ownership.Faction.Empire_Ascending_Order, house.Get_Owner());
 
         Assert.False(engineer.GetComponent<Hacker>().Can_Hack(computer));
         var position = engineer.transform.position;
