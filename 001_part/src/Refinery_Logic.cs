@@ -23,8 +23,12 @@ public class Refinery_Logic : JsonSerializedMonoBehaviour
         int failed_resources_add_to_storage = Player_Resources.Distribute_Resources_To_Free_Storages(m_Ownership.Get_Owner(), failed_resources_add_to_refinery);
         int failed_resources_add_to_player_resources = Player_Resources.Add_Resources(m_Ownership.Get_Owner(), failed_resources_add_to_storage, false);
 
-        // With 100 offered and 10 rejected at the end, 90 are recorded as harvested.
-        Statistics_Tracker.Get().Harvest_Resources(resource - failed_resources_add_to_player_resources);
+        // With 100 offered and 10 rejected at the end, 90 are recorded as harvested. The statistics
+        // are the player's, so only the player's refineries count.
+        if (m_Ownership.Is_Player())
+        {
+            Statistics_Tracker.Get().Harvest_Resources(resource - failed_resources_add_to_player_resources);
+        }
 
         return failed_resources_add_to_player_resources;
     }

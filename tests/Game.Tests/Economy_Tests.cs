@@ -121,6 +121,14 @@ public class Economy_Tests : Game_Test
     }
 
     [Fact]
+    public void The_Computers_Harvest_Is_Not_Counted_In_The_Players_Statistics()
+    {
+        var refinery = Unit("Refinery_EAO").GetComponent<Resource_Storage_Logic>();
+        Assert.True(Run_Until(() => refinery.Get_Resources() > 0, 3600));
+        Assert.Equal(0, Statistics.m_Resources_Harvested);
+    }
+
+    [Fact]
     public void The_Engineer_Captures_A_Building_And_Is_Gone_But_Is_Refused_What_It_Cannot_Convert()
     {
         var engineer = Unit(Identity.EntityType.Engineer);
