@@ -121,6 +121,14 @@ public class Economy_Tests : Game_Test
     }
 
     [Fact]
+    public void The_Computers_Harvest_Is_Not_Counted_In_The_Players_Statistics()
+    {
+        var refinery = Unit("Refinery_EAO").GetComponent<Resource_Storage_Logic>();
+        Assert.True(Run_Until(() => refinery.Get_Resources() > 0, 3600));
+        Assert.Equal(0, Statistics.m_Resources_Harvested);
+    }
+
+    [Fact]
     public void The_Engineer_Captures_A_Building_And_Is_Gone_But_Is_Refused_What_It_Cannot_Convert()
     {
         var engineer = Unit(Identity.EntityType.Engineer);
@@ -130,7 +138,7 @@ public class Economy_Tests : Game_Test
         Frames(30);
         Assert.Equal(new Vector3(2.6f, 3.4f, 0f), engineer.transform.position);
 
-        Commands.ConvertTarget(new[] { engineer }, house);
+        Assert.Equal("Convert", Order_By_Cursor(engineer, house));
         Assert.True(Run_Until(() => house.GetComponent<Ownership>().Get_Owner() == WWA, 900));
         Assert.True(engineer == null || engineer.GetComponent<Health>().Get_Health() == 0f);
         Assert.True(Run_Until(() => engineer == null, 60));
@@ -152,7 +160,7 @@ public class Economy_Tests : Game_Test
         Assert.True(computer.transform.parent.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hacked"));
         Assert.True(computer.transform.parent.GetComponentInChildren<AudioSource>().isPlaying);
         Frames(60);
-        Assert.Equal(Ownership.Faction.Neutral_Player, house.Get_Owner());
+        Assert.Equal(Ownership.Faction.Empire_Ascending_Order, house.Get_Owner());
 
         Assert.False(engineer.GetComponent<Hacker>().Can_Hack(computer));
         var position = engineer.transform.position;
