@@ -85,7 +85,7 @@ public static partial class Unit_Prefabs
         logic.AddComponent<Mind_Control_Receiver>();
         logic.AddComponent<Death_Alert>();
         logic.AddComponent<Fog_Of_War_Detected>();
-        logic.AddComponent<Fog_Of_War_Discoverer_Circle>();
+        Inspector.Set(logic.AddComponent<Fog_Of_War_Discoverer_Circle>(), "m_Radius_Outer", vision);
         Add_Minimap_Icon(logic);
         foreach (var task in tasks) logic.AddComponent(task);
         Inspector.Set(logic.GetComponent<Identity>(), "m_Type_Unit", type);

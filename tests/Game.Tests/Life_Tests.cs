@@ -186,7 +186,8 @@ public class Life_Tests : Game_Test
         Frames(3 * 60);
         Assert.All(civilians, civil => Assert.NotEqual(Commando.transform, Destination(civil)));
 
-        Order_Commando_To(new Vector2(21.3f, 1.4f));
+        // Ground beside the village (a click on a civilian, seen now, would select it).
+        Order_Commando_To(new Vector2(21.7f, 1.2f));
         Assert.True(Run_Until(() => civilians.All(civil => Destination(civil) == Commando.transform), 12 * 60));
 
         // Where the commando goes, they go.
@@ -290,6 +291,17 @@ public class Life_Tests : Game_Test
         Frames(20);
         Assert.False(Has_Shot());
         Assert.Null(Target_Of(hidden));
+    }
+
+    [Fact]
+    public void The_Commando_Uncovers_The_Fog_Over_Its_Sight()
+    {
+        var hidden = Unit("Soldier_Hidden");
+        View_East(new Vector2(24.4f, 2.4f));
+        // Toward 1.9 from the hidden soldier: it is seen as soon as it is inside the commando's sight (2.2).
+        Order_Commando_To(new Vector2(24.1f, 1.7f));
+        Assert.True(Run_Until(() => hidden.GetComponent<Fog_Of_War_Detected>().Is_Fog_Of_War_Detected(), 6 * 60));
+        Assert.InRange(Vector2.Distance(Commando.transform.position, hidden.transform.position), 1.9f, 2.3f);
     }
 
     [Fact]
