@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The project settings: product name, where user data goes, screen size.
+/// The project settings: product name, where user data goes, screen size, layers, script execution order.
 /// </summary>
 public static class Settings
 {
@@ -30,6 +30,9 @@ public static class Settings
         Engine.Screen_Width = m_Screen_Width;
         Engine.Screen_Height = m_Screen_Height;
         Set_Layers();
+        // The script execution order: the scroller takes its follow point from the view the other
+        // scripts (the minimap's cursor, the zoom) leave, before the brain frames it.
+        Engine.Set_Execution_Order(typeof(Camera_Scroller), 100);
     }
 
     /// <summary>Unity's built-in layers, then the game's (LayerNames) from layer 8 on, then the minimap's.</summary>

@@ -562,7 +562,10 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, int> s_Execution_Orders = new Dictionary<Type, int>();
 
-        /// <summary>A script's place in the execution order: its DefaultExecutionOrder, else 0.</summary>
+        /// <summary>The project's Script Execution Order: the script's place, over its DefaultExecutionOrder.</summary>
+        public static void Set_Execution_Order(Type type, int order) { s_Execution_Orders[type] = order; }
+
+        /// <summary>A script's place in the execution order: the project's, else its DefaultExecutionOrder, else 0.</summary>
         static int Execution_Order(MonoBehaviour behaviour)
         {
             var type = behaviour.GetType();

@@ -150,4 +150,21 @@ public class View_Tests : Game_Test
         Assert.True(display.GetComponent<Image>().enabled);
         Assert.False(display.GetComponent<RawImage>().enabled);
     }
+
+    [Fact]
+    public void A_Click_On_The_Minimap_Left_Of_The_View_Moves_The_Camera_There()
+    {
+        Frames(40);
+        Engine_Input.Mouse_Position(1919f, 540f);
+        Frames(70);
+        Assert.Equal(Scenes.m_Battlefield.max.x - 1.5f * Camera.main.aspect, Camera_Position.x, 2);
+        // The minimap's left part shows the world left of the battlefield's left bound.
+        Engine_Input.Mouse_Position(1700f, 120f);
+        Frames(1);
+        Engine_Input.Mouse_Button(0, true);
+        Frames(1);
+        Engine_Input.Mouse_Button(0, false);
+        Frames(1);
+        Assert.Equal(Scenes.m_Battlefield.min.x + 1.5f * Camera.main.aspect, Camera_Position.x, 2);
+    }
 }
