@@ -98,6 +98,9 @@ public static partial class Scenes
         Build_Interface(game);
 
         var built = maps.Select(map => Build_Map(map.name, map.origin, map.land)).ToArray();
+        // The other maps are saved with their interface off: their cameras wake and start when the map
+        // is first shown, so that no other map's start moves the one main camera away from the shown one.
+        foreach (var map in built.Skip(1)) SuperMap_Controller_Of(map).transform.Find("User_Interface").gameObject.SetActive(false);
         // The map selector comes last in the script execution order (its Start shows only the
         // viewed map once every other script has started).
         var selector = new GameObject("SuperMap_Selector", typeof(SerializedGameObject));
@@ -126,6 +129,8 @@ public static partial class Scenes
         Prefab_Builder.Child(camera_controller, "Minimap_Recorder", typeof(CinemachineVirtualCamera), typeof(Minimap_Recorder)).layer = LayerMask.NameToLayer(Settings.m_Minimap_Layer);
         var game_camera = Prefab_Builder.Child(camera_controller, "Game_Camera_Controller", typeof(Game_Camera_Controller));
         var virtual_camera = Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer), typeof(CinemachineConfiner));
+        // Its lens as the zoom starts it, so a map first shown later is not zoomed toward the pointer from another size.
+        virtual_camera.GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize = 1.5f;
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
         // The camera's bounds, as the map's importer writes them into the confiner's polygon.
         var confiner = Prefab_Builder.Child(camera_controller, "Camera_Bounds", typeof(PolygonCollider2D));

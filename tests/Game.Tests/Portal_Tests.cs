@@ -85,6 +85,16 @@ public class Portal_Tests : Game_Test
         Assert_Viewed(West);
     }
 
+    [Fact]
+    public void The_View_Starts_On_The_Shown_Maps_Units_And_Comes_Back_There_From_The_Other_Map()
+    {
+        // Of the west map's player units, the chinook on its helipad stands nearest their middle.
+        Assert.InRange(Vector2.Distance(Scenes.m_Helipad, Camera.main.transform.position), 0f, 0.01f);
+        Press(KeyCode.N);
+        Press(KeyCode.N);
+        Assert.InRange(Vector2.Distance(Scenes.m_Helipad, Camera.main.transform.position), 0f, 0.01f);
+    }
+
     static bool Door_Walkable()
     {
         var graph = AstarPath.active.data.FindGraph(g => g.name == Astar_Graph_Names.Ground_Small(West));
