@@ -213,22 +213,6 @@ public class Economy_Tests : Game_Test
         Assert.Equal(Scenes.m_Living_Level, Scene_Name);
     }
 
-    [Fact]
-    public void The_Cheat_Keys_Win_Or_Lose_The_Level()
-    {
-        Press(KeyCode.F11);
-        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
-        Frames(1);
-        Assert.Equal("VICTORY", Text_Of("Victory_State_Label"));
-
-        Game_Host.Load(Scenes.m_Economy_Level);
-        Frames(2);
-        Press(KeyCode.F12);
-        Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
-        Frames(1);
-        Assert.Equal("DEFEAT", Text_Of("Victory_State_Label"));
-    }
-
     /// <summary>Selects the unit by a click on it, then clicks the target; returns the cursor shown over it.</summary>
     static string Order_By_Cursor(Identity unit, Component target)
     {

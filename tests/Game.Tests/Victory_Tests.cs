@@ -107,11 +107,12 @@ public class Victory_Tests : Game_Test
     }
 
     [Fact]
-    public void F11_And_F12_Win_And_Lose_The_Living_Level()
+    public void F11_And_F12_Win_And_Lose_The_Economy_And_The_Living_Level()
     {
-        foreach (var (key, label) in new[] { (KeyCode.F11, "VICTORY"), (KeyCode.F12, "DEFEAT") })
+        foreach (var (level, key, label) in new[] { (Scenes.m_Economy_Level, KeyCode.F11, "VICTORY"), (Scenes.m_Economy_Level, KeyCode.F12, "DEFEAT"),
+                                                    (Scenes.m_Living_Level, KeyCode.F11, "VICTORY"), (Scenes.m_Living_Level, KeyCode.F12, "DEFEAT") })
         {
-            Game_Host.Load(Scenes.m_Living_Level);
+            Game_Host.Load(level);
             Frames(2);
             Press(key);
             Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 300));
