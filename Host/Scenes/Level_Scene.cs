@@ -133,7 +133,7 @@ public static partial class Scenes
         var game_camera = Prefab_Builder.Child(camera_controller, "Game_Camera_Controller", typeof(Game_Camera_Controller));
         var virtual_camera = Prefab_Builder.Child(game_camera, "Virtual_Camera", typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer), typeof(CinemachineConfiner));
         // Its lens as the zoom starts it, so a map first shown later is not zoomed toward the pointer from another size.
-        virtual_camera.GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize = 1.5f;
+        virtual_camera.GetComponent<CinemachineVirtualCamera>().m_Lens.OrthographicSize = (float)Inspector.Get(camera_controller.GetComponent<ZoomController>(), "m_SelectedZoom");
         Prefab_Builder.Child(game_camera, "Camera_Scroller", typeof(Camera_Scroller));
         // The camera's bounds, as the map's importer writes them into the confiner's polygon.
         var confiner = Prefab_Builder.Child(camera_controller, "Camera_Bounds", typeof(PolygonCollider2D));
