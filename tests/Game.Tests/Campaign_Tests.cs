@@ -19,8 +19,6 @@ public class Campaign_Tests : Game_Test
         Frames(2);
     }
 
-    static string Text_Of(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
     [Fact]
     public void The_Result_Screen_Names_The_Outcome_And_Its_Buttons_Lead_On()
     {

@@ -183,8 +183,6 @@ public class Economy_Tests : Game_Test
         Assert.True(Run_Until(() => engineer == null, 60));
     }
 
-    static string Text_Of(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
     [Fact]
     public void The_Hacked_Computer_Wins_The_Level_And_The_Second_Level_Map_Leads_To_The_Third_Level()
     {

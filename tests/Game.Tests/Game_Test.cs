@@ -79,6 +79,9 @@ public abstract class Game_Test : IDisposable
 
     protected static string Scene_Name { get { return SceneManager.GetActiveScene().name; } }
 
+    /// <summary>The text of the named UI text.</summary>
+    protected static string Text_Of(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
     protected static void Frames(int count) { Game_Host.Run_Frames(count); }
 
     /// <summary>Runs frames until the condition holds; false if it never does within the frames.</summary>

@@ -20,7 +20,6 @@ public class Savegame_Tests : Game_Test
 
     string[] Saves(string suffix) { return Directory.Exists(User_File("Savegames")) ? Directory.GetFiles(User_File("Savegames"), "*" + suffix) : new string[0]; }
     static bool Is_Active(string name) { return GameObject.Find(name) != null; }
-    static string Text_Of(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
     static string[] List_Entries() { return GameObject.Find("Grid").GetComponentsInChildren<Text>().Select(text => text.text).ToArray(); }
 
     /// <summary>Clicks the title field, clears it and types the title.</summary>

@@ -365,7 +365,7 @@ public class Transport_Tests : Game_Test
         Assert.True(Alive(m_Patrol));
         Assert.True(Run_Until(() => Scene_Name == Scenes.m_Victory, 600));
         Frames(2);
-        Assert.Equal("VICTORY", GameObject.Find("Victory_State_Label").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("VICTORY", Text_Of("Victory_State_Label"));
         Click("Next");
         Assert.True(Engine.Quit_Requested);
     }

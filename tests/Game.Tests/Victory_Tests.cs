@@ -27,7 +27,6 @@ public class Victory_Tests : Game_Test
         Frames(2);
     }
 
-    static string Text_Of(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
     static float Bar_Of(string name) { return GameObject.Find(name).GetComponentInChildren<Image>().fillAmount; }
 
     void Write_Scores(params (string level, int score)[] scores)
