@@ -216,11 +216,7 @@ public class Harvester_Logic : JsonSerializedMonoBehaviour {
         return true;
     }
     protected virtual void Harvest_Resource_Start() {
-        // The claim is dropped on arrival. Harvesting relies on the state and the timer after
-        // that.
-        if (m_Resource_Target.Get().m_Harvester.Get() == this) {
-            m_Resource_Target.Get().m_Harvester.Clear();
-        }
+        // The claim holds while harvesting; On_Stop_Task or leaving for a refinery drops it.
         m_Last_Resource_Position = transform.position;
 
         // Someone else may have claimed it while this one travelled.
@@ -291,6 +287,9 @@ public class Harvester_Logic : JsonSerializedMonoBehaviour {
             return ;
         }
 
+        if (m_Resource_Target.Has() && m_Resource_Target.Get().m_Harvester.Get() == this) {
+            m_Resource_Target.Get().m_Harvester.Clear();
+        }
         m_Resource_Target.Clear();
         m_Refinery_Target.Set(refinery);
 
@@ -317,8 +316,10 @@ public class Harvester_Logic : JsonSerializedMonoBehaviour {
         }
     }
     public virtual void On_Delivery_Animation_Finish() {
-        // Ownership or map may change during the animation; then nothing is credited.
+        // Ownership or map may change during the animation; then nothing is credited and the
+        // harvester looks for another refinery, as Deliver_Resource does.
         if (!Can_Deliver(m_Refinery_Target.Get())) {
+            Move_To_Next_Refinery();
             return ;
         }
         m_Refinery_Target.Get().Add_Resources(m_Resource_Collected);

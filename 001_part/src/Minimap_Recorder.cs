@@ -57,8 +57,9 @@ public class Minimap_Recorder : MonoBehaviour
     OnDestroy()
     { // OnDestroy
 
-        // Release frees only the GPU memory; the RenderTexture object itself is not destroyed.
+        // Release frees the GPU memory; Destroy then frees the RenderTexture object made in Awake.
         m_RenderTexture.Release();
+        Destroy(m_RenderTexture);
     } // OnDestroy
 
     // On_Bounds_Changed //

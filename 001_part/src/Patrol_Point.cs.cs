@@ -94,12 +94,8 @@ public abstract class Patrol_Point : JsonSerializedMonoBehaviour
     /// </summary>
     public virtual void On_Unit_Disable(Identity identity)
     {
-        // A unit that is disabled only releases its patrol point when the subclass already reports
-        // it as finished; otherwise the point stays assigned.
-        if (Is_Finished(identity))
-        {
-            identity.GetComponent<Patrol_Point_Processor>().Finish_Patrol_Point();
-        }
+        // A disabled unit can't go on with its patrol point, so the point is finished either way.
+        identity.GetComponent<Patrol_Point_Processor>().Finish_Patrol_Point();
     }
     #endregion
 

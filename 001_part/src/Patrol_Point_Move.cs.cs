@@ -34,7 +34,8 @@ public class Patrol_Point_Move : Patrol_Point
             if (m_Nearest_Reachable_Position)
             {
                 // The reachable position is stored so that Is_Finished can compare it with the
-                // destination setter's target position.
+                // destination setter's target position; it works a unit's own position out again, as
+                // the units that share this point may reach its successor at different positions.
                 m_Target_Position = movement.Get_Nearest_Reachable_Position(m_Successor.Get().position);
                 movement.Move_To(m_Target_Position, false);
             }
@@ -55,7 +56,7 @@ public class Patrol_Point_Move : Patrol_Point
             {
                 // Arrival only counts while the unit is still heading to this point's destination;
                 // a unit sent elsewhere never finishes this point.
-                if ((m_Nearest_Reachable_Position ? aIDestinationSetter.target != null && aIDestinationSetter.target.position == m_Target_Position : aIDestinationSetter.target == m_Successor.Get()) && identity.TryGetComponent<AIPath>(out AIPath aIPath))
+                if ((m_Nearest_Reachable_Position ? aIDestinationSetter.target != null && (aIDestinationSetter.target.position == m_Target_Position || identity.TryGetComponent<Movement>(out Movement movement) && aIDestinationSetter.target.position == movement.Get_Nearest_Reachable_Position(m_Successor.Get().position)) : aIDestinationSetter.target == m_Successor.Get()) && identity.TryGetComponent<AIPath>(out AIPath aIPath))
                 {
                     return aIPath.reachedDestination;
                 }

@@ -67,57 +67,62 @@ public static class SavegameController
             throw new InvalidOperationException("Can't save a savegame if a Savegame is already loading or saving.");
         }
 
+        float scale = Time.timeScale;
         m_Is_Saving = true;
 
-        Create_Savegames_Directory();
-
-        string filename = path_prefix + m_Suffix_Savestate;
-        Debug.LogFormat("Saving to {0}.", filename);
-
-        float scale = Time.timeScale;
-        // The game is paused so that the saved state, screenshot and description all match one
-        // moment.
-        Time.timeScale = 0;
-
-        // A screenshot can only be captured after rendering finishes in this frame.
-        yield return new WaitForEndOfFrame();
-
-        Take_Screenshot(path_prefix);
-
-        SavegameDescription.Write_Savegame_Information(path_prefix, title, Get_Levelname());
-
-        //Grab Savegame information screen
-        SavegameScreen savegame_screen = UnityEngine.Object.FindObjectOfType<SavegameScreen>(true);
-        // The information screen is shown after the screenshot so it does not appear in the
-        // picture.
-        savegame_screen.gameObject.SetActive(true);
-
-        //wait for charts to update
-        yield return new WaitForEndOfFrame();
-        yield return new WaitForEndOfFrame();
-
-        using (FileStream fs = File.Create(filename))
+        // The time scale and the saving flag are restored even when a step below throws, so the
+        // game runs on and later saves can start.
+        try
         {
-            using (GZipStream gs = new GZipStream(fs, CompressionMode.Compress))
-            {
-                //Serialization
-                XmlDocument document = new XmlDocument();
-                Savegame_Serializer.Serialize_Savegame(document);
+            Create_Savegames_Directory();
 
-                //Save to Stream
-                using (XmlWriter xmlWriter = XmlWriter.Create(gs, new XmlWriterSettings { Indent = true, IndentChars = "\t" }))
+            string filename = path_prefix + m_Suffix_Savestate;
+            Debug.LogFormat("Saving to {0}.", filename);
+
+            // The game is paused so that the saved state, screenshot and description all match one
+            // moment.
+            Time.timeScale = 0;
+
+            // A screenshot can only be captured after rendering finishes in this frame.
+            yield return new WaitForEndOfFrame();
+
+            Take_Screenshot(path_prefix);
+
+            SavegameDescription.Write_Savegame_Information(path_prefix, title, Get_Levelname());
+
+            //Grab Savegame information screen
+            SavegameScreen savegame_screen = UnityEngine.Object.FindObjectOfType<SavegameScreen>(true);
+            // The information screen is shown after the screenshot so it does not appear in the
+            // picture.
+            savegame_screen.gameObject.SetActive(true);
+
+            //wait for charts to update
+            yield return new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
+
+            using (FileStream fs = File.Create(filename))
+            {
+                using (GZipStream gs = new GZipStream(fs, CompressionMode.Compress))
                 {
-                    document.Save(xmlWriter);
+                    //Serialization
+                    XmlDocument document = new XmlDocument();
+                    Savegame_Serializer.Serialize_Savegame(document);
+
+                    //Save to Stream
+                    using (XmlWriter xmlWriter = XmlWriter.Create(gs, new XmlWriterSettings { Indent = true, IndentChars = "\t" }))
+                    {
+                        document.Save(xmlWriter);
+                    }
                 }
             }
+
+            savegame_screen.gameObject.SetActive(false);
         }
-
-        savegame_screen.gameObject.SetActive(false);
-
-        // If anything above throws, the time scale and saving flag are not restored and later
-        // saves will refuse to start.
-        Time.timeScale = scale;
-        m_Is_Saving = false;
+        finally
+        {
+            Time.timeScale = scale;
+            m_Is_Saving = false;
+        }
     }
 
     public static bool Is_Saving()
@@ -152,24 +157,31 @@ public static class SavegameController
         Debug.LogFormat("Loading from {0}.", filename);
 
         //Read from file
-        XmlDocument document = new XmlDocument();
-        // No resolver, so the XML can not load external entities or DTDs.
-        document.XmlResolver = null;
-
-        using (FileStream fs = File.OpenRead(filename))
+        // The loading flag is reset even when a corrupt file throws below, so later saves and loads
+        // can start.
+        try
         {
-            using (GZipStream gs = new GZipStream(fs, CompressionMode.Decompress))
+            XmlDocument document = new XmlDocument();
+            // No resolver, so the XML can not load external entities or DTDs.
+            document.XmlResolver = null;
+
+            using (FileStream fs = File.OpenRead(filename))
             {
-                document.Load(gs);
+                using (GZipStream gs = new GZipStream(fs, CompressionMode.Decompress))
+                {
+                    document.Load(gs);
+                }
             }
+
+            yield return Savegame_Serializer.Deserialize_Savegame(document, null);
+
+            //Close loading screen
+            UnityEngine.Object.FindObjectOfType<SavegameScreen>(true).gameObject.SetActive(false);
         }
-
-        yield return Savegame_Serializer.Deserialize_Savegame(document, null);
-
-        //Close loading screen
-        UnityEngine.Object.FindObjectOfType<SavegameScreen>(true).gameObject.SetActive(false);
-
-        m_Is_Loading = false;
+        finally
+        {
+            m_Is_Loading = false;
+        }
     }
 
     private static string Get_Quicksave_Path()

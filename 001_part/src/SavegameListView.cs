@@ -11,9 +11,9 @@ public class SavegameListView : MonoBehaviour
 { // MonoBehaviour
     protected const string                          m_Date_Format                     = "yyyy-MM-dd";
     /// <summary>
-    /// "hh" is the 12-hour clock with no AM/PM, so 14:05 is shown as 02:05.
+    /// "HH" is the 24-hour clock, so 14:05 is shown as 14:05.
     /// </summary>
-    protected const string                          m_Time_Format                     = "hh:mm";
+    protected const string                          m_Time_Format                     = "HH:mm";
     protected const float                           m_Double_Click_Duration           = 0.5F;
     [SerializeField]
     protected GameObject                            m_SavegameListItemPrefab          = null;

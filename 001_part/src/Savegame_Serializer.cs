@@ -91,12 +91,13 @@ public static class Savegame_Serializer
     }
 
     /// <summary>
-    /// Callers must run this separately once loading has finished.
+    /// Callers must run this separately once loading has finished. Without a custom loader the
+    /// single-mode load has already unloaded the loading screen, and there is nothing to wait for.
     /// </summary>
     public static IEnumerator Unload_Loading_Screen()
     {
         AsyncOperation async_operation = SceneManager.UnloadSceneAsync(m_Scene_Loading_Screen);
-        while (!async_operation.isDone)
+        while (async_operation != null && !async_operation.isDone)
         {
             yield return null;
         }

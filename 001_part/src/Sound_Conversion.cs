@@ -6,11 +6,11 @@ public class Sound_Conversion : Sound_Logic
     #region Fields
 
     [Tooltip("One of these sounds is played when the harvester is tasked to gather a resource.")]
-    [SerializeField] protected List<AudioClipsItem> m_Conversion_Sounds;
+    [SerializeField] protected List<Sound_Assignments.AudioClipsItem> m_Conversion_Sounds;
 
     #endregion
 
-    protected virtual void Play_Sound_Conversion_Order() => Play_VoiceSound(true, m_Conversion_Sounds, TypeOfSound.Conversion);
+    protected virtual void Play_Sound_Conversion_Order() => Play_VoiceSound(true, m_Conversion_Sounds);
 
     /// <summary>
     /// Try_Get_Sound_Logic picks one Sound_Logic for the group. The cast assumes it is a

@@ -34,9 +34,8 @@ public abstract class Transporter : JsonSerializedMonoBehaviour
         // Destroy Units
         foreach (Identity identity in m_Transported_Units)
         {
-            // The list may hold destroyed entries, and a Unity null check fails on them, so they
-            // are skipped.
-            if (identity.TryGetComponent<Health>(out Health health))
+            // The list may hold destroyed entries, or null ones after a load; they are skipped.
+            if (identity != null && identity.TryGetComponent<Health>(out Health health))
             {
                 health.Set_Health(0, null, silent);
             }

@@ -66,7 +66,10 @@ public class Transporter_Airplane : Transporter {
         if (m_Transported_Units.Count == 0) {
             return;
         }
-        Unboard_Unit(m_Transported_Units[0]);
+        // A passenger destroyed aboard can't be dropped; its entry is taken off so the next one is.
+        if (!Unboard_Unit(m_Transported_Units[0])) {
+            m_Transported_Units.RemoveAt(0);
+        }
         if (m_Transported_Units.Count > 0) {
             m_Timer.Start_Timer(m_Parachute_Unboard_Order.m_Unboarding_Time);
         }

@@ -110,8 +110,8 @@ public class UnitCommands : MonoBehaviour
     }
 
     /// <summary>
-    /// Units without a Conversion component are put in hash_no without any control check, so
-    /// MoveUnits filters them later.
+    /// Only user controlled units convert; the rest are put in hash_no without any control check,
+    /// so MoveUnits filters them later.
     /// </summary>
     public virtual void ConvertTarget(IEnumerable<Identity> identities, Identity identity_target)
     {
@@ -120,7 +120,8 @@ public class UnitCommands : MonoBehaviour
 
         foreach (Identity identity in identities)
         {
-            if (identity.TryGetComponent<Conversion>(out Conversion conversion) && conversion.Can_Convert(identity_target))
+            if (identity.TryGetComponent<Movement>(out Movement movement) && movement.Is_User_Controlled() &&
+                identity.TryGetComponent<Conversion>(out Conversion conversion) && conversion.Can_Convert(identity_target))
             {
                 hash_yes.Add(identity);
                 conversion.Move_To_And_Convert(identity_target);

@@ -93,9 +93,10 @@ public class UnitSelection : JsonSerializedMonoBehaviour, Health.IDeathSubscribe
         foreach (Identity identity in identities)
         {
             // Only player owned units are added; Add returns false for units already selected, so
-            // they do not play the sound again.
+            // they do not play the sound again. A selected enemy leaves the selection for them.
             if (identity.TryGetComponent<Ownership>(out Ownership ownership) && ownership.Is_Player() && m_SelectedPlayerUnits.Add(identity))
             {
+                DeselectEnemyUnit();
                 hash_order_acknowledge.Add(identity);
                 m_Selected_Controllable_Units.Add(identity);
             }

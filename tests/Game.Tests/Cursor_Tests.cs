@@ -62,6 +62,12 @@ public class Cursor_Tests : Level_Test
         Click_World(m_Enemy.transform.position);
         Assert.Same(m_Enemy, Selection.Get_Selected_Enemy_Unit());
         Assert.Empty(Selected);
+        // Shift adds an own unit in the enemy's place: the enemy is never selected with own units.
+        Click_World(m_A.transform.position, KeyCode.LeftShift);
+        Assert.Null(Selection.Get_Selected_Enemy_Unit());
+        Assert.Equal(new[] { m_A }, Selected);
+        Right_Click();
+        Click_World(m_Enemy.transform.position);
 
         Right_Click();
         Assert.Null(Selection.Get_Selected_Enemy_Unit());

@@ -41,6 +41,8 @@ public class Economy_Tests : Game_Test
         Assert.False(Unit("Harvester_EAO").GetComponent<Harvester_Logic>().Can_Harvest(field));
 
         Assert.True(Run_Until(() => harvester.Get_State() == Harvester_Logic.HarvesterState.Harvesting, 600));
+        // The field stays its own while it harvests.
+        Assert.False(Unit("Harvester_EAO").GetComponent<Harvester_Logic>().Can_Harvest(field));
         Frames(62);
         Assert.Equal(10, Inspector.Get(harvester, "m_Resource_Collected"));
         Assert.Equal(Scenes.m_Field_Amount - 10, field.m_Amount_Resource);
@@ -134,6 +136,12 @@ public class Economy_Tests : Game_Test
         var engineer = Unit(Identity.EntityType.Engineer);
         var house = Unit(Identity.EntityType.House);
         Assert.False(engineer.GetComponent<Conversion>().Can_Convert(Unit(Identity.EntityType.Computer22)));
+        // An engineer that the user does not control is not sent to convert.
+        Inspector.Set(engineer.GetComponent<Movement>(), "m_User_Controlled_Movement", false);
+        Commands.ConvertTarget(new[] { engineer }, house);
+        Frames(30);
+        Assert.Equal(new Vector3(2.6f, 3.4f, 0f), engineer.transform.position);
+        Inspector.Set(engineer.GetComponent<Movement>(), "m_User_Controlled_Movement", true);
         Commands.ConvertTarget(new[] { engineer }, Unit("Silo_WWA"));
         Frames(30);
         Assert.Equal(new Vector3(2.6f, 3.4f, 0f), engineer.transform.position);

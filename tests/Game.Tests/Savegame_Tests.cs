@@ -202,6 +202,30 @@ public class Savegame_Tests : Game_Test
     }
 
     [Fact]
+    public void A_Failed_Save_Or_Load_Leaves_The_Game_Running_And_Saving_Works_Again()
+    {
+        // A folder in the quicksave's place makes writing it fail.
+        var quicksave = Path.Combine(User_File("Savegames"), "quicksave.xml.gz");
+        Directory.CreateDirectory(quicksave);
+        float scale = Time.timeScale;
+        Press(KeyCode.F6);
+        Frames(5);
+        Assert.False(SavegameController.Is_Saving());
+        Assert.Equal(scale, Time.timeScale);
+
+        // A file that is no savegame fails to load, and the level plays on.
+        Directory.Delete(quicksave);
+        File.WriteAllText(quicksave, "no savegame");
+        Press(KeyCode.F7);
+        Frames(5);
+        Assert.False(SavegameController.Is_Saving_Or_Loading());
+        Assert.Equal(Assets.m_First_Level_Scene, Scene_Name);
+        Press(KeyCode.F6);
+        Assert.True(Run_Until(() => !SavegameController.Is_Saving(), 60));
+        Assert.True(new FileInfo(quicksave).Length > 100);
+    }
+
+    [Fact]
     public void After_A_Defeat_The_Result_Screen_Lists_The_Saves_And_Loads_The_Chosen_One()
     {
         var humvee = Object.FindObjectsOfType<Identity>().First(identity => identity.Get_Unit_Type() == Identity.EntityType.Humvee);

@@ -278,6 +278,24 @@ public class Transport_Tests : Game_Test
     }
 
     [Fact]
+    public void A_Move_Point_To_The_Nearest_Reachable_Spot_Is_Finished_By_Each_Unit_That_Shares_It()
+    {
+        // The hovercraft's nearest reachable spot is on the water, a marine's on the land.
+        var marine = GUID_Manager.Instantiate_Serialized(Unit_Prefabs.m_Marine, new Vector3(3.3f, 2.2f, 0f), Quaternion.identity, West.Get_EntitySpawn().transform).GetComponentInChildren<Identity>();
+        Inspector.Set(marine.GetComponent<Ownership>(), "m_Owner", Ownership.Faction.West_World_Alliance);
+        var hovercraft = m_Hovercraft.GetComponent<Identity>();
+        var landed = Point<Patrol_Point_Move>("Paratroopers_Landed");
+        landed.Set_Nearest_Reachable_Position(true);
+        Frames(2);
+        foreach (var unit in new[] { hovercraft, marine })
+        {
+            unit.GetComponent<Patrol_Point_Processor>().Set_Patrol_Point(landed);
+            unit.GetComponent<Patrol_Point_Processor>().Process_Patrol_Point();
+        }
+        Assert.True(Run_Until(() => Patrol_Point_Of(hovercraft) != landed && Patrol_Point_Of(marine) != landed, 1200));
+    }
+
+    [Fact]
     public void A_Patrol_Works_Through_Its_Chain_Waits_Breaks_Off_To_Fight_But_Not_On_A_Forced_Point()
     {
         var processor = m_Patrol.GetComponent<Patrol_Point_Processor>();
@@ -332,11 +350,23 @@ public class Transport_Tests : Game_Test
         Frames(2);
         Assert.True(m_Marine_1 == null && m_Marine_2 == null && m_Hovercraft == null);
 
+        // Shot down on its way, the chinook still finishes its fly point, whose action here sends the
+        // reinforcements.
+        ((Serialized_Trigger_Action_Reference)Inspector.Get(Point<Patrol_Point_Fly>("Chinook_Fly"), "m_Trigger_Action_Finished")).Set(Point<Patrol_Point_Board>("Reinforcements").GetComponent<Trigger_Action>());
         Assert.True(Run_Until(() => Chinook_Logic_Of(m_Chinook).Get_State() == Chinook_Logic.States_Chinook.Flying, 600));
         m_Chinook.GetComponent<Health>().Set_Health(0f);
         Frames(2);
         Assert.True(m_Rifleman_1 == null && m_Rifleman_2 == null);
         Assert.True(Alive(m_Humvee));
+        Assert.True(West.Get_EntitySpawn().transform.Find("Reinforcement_Hovercraft").gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void A_Paratrooper_Killed_Aboard_Does_Not_Hold_Up_The_Others()
+    {
+        Assert.True(m_Paratroopers.All(paratrooper => m_Airplane.Boards_Unit(paratrooper)));
+        m_Paratroopers[0].GetComponent<Health>().Set_Health(0f);
+        Assert.True(Run_Until(() => Alive(m_Paratroopers[1]), 600));
     }
 
     [Fact]
