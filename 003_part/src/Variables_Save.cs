@@ -52,13 +52,14 @@ public class Variables_Save : JsonSerializedMonoBehaviour
         return m_Variables_Save;
     }
     /// <summary>
-    /// Only logs; the duplicate is not destroyed. Only root objects of the active scene are
-    /// checked.
+    /// Only logs; the duplicate is not destroyed. Only root objects are checked: those of the scene
+    /// that keeps the lasting one, where Awake has moved the new one too, or of the active scene
+    /// before there is one.
     /// </summary>
     protected static void Check_Multiple_Variables_Save()
     {
         bool variables_save_found = false;
-        foreach (GameObject root_object in SceneManager.GetActiveScene().GetRootGameObjects())
+        foreach (GameObject root_object in (m_Variables_Save != null ? m_Variables_Save.gameObject.scene : SceneManager.GetActiveScene()).GetRootGameObjects())
         {
             if (root_object.TryGetComponent(out Variables_Save variables_save))
             {
