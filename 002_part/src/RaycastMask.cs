@@ -25,18 +25,18 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter {
     // The sprite is read on every call so sprite swaps at runtime are followed.
     m_Sprite = m_Image.sprite;
     var rect = (RectTransform)transform;
-    RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)transform, screenPosition, 
+    RectTransformUtility.ScreenPointToLocalPointInRectangle (rect, screenPosition, 
       eventCamera, out var localPoint);
     // Shifts the pivot-relative point to a bottom-left origin; with pivot 0.5 and width 200, local
     // x of -100 becomes 0.
-    var local01 = new Vector2 (localPoint.x + rect.pivot.x * rect.rect.width, 
+    var localFromBottomLeft = new Vector2 (localPoint.x + rect.pivot.x * rect.rect.width, 
                                localPoint.y + rect.pivot.y * rect.rect.height);
 		var spriteRect = m_Sprite.textureRect;
     var uiRect = rect.rect;
     
     var texRelative = new Vector2Int (0, 0);
     // Normalised 0..1 position in the rect; a point 50 across a 200-wide rect gives 0.25.
-    var uiRelative = new Vector2 (local01.x / uiRect.width, local01.y / uiRect.height);
+    var uiRelative = new Vector2 (localFromBottomLeft.x / uiRect.width, localFromBottomLeft.y / uiRect.height);
     var contains = false;
     switch (m_Image.type) {
       case Image.Type.Filled:
@@ -158,28 +158,28 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter {
         var border = m_Sprite.border;
         contains = true;
 
-        if (local01.x < border.x) {
-          texRelative.x = Mathf.FloorToInt (spriteRect.x + local01.x);
+        if (localFromBottomLeft.x < border.x) {
+          texRelative.x = Mathf.FloorToInt (spriteRect.x + localFromBottomLeft.x);
         }
-        else if (local01.x > uiRect.width - border.z) {
+        else if (localFromBottomLeft.x > uiRect.width - border.z) {
           // Right border: counted back from the right edge of the sprite by the distance to the
           // right edge of the rect.
-          texRelative.x = Mathf.FloorToInt (spriteRect.x + spriteRect.width - (uiRect.width - local01.x));
+          texRelative.x = Mathf.FloorToInt (spriteRect.x + spriteRect.width - (uiRect.width - localFromBottomLeft.x));
         }
         else {
           // Centre: the stretched middle of the rect is scaled down to the unstretched middle of
           // the sprite.
-          texRelative.x = Mathf.FloorToInt (spriteRect.x + border.x + (local01.x - border.x) / (uiRect.width -  border.x - border.z) * (spriteRect.width - border.x - border.z));
+          texRelative.x = Mathf.FloorToInt (spriteRect.x + border.x + (localFromBottomLeft.x - border.x) / (uiRect.width -  border.x - border.z) * (spriteRect.width - border.x - border.z));
         }
 
-        if (local01.y < border.y) {
-          texRelative.y = Mathf.FloorToInt (spriteRect.y + local01.y);
+        if (localFromBottomLeft.y < border.y) {
+          texRelative.y = Mathf.FloorToInt (spriteRect.y + localFromBottomLeft.y);
         }
-        else if (local01.y > uiRect.height - border.w) {
-          texRelative.y = Mathf.FloorToInt (spriteRect.y + spriteRect.height - (uiRect.height - local01.y));
+        else if (localFromBottomLeft.y > uiRect.height - border.w) {
+          texRelative.y = Mathf.FloorToInt (spriteRect.y + spriteRect.height - (uiRect.height - localFromBottomLeft.y));
         }
         else {
-          texRelative.y = Mathf.FloorToInt (spriteRect.y + border.y + (local01.y - border.y) / (uiRect.height -  border.y - border.w) * (spriteRect.height - border.y - border.w));
+          texRelative.y = Mathf.FloorToInt (spriteRect.y + border.y + (localFromBottomLeft.y - border.y) / (uiRect.height -  border.y - border.w) * (spriteRect.height - border.y - border.w));
         }
         break;
       }
