@@ -98,9 +98,9 @@ public class GUID_Manager : MonoBehaviour {
 	}
 
 	public virtual SerializedGameObject Get_GameObject_By_GUID( string guid ) {
-		SerializedGameObject gameObject;
-		if ( m_GUIDs.TryGetValue( guid, out gameObject ) ) {
-			return gameObject;
+		SerializedGameObject serialized_game_object;
+		if ( m_GUIDs.TryGetValue( guid, out serialized_game_object ) ) {
+			return serialized_game_object;
 		}
 
 		// Unknown GUIDs, including empty ones, resolve to null rather than throwing.

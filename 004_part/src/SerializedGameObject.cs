@@ -57,8 +57,8 @@ public class SerializedGameObject : JsonSerializedMonoBehaviour {
 	}
 
 	public virtual SerializedGameObject Get_Child_By_Id( int childID ) {
-		foreach ( Transform transform in transform ) {
-			var serialized_gameObject = transform.GetComponent<SerializedGameObject>();
+		foreach ( Transform child in transform ) {
+			var serialized_gameObject = child.GetComponent<SerializedGameObject>();
 
 			// Children without SerializedGameObject have no childID.
 			if ( serialized_gameObject != null && serialized_gameObject.m_ChildID == childID ) {
