@@ -8,14 +8,14 @@ using Pathfinding;
 /// </summary>
 static class Balancing {
   public static void Balance (Identity identity) {
-    // Defaults for anything a case leaves out: armor None, health 0, speeds and ranges 0, empty
+    // Defaults for anything a case leaves out: armor None, health 0, speeds and spreads 0, empty
     // damage list. A type with no case gets all of them.
     Health.ArmorClass armor_class = Health.ArmorClass.None;
     List<Health.Damage> damages = new List<Health.Damage> ();
     float health = 0;
     float attack_speed = 0;
-    float attack_range = 0;
-    float attack_range_aoe = 0;
+    float bullet_speed = 0;
+    float bullet_spread = 0;
     float move_speed = 0;
 
     switch (identity.Get_Unit_Type ()) {
@@ -24,7 +24,7 @@ static class Balancing {
         health = 15;
         move_speed = 0.2f;
         attack_speed = 0.5f;
-        attack_range = 6f;
+        bullet_speed = 6f;
         // Attackers list one entry per armor class, all five in the same order. An entry takes
         // either one value or two.
         damages.Add (new Health.Damage (Health.ArmorClass.None, 3, 4));
@@ -39,7 +39,7 @@ static class Balancing {
         armor_class = Health.ArmorClass.Light;
         health = 10;
         attack_speed = 0.5f;
-        attack_range = 6;
+        bullet_speed = 6;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 3, 4));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 2, 3));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 1, 2));
@@ -52,8 +52,8 @@ static class Balancing {
         health = 10;
         move_speed = 0.15f;
         attack_speed = 3;
-        attack_range = 3;
-        attack_range_aoe = 0.15f;
+        bullet_speed = 3;
+        bullet_spread = 0.15f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 3, 5));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 5, 7));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 7, 10));
@@ -61,13 +61,13 @@ static class Balancing {
         damages.Add (new Health.Damage (Health.ArmorClass.Hyper_Heavy, 40));
         break;
       }
-      // attack_range_aoe only reaches Attack_Range. A unit with Attack_Melee never receives it.
+      // bullet_spread only reaches Attack_Range. A unit with Attack_Melee never receives it.
       case Identity.EntityType.Grenadier: {
         armor_class = Health.ArmorClass.Light;
         health = 10;
         move_speed = 0.2f;
-        attack_range = 0.666f;
-        attack_range_aoe = 0.1f;
+        bullet_speed = 0.666f;
+        bullet_spread = 0.1f;
         attack_speed = 3;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 11, 13));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 5, 15));
@@ -81,7 +81,7 @@ static class Balancing {
         health = 15;
         move_speed = 0.28f;
         attack_speed = 1;
-        attack_range = 12;
+        bullet_speed = 12;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 20, 25));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 15, 20));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 1, 2));
@@ -107,8 +107,8 @@ static class Balancing {
         armor_class = Health.ArmorClass.Heavy;
         health = 150;
         attack_speed = 4;
-        attack_range = 3;
-        attack_range_aoe = 0.15f;
+        bullet_speed = 3;
+        bullet_spread = 0.15f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 9999));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 500));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 250));
@@ -120,8 +120,8 @@ static class Balancing {
         armor_class = Health.ArmorClass.Heavy;
         health = 200;
         attack_speed = 4;
-        attack_range = 3;
-        attack_range_aoe = 0.15f;
+        bullet_speed = 3;
+        bullet_spread = 0.15f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 19999));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 1000));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 500));
@@ -133,8 +133,8 @@ static class Balancing {
         armor_class = Health.ArmorClass.Heavy;
         health = 150;
         attack_speed = 0.175f;
-        attack_range = 0.35f;
-        attack_range_aoe = 0.175f;
+        bullet_speed = 0.35f;
+        bullet_spread = 0.175f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 0.75f, 1));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 0.5f, 0.75f));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 0.25f, 5));
@@ -147,8 +147,8 @@ static class Balancing {
         armor_class = Health.ArmorClass.Heavy;
         health = 150;
         attack_speed = 4;
-        attack_range = 3;
-        attack_range_aoe = 0.15f;
+        bullet_speed = 3;
+        bullet_spread = 0.15f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 9999));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 500));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 250));
@@ -161,8 +161,8 @@ static class Balancing {
         health = 1000;
         move_speed = 0.2f;
         attack_speed = 5;
-        attack_range = 1;
-        attack_range_aoe = 0.15f;
+        bullet_speed = 1;
+        bullet_spread = 0.15f;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 9999));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 9999));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 500));
@@ -176,8 +176,8 @@ static class Balancing {
         move_speed = 0.2f;
         break;
       }
-      // Dog, Screamer and BrainSpider set no attack_range. Only Init_Attack_Range takes a range;
-      // Init_Attack_Melee does not.
+      // Dog, Screamer and BrainSpider set no bullet_speed. Only Init_Attack_Range takes a bullet
+      // speed; Init_Attack_Melee does not.
       case Identity.EntityType.Dog: {
         armor_class = Health.ArmorClass.None;
         health = 9;
@@ -195,7 +195,7 @@ static class Balancing {
         health = 75;
         move_speed = 0.3f;
         attack_speed = 0.5f;
-        attack_range = 3;
+        bullet_speed = 3;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 100));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 10));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 5));
@@ -225,7 +225,7 @@ static class Balancing {
         armor_class = Health.ArmorClass.Medium;
         health = 150;
         attack_speed = 1;
-        attack_range = 15;
+        bullet_speed = 15;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 10));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 4));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 2));
@@ -238,7 +238,7 @@ static class Balancing {
         armor_class = Health.ArmorClass.Medium;
         health = 150;
         attack_speed = 1;
-        attack_range = 15;
+        bullet_speed = 15;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 10));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 4));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 2));
@@ -275,7 +275,7 @@ static class Balancing {
         health = 15;
         move_speed = 0.1f;
         attack_speed = 1;
-        attack_range = 6;
+        bullet_speed = 6;
         damages.Add (new Health.Damage (Health.ArmorClass.None, 5));
         damages.Add (new Health.Damage (Health.ArmorClass.Light, 2, 3));
         damages.Add (new Health.Damage (Health.ArmorClass.Medium, 1, 2));
@@ -457,11 +457,11 @@ static class Balancing {
       aipath.maxSpeed = move_speed;
     }
     // Melee takes precedence. A unit with both attack components only gets Init_Attack_Melee, and
-    // its range and aoe are dropped.
+    // its bullet speed and spread are dropped.
     if (identity.TryGetComponent<Attack_Melee> (out Attack_Melee melee_attack)) {
       melee_attack.Init_Attack_Melee (damages, attack_speed);
     } else if (identity.TryGetComponent<Attack_Range> (out Attack_Range range_attack)) {
-      range_attack.Init_Attack_Range (damages, attack_speed, attack_range, attack_range_aoe);
+      range_attack.Init_Attack_Range (damages, attack_speed, bullet_speed, bullet_spread);
     }
   }
 }
