@@ -47,16 +47,16 @@ public class Camera_Center : JsonSerializedMonoBehaviour
         // A zero-size box at the first unit, grown to enclose every unit.
         var bounds = new Bounds(position, Vector3.zero);
         foreach(Identity identity in identities) bounds.Encapsulate(identity.transform.position);
-        Vector3 closestIdentity = default;
+        Vector3 closestPosition = default;
         float closestDistance = float.PositiveInfinity;
         foreach(Identity identity in identities) {
             // Squared distance is enough to compare and avoids the square root.
             float distance = (identity.transform.position - bounds.center).sqrMagnitude;
             if(distance < closestDistance) {
-                closestIdentity = identity.transform.position;
+                closestPosition = identity.transform.position;
                 closestDistance = distance;
             }
         }
-        return closestIdentity;
+        return closestPosition;
     }
 }

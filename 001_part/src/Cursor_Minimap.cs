@@ -11,7 +11,7 @@ public class Cursor_Minimap : Cursor_Implementation
     protected Minimap_Display m_Minimap_Display;
     protected RectTransform m_RectTransform;
 
-    protected Vector3 m_Camera_Position, m_Camera_Width;
+    protected Vector3 m_Camera_Position, m_Camera_Size;
     protected Vector3[] m_World_Corners = new Vector3[4];
     protected bool m_IsActive;
 
@@ -33,18 +33,17 @@ public class Cursor_Minimap : Cursor_Implementation
         {
             return;
         }
-        // Converts the mouse to a position relative to the minimap's lower-left corner;
-        // m_Camera_Width holds the rectangle's size, not just a width.
+        // Converts the mouse to a position relative to the minimap's lower-left corner.
         m_RectTransform.GetWorldCorners(m_World_Corners);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(m_RectTransform, Input.mousePosition, null, out m_Camera_Position);
         m_Camera_Position -= m_World_Corners[0];
-        m_Camera_Width = m_World_Corners[2] - m_World_Corners[0];
+        m_Camera_Size = m_World_Corners[2] - m_World_Corners[0];
     }
 
     public override (Texture2D texture_2d, ClickCallback? callback_nullable)? Use_Cursor(Vector2 cursor_position, Identity identity, Collider2D collider)
     {
         if (m_Minimap_Display.Is_Minimap_Active() &&
-            0 <= m_Camera_Position.x && 0 <= m_Camera_Position.y && m_Camera_Position.x <= m_Camera_Width.x && m_Camera_Position.y <= m_Camera_Width.y) // Pixel inaccuracies, yay.
+            0 <= m_Camera_Position.x && 0 <= m_Camera_Position.y && m_Camera_Position.x <= m_Camera_Size.x && m_Camera_Position.y <= m_Camera_Size.y) // Pixel inaccuracies, yay.
         {
             // Remembered so OnMouse, called on held button, only pans the camera while the pointer
             // is over the minimap.
@@ -63,7 +62,7 @@ public class Cursor_Minimap : Cursor_Implementation
         }
         // Normalises to viewport space; e.g. position (50, 75) over size (200, 150) gives (0.25,
         // 0.5).
-        Vector3 viewport_position = new Vector3(m_Camera_Position.x / m_Camera_Width.x, m_Camera_Position.y / m_Camera_Width.y, 0);
+        Vector3 viewport_position = new Vector3(m_Camera_Position.x / m_Camera_Size.x, m_Camera_Position.y / m_Camera_Size.y, 0);
         Vector2 world_position = m_Camera.ViewportToWorldPoint(viewport_position);
         SuperMap_Controller superMap_Controller = SuperMap_Controller.Get(SuperMap_Selector.Get_Active_SuperMap());
         Camera_Controller camera_Controller = superMap_Controller.Get_Camera_Controller();

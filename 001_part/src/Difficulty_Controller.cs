@@ -64,13 +64,13 @@ public class Difficulty_Controller : MonoBehaviour
             Import_Layer_Difficulty( layer, difficulty );
         }
 
-        foreach( Transform obj in SuperMap_Controller.Get( superMap ).Get_Trigger_Manager().transform )
+        foreach( Transform trigger_group in SuperMap_Controller.Get( superMap ).Get_Trigger_Manager().transform )
         {
             // Walks backwards because children are destroyed immediately. Going forwards would
             // skip the child after each removed one.
-            for( int i = obj.childCount - 1; i >= 0; --i )
+            for( int i = trigger_group.childCount - 1; i >= 0; --i )
             {
-                Import_Layer_Difficulty( obj.GetChild( i ), difficulty );
+                Import_Layer_Difficulty( trigger_group.GetChild( i ), difficulty );
             }
         }
     }

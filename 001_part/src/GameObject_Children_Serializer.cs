@@ -49,7 +49,7 @@ public static class GameObject_Children_Serializer
         XmlNode xml_node_children = xml_node_gameObject.SelectSingleNode(".//Children");
         // Instantiating prefab instances advances the parent's next childID. It is saved here and
         // restored after the loop so the counter matches the save.
-        int current_node_child_id = serialized_gameObject_parent.Get_NextChildID();
+        int next_child_id = serialized_gameObject_parent.Get_NextChildID();
         HashSet<int> child_ids = new HashSet<int>();
 
         /* Overwrite data of existing child objects and instantiate nonexistent children */
@@ -80,7 +80,7 @@ public static class GameObject_Children_Serializer
         }
 
         /* Reassign original childID */
-        serialized_gameObject_parent.Set_NextChildID(current_node_child_id);
+        serialized_gameObject_parent.Set_NextChildID(next_child_id);
 
         /* Iterate backwards, to nicely destroy in hierarchy ordering */
         for (int i = serialized_gameObject_parent.transform.childCount - 1; i >= 0; i--)

@@ -68,11 +68,10 @@ public class Music_Player : JsonSerializedMonoBehaviour
 
     public virtual void Toggle()
     {
-        // Named as the current state but it holds the flipped mute flag, which is both stored and
-        // applied.
-        bool current_state = !m_Audio_Preferences.Mute_Music();
-        m_Audio_Preferences.Set_Mute_Music(current_state);
-        m_AudioSource.mute = current_state;
+        // The flipped mute flag is both stored and applied.
+        bool mute = !m_Audio_Preferences.Mute_Music();
+        m_Audio_Preferences.Set_Mute_Music(mute);
+        m_AudioSource.mute = mute;
     }
 
     protected virtual void Play(int index)

@@ -96,13 +96,13 @@ public class Sound_Logic : JsonSerializedMonoBehaviour
             probabilities += item.probability;
         }
 
-        var temp = RandomRange.GetRandom(0, probabilities);
+        var roll = RandomRange.GetRandom(0, probabilities);
 
         foreach (var item in audioClipsItem)
         {
             // An item whose clip list is empty still consumes its share of the roll and plays
             // nothing, so its weight works as a chance of silence.
-            if (temp >= 0 && temp <= item.probability)
+            if (roll >= 0 && roll <= item.probability)
             {
                 if (item.clips.Count > 0)
                 {
@@ -112,7 +112,7 @@ public class Sound_Logic : JsonSerializedMonoBehaviour
                 break;
             }
 
-            temp -= item.probability;
+            roll -= item.probability;
         }
     }
     protected virtual void PlaySpecificAudioClip(AudioSource audio_source, AudioClip clip)
@@ -280,7 +280,7 @@ public class Sound_Logic : JsonSerializedMonoBehaviour
         }
     }
     #endregion
-    #region Tiimers
+    #region Timers
     protected virtual void Play_Random_Timed_Sound()
     {
         Play_VoiceSound(false, m_Assigned_Sounds.m_Random.Sounds);

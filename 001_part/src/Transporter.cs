@@ -43,9 +43,9 @@ public abstract class Transporter : JsonSerializedMonoBehaviour
     }
 
     // Virtuals
-    public virtual void Subscribe_Boarded_Units_Change(GameObject gameObject)
+    public virtual void Subscribe_Boarded_Units_Change(GameObject subscriber)
     {
-        m_Board_Subscribers.Add(gameObject.transform);
+        m_Board_Subscribers.Add(subscriber.transform);
     }
 
     // Getter

@@ -214,7 +214,7 @@ public class Transporter_Hovercraft : Transporter {
         }
         // Removing the seat record frees that seat for Get_Free_Transport_Position.
         m_Transported_Unit_Positions.m_Transported_Unit_Positions.RemoveAll(
-            obj => obj.m_Identity.Get() == identity);
+            transported_unit_position => transported_unit_position.m_Identity.Get() == identity);
         identity.GetComponent<RVOController>().enabled = true;
         AIPath aiPath = identity.GetComponent<AIPath>();
         aiPath.enabled = true;

@@ -23,7 +23,7 @@ public class Trigger_Action_Destroy_All : Trigger_Action
         {
             // Only objects of the given faction that have a SerializedGameObject with a GUID are
             // destroyed.
-            if (ownership != null && ownership.Get_Owner() == m_Owner && ownership.TryGetComponent(out SerializedGameObject so) && so.Get_GUID() != null)
+            if (ownership != null && ownership.Get_Owner() == m_Owner && ownership.TryGetComponent(out SerializedGameObject serialized_game_object) && serialized_game_object.Get_GUID() != null)
             {
                 // Objects with Health that have not been spawned yet are skipped; objects without
                 // Health are always destroyed.

@@ -51,11 +51,11 @@ public class Trigger_Action_Remote : Trigger_Action
 
         foreach (SuperTiled2Unity.SuperMap super_map in SuperMaps.Get_SuperMaps(gameObject.scene))
         {
-            foreach (Trigger_Event_Remote trigger_event_remotes in super_map.GetComponentsInChildren<Trigger_Event_Remote>(true))
+            foreach (Trigger_Event_Remote trigger_event_remote in super_map.GetComponentsInChildren<Trigger_Event_Remote>(true))
             {
-                if (trigger_event_remotes.Get_Remote_Action_Id() == m_Remote_Action_Id)
+                if (trigger_event_remote.Get_Remote_Action_Id() == m_Remote_Action_Id)
                 {
-                    m_Trigger_Event_Remote.Add(trigger_event_remotes);
+                    m_Trigger_Event_Remote.Add(trigger_event_remote);
                 }
             }
         }

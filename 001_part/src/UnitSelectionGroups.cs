@@ -24,9 +24,9 @@ public class UnitSelectionGroups : JsonSerializedMonoBehaviour, Health.IDeathSub
         base.DeserializeReferences();
 
         // Group members are stored as references and must be resolved again after loading.
-        foreach(SerializableHashSet_Identity shid in m_Selection_Groups)
+        foreach(SerializableHashSet_Identity group in m_Selection_Groups)
         {
-            shid.Deserialize_GameObject_References();
+            group.Deserialize_GameObject_References();
         }
     }
 
