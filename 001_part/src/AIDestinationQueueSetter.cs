@@ -75,7 +75,7 @@ public class AIDestinationQueueSetter : AIDestinationSetter
         target = ai_destination_queue_setter.target;
     }
 
-    protected virtual void Add_Destination(Vector3 position) => m_Destinations.Add((SerializedGameObject)GUID_Manager.Instantiate_Serialized(m_Destination_Prefab, position, default, transform.parent));
+    protected virtual void Add_Destination(Vector3 position) => m_Destinations.Add(GUID_Manager.Instantiate_Serialized(m_Destination_Prefab, position, default, transform.parent));
 
     protected virtual void Clear()
     {

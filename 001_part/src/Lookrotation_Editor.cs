@@ -9,8 +9,6 @@ public class Lookrotation_Editor : Editor
 {
     public override void OnInspectorGUI()
     {
-        var myTarget = target as Lookrotation;
-
         EditorGUILayoutExtensions.Inspector(serializedObject);
 
         serializedObject.ApplyModifiedProperties();

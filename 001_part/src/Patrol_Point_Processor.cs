@@ -173,8 +173,6 @@ public class Patrol_Point_Processor_Editor : Editor
 {
     public override void OnInspectorGUI()
     {
-        var myTarget = target as Patrol_Point_Processor;
-
         EditorGUILayoutExtensions.Inspector(serializedObject);
 
         serializedObject.ApplyModifiedProperties();

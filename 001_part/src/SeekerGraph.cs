@@ -43,7 +43,6 @@ public class Seeker_Graph_Editor : Editor
 {
     public override void OnInspectorGUI()
     {
-        var myScript = target as SeekerGraph;
     }
 }
 #endif // UNITY_EDITOR

@@ -63,8 +63,6 @@ public class Simple_Roaming_Editor : Editor
 {
     public override void OnInspectorGUI()
     {
-        var myTarget = target as Simple_Roaming;
-
         EditorGUILayoutExtensions.Inspector(serializedObject);
 
         serializedObject.ApplyModifiedProperties();

@@ -11,10 +11,8 @@ public static class SuperMaps_Serializer
 {
     public static void Serialize_SuperMaps(XmlDocument xml_document, XmlNode xml_node_Scene)
     {
-        string m_SuperMaps = "SuperMaps";
-
         // Create SuperMaps node.
-        XmlNode xml_node_SuperMaps = xml_node_Scene.AppendChild(xml_document.CreateElement(m_SuperMaps));
+        XmlNode xml_node_SuperMaps = xml_node_Scene.AppendChild(xml_document.CreateElement("SuperMaps"));
         // Serialize SuperMaps.
         foreach (SuperMap superMap in SuperMaps.Get_SuperMaps(SceneManager.GetActiveScene()))
         {
