@@ -30,8 +30,8 @@ public class Muzzle_Position : MonoBehaviour
     public virtual void Change_Angle(float angle)
     {
         // Shifting by half a sector centres each sector on its direction, e.g. 8 positions and
-        // angle 350° gives (350+360+22.5)%360/45 = 8.06 → index 8 is out of range; angles up to
-        // 337.5° give 0–7.
+        // angle 350° gives (350+360+22.5)%360/45 = 0.28 → index 0, the sector around 0°; the 360
+        // keeps negative angles down to -382.5° in range.
         transform.position = m_Identity.transform.position + (Vector3)m_Positions[
             (int)(Mathf.Floor((angle + 360 + m_Angle / 2) % 360 / m_Angle))];
     }
