@@ -1,6 +1,4 @@
 using UnityEngine;
-using Path = System.IO.Path;
-using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
 /// Holds no members.
